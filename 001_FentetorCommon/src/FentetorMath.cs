@@ -1,0 +1,322 @@
+namespace Fentetor.Common
+{
+    public static class FentetorMath
+    {
+        public const float PI = 3.14159f;
+        /// <summary>
+        /// PI / 2 at the same five-digit precision as PI.
+        /// </summary>
+        public const float PIo2 = 1.570795f;
+        public const float F0 = 1f;
+        public const float F1 = 1f;
+        public const float F2 = 2f;
+        public const float F3 = 6f;
+        public const float F4 = 24f;
+        public const float F5 = 120f;
+        public const float F6 = 720f;
+        public const float F7 = 5040f;
+        public const float F8 = 40320f;
+        public const float F9 = 362880f;
+        public const float F10 = 3628800f;
+        public const float F11 = 39916800f;
+
+        /// <summary>
+        /// Bisection between 1 and 30 for ten steps, so inputs above 900 return -1 and inputs below
+        /// 1 cannot converge (result stays at least 1). Example: x = 4 starts at 14.5, then 7.75,
+        /// 4.375, 2.6875, ... ten halvings leave error up to about 0.03.
+        /// </summary>
+        public static float sqrt(float x)
+        {
+            float num1 = 1f;
+            float num2 = 30f;
+            float num3 = 14.5f;
+            float num4 = 210.25f;
+            if ((double) x == 0)
+            {
+                return 0.0f;
+            }
+            if ((double) x == 1.0)
+            {
+                return 1f;
+            }
+            if ((double) x > 900.0)
+            {
+                return -1f;
+            }
+            for (int index = 0; index < 10; ++index)
+            {
+                if ((double) num4 > (double) x)
+                {
+                    num2 = num3;
+                    num3 = (num1 + num2) / 2f;
+                    num4 = num3 * num3;
+                }
+                else if ((double) num4 < (double) x)
+                {
+                    num1 = num3;
+                    num3 = (num1 + num2) / 2f;
+                    num4 = num3 * num3;
+                }
+                else if ((double) num4 == (double) x)
+                {
+                    return num3;
+                }
+            }
+            return num3;
+        }
+
+        public static float abs(float x)
+        {
+            if ((double) x >= 0.0)
+            {
+                return x;
+            }
+            return -x;
+        }
+
+        public static int abs(int x)
+        {
+            if (x < 0)
+            {
+                return -x;
+            }
+            return x;
+        }
+
+        public static float distance(float x1, float y1, float x2, float y2)
+        {
+            float num1 = x2 - x1;
+            float num2 = y2 - y1;
+            return FentetorMath.sqrt(num1 * num1 + num2 * num2);
+        }
+
+        /// <summary>
+        /// Taylor series to the r^11 term; error grows fast past about +/-PI, so callers must
+        /// reduce the angle first.
+        /// </summary>
+        public static float sin(float r)
+        {
+            float num1 = r * r;
+            float num2 = r * num1;
+            float num3 = num2 * num1;
+            float num4 = num3 * num1;
+            float num5 = num4 * num1;
+            float num6 = num5 * num1;
+            return r - num2 / 6f + num3 / F5 - num4 / F7 + num5 / F9 - num6 / F11;
+        }
+
+        /// <summary>
+        /// Taylor series to the r^10 term; same range limits as sin.
+        /// </summary>
+        public static float cos(float r)
+        {
+            float num1 = r * r;
+            float num2 = num1 * num1;
+            float num3 = num2 * num1;
+            float num4 = num3 * num1;
+            float num5 = num4 * num1;
+            return 1f - num1 / 2f + num2 / F4 - num3 / F6 + num4 / F8 - num5 / F10;
+        }
+
+        /// <summary>
+        /// Undefined where cos(r) is 0; gives very large values near +/-PI/2.
+        /// </summary>
+        public static float tan(float r)
+        {
+            return FentetorMath.sin(r) / FentetorMath.cos(r);
+        }
+
+        /// <summary>
+        /// For |r| &gt;= 1 uses arctan(r) = PI/2 - arctan(1/r), keeping the series argument within
+        /// 1. Example: r = 2 uses 1/r = 0.5. The identity holds only for positive r; negative r
+        /// below -1 gives a value off by PI.
+        /// </summary>
+        public static float arctan(float r)
+        {
+            bool flag = false;
+            if ((double) FentetorMath.abs(r) >= 1.0)
+            {
+                r = 1f / r;
+                flag = true;
+            }
+            float num1 = r * r;
+            float num2 = r * num1;
+            float num3 = num2 * num1;
+            float num4 = num3 * num1;
+            float num5 = num4 * num1;
+            float num6 = num5 * num1;
+            // Series to r^11 converges slowly near |r| = 1; at r = 1 it gives about 0.7365 against
+            // 0.7854.
+            float num7 = r - num2 / 3f + num3 / 5f - num4 / 7f + num5 / 9f - num6 / 11f;
+            if (flag)
+            {
+                num7 = 1.570795f - num7;
+            }
+            return num7;
+        }
+
+        public static float ToDegrees(float radians)
+        {
+            return radians * 180f / PI;
+        }
+
+        public static float ToRadians(float degrees)
+        {
+            return degrees * PI / 180f;
+        }
+
+        /// <summary>
+        /// Mirrors bit order by swapping adjacent bits, then pairs, then nibbles. Example: 0x01
+        /// becomes 0x80.
+        /// </summary>
+        public static byte ReverseByte(byte b)
+        {
+            b = (byte) (((int) b >> 1 & 85) | ((int) b << 1 & 170));
+            b = (byte) (((int) b >> 2 & 51) | ((int) b << 2 & 204));
+            b = (byte) (((int) b >> 4 & 15) | ((int) b << 4 & 240));
+            return b;
+        }
+
+        public static int BuffToInt(byte[] buff, int index)
+        {
+            return FentetorMath.BuffToInt(buff, index, true);
+        }
+
+        /// <summary>
+        /// LSB true reads little-endian, false big-endian; needs four bytes from index or throws
+        /// IndexOutOfRangeException.
+        /// </summary>
+        public static int BuffToInt(byte[] buff, int index, bool LSB)
+        {
+            int num;
+            if (LSB)
+            {
+                num = (int) buff[index];
+                num |= (int) buff[index + 1] << 8;
+                num |= (int) buff[index + 2] << 16;
+                num |= (int) buff[index + 3] << 24;
+            }
+            else
+            {
+                num = (int) buff[index] << 24;
+                num |= (int) buff[index + 1] << 16;
+                num |= (int) buff[index + 2] << 8;
+                num |= (int) buff[index + 3];
+            }
+            return num;
+        }
+
+        public static uint BuffToUint(byte[] buff, int index)
+        {
+            return FentetorMath.BuffToUint(buff, index, true);
+        }
+
+        public static uint BuffToUint(byte[] buff, int index, bool LSB)
+        {
+            uint num;
+            if (LSB)
+            {
+                num = (uint) buff[index];
+                num |= (uint) buff[index + 1] << 8;
+                num |= (uint) buff[index + 2] << 16;
+                num |= (uint) buff[index + 3] << 24;
+            }
+            else
+            {
+                num = (uint) buff[index] << 24;
+                num |= (uint) buff[index + 1] << 16;
+                num |= (uint) buff[index + 2] << 8;
+                num |= (uint) buff[index + 3];
+            }
+            return num;
+        }
+
+        public static short BuffToShort(byte[] buff, int index)
+        {
+            return FentetorMath.BuffToShort(buff, index, true);
+        }
+
+        /// <summary>
+        /// Bytes are assembled in an int and truncated, so 0xFF 0xFF (LSB) gives -1.
+        /// </summary>
+        public static short BuffToShort(byte[] buff, int index, bool LSB)
+        {
+            int num;
+            if (LSB)
+            {
+                num = (int) buff[index];
+                num |= (int) buff[index + 1] << 8;
+            }
+            else
+            {
+                num = (int) buff[index] << 8;
+                num |= (int) buff[index + 1];
+            }
+            return (short) num;
+        }
+
+        public static void IntToBuff(byte[] buff, int index, int Value)
+        {
+            FentetorMath.IntToBuff(buff, index, Value, true);
+        }
+
+        /// <summary>
+        /// Masks go through long so the top byte mask 0xFF000000 is not a negative int; a negative
+        /// Value still writes its two's-complement bytes.
+        /// </summary>
+        public static void IntToBuff(byte[] buff, int index, int Value, bool LSB)
+        {
+            if (LSB)
+            {
+                buff[index] = (byte) ((uint) Value & (uint) byte.MaxValue);
+                buff[index + 1] = (byte) (((long) Value & 65280L) >> 8);
+                buff[index + 2] = (byte) (((long) Value & 16711680L) >> 16);
+                buff[index + 3] = (byte) ((ulong) (((long) Value & 4278190080L) >> 24));
+            }
+            else
+            {
+                buff[index + 3] = (byte) ((uint) Value & (uint) byte.MaxValue);
+                buff[index + 2] = (byte) (((long) Value & 65280L) >> 8);
+                buff[index + 1] = (byte) (((long) Value & 16711680L) >> 16);
+                buff[index] = (byte) ((ulong) (((long) Value & 4278190080L) >> 24));
+            }
+        }
+
+        public static void UintToBuff(byte[] buff, int index, uint Value, bool LSB)
+        {
+            if (LSB)
+            {
+                buff[index] = (byte) (255UL & (ulong) Value);
+                buff[index + 1] = (byte) (((long) Value & 65280L) >> 8);
+                buff[index + 2] = (byte) (((long) Value & 16711680L) >> 16);
+                buff[index + 3] = (byte) ((ulong) (((long) Value & 4278190080L) >> 24));
+            }
+            else
+            {
+                buff[index + 3] = (byte) (255UL & (ulong) Value);
+                buff[index + 2] = (byte) (((long) Value & 65280L) >> 8);
+                buff[index + 1] = (byte) (((long) Value & 16711680L) >> 16);
+                buff[index] = (byte) ((ulong) (((long) Value & 4278190080L) >> 24));
+            }
+        }
+
+        public static void ShortToBuff(byte[] buff, int index, short Value)
+        {
+            FentetorMath.ShortToBuff(buff, index, Value, true);
+        }
+
+        public static void ShortToBuff(byte[] buff, int index, short Value, bool LSB)
+        {
+            if (LSB)
+            {
+                buff[index] = (byte) ((uint) Value & (uint) byte.MaxValue);
+                buff[index + 1] = (byte) (((long) Value & 65280L) >> 8);
+            }
+            else
+            {
+                buff[index + 1] = (byte) ((uint) Value & (uint) byte.MaxValue);
+                buff[index] = (byte) (((long) Value & 65280L) >> 8);
+            }
+        }
+    }
+}

@@ -1,0 +1,223 @@
+namespace Fentetor.Common
+{
+    public static class FentetorStrings
+    {
+        /// <summary>
+        /// Appends a '\0' char after each character. Null str throws.
+        /// </summary>
+        public static string ToUniCode(string str)
+        {
+            string text = "";
+            for (int i = 0; i < str.Length; i++)
+            {
+                text = string.Concat(new object[]
+                {
+                    text,
+                    str[i],
+                    '\0'
+                });
+            }
+            return text;
+        }
+
+        /// <summary>
+        /// Scales j by 10^DecimalPlaces and truncates toward zero (no rounding). Example: 3.14159
+        /// with 2 places gives 314, printed "3.14". Values above int range overflow the cast.
+        /// </summary>
+        public static string FloatToString(float j, int DecimalPlaces)
+        {
+            string text = "";
+            bool flag = j < 0f;
+            for (int i = 0; i < DecimalPlaces; i++)
+            {
+                j *= 10f;
+            }
+            int num = (int) j;
+            if (flag)
+            {
+                text = "-";
+                num = -num;
+            }
+            // Scaled value 10 returns "10" without the decimal point, so 1.0 with 1 place prints
+            // "10", not "1.0".
+            if (num == 10)
+            {
+                return text + "10";
+            }
+            // Any value that truncates to 0 prints as "0" (or "-0" for small negatives), without
+            // decimal places.
+            if (num == 0)
+            {
+                return text + "0";
+            }
+            // Drops the "-" set above; the sign is added back at the end.
+            text = "";
+            int index = 0;
+            do
+            {
+                if (index == DecimalPlaces)
+                {
+                    text = "." + text;
+                }
+                int digit = num % 10;
+                text = (char) (48 + digit) + text;
+                num /= 10;
+                index++;
+            }
+            while (num != 0);
+            // When all digits are fractional, a leading "0." is added. Example: 0.05 with 2 places
+            // gives 5, printed "0.5", since leading fractional zeros are not padded.
+            if (index == DecimalPlaces)
+            {
+                text = "0." + text;
+            }
+            if (flag)
+            {
+                text = "-" + text;
+            }
+            return text;
+        }
+
+        /// <summary>
+        /// Same algorithm and edge cases as FloatToString, with double scaling.
+        /// </summary>
+        public static string DoubleToString(double j, int DecimalPlaces)
+        {
+            string text = "";
+            bool flag = j < 0.0;
+            for (int i = 0; i < DecimalPlaces; i++)
+            {
+                j *= 10.0;
+            }
+            int num = (int) j;
+            if (flag)
+            {
+                text = "-";
+                num = -num;
+            }
+            if (num == 10)
+            {
+                return text + "10";
+            }
+            if (num == 0)
+            {
+                return text + "0";
+            }
+            text = "";
+            int index = 0;
+            do
+            {
+                if (index == DecimalPlaces)
+                {
+                    text = "." + text;
+                }
+                int digit = num % 10;
+                text = (char) (48 + digit) + text;
+                num /= 10;
+                index++;
+            }
+            while (num != 0);
+            if (index == DecimalPlaces)
+            {
+                text = "0." + text;
+            }
+            if (flag)
+            {
+                text = "-" + text;
+            }
+            return text;
+        }
+
+        /// <summary>
+        /// int.MinValue cannot be negated and stays negative, producing wrong digits.
+        /// </summary>
+        public static string IntToString(int i)
+        {
+            string text = "";
+            bool flag = i < 0;
+            if (flag)
+            {
+                text = "-";
+                i = -i;
+            }
+            if (i == 10)
+            {
+                return text + "10";
+            }
+            if (i == 0)
+            {
+                return "0";
+            }
+            text = "";
+            do
+            {
+                int digit = i % 10;
+                text = (char) (48 + digit) + text;
+                i /= 10;
+            }
+            while (i != 0);
+            if (flag)
+            {
+                text = "-" + text;
+            }
+            return text;
+        }
+
+        /// <summary>
+        /// Invalid characters set the result to false but parsing continues, so result still holds
+        /// a partial value. An empty string throws inside the try and returns false.
+        /// </summary>
+        public static bool TryParseFloat(string s, out float result)
+        {
+            bool flag = true;
+            bool flag2 = false;
+            int num = 0;
+            int num2 = 0;
+            result = 0f;
+            try
+            {
+                if (s[0] == '-')
+                {
+                    flag2 = true;
+                    num2 = 1;
+                }
+
+                for (int i = num2; i < s.Length; i++)
+                {
+                    // num becomes 1 at the first '.', then grows by 10 per digit after it, so
+                    // dividing by num places the decimal point. Example: "12.34" gives 1234 / 100.
+                    // A second '.' is treated as an invalid character.
+                    if (s[i] == '.' && num == 0)
+                    {
+                        num = 1;
+                    }
+                    else if (s[i] < '0' || s[i] > '9')
+                    {
+                        flag = false;
+                    }
+                    else
+                    {
+                        result *= 10f;
+                        num *= 10;
+                        result += (float)(s[i] - '0');
+                    }
+                }
+
+                if (num != 0)
+                {
+                    result = result / (float)num;
+                }
+
+                if (flag2)
+                {
+                    result *= -1f;
+                }
+            }
+            catch
+            {
+                flag = false;
+            }
+            return flag;
+        }
+    }
+}

@@ -1,0 +1,50 @@
+namespace Fentetor.Common
+{
+    /// <summary>
+    /// Angle is in radians; conversions use the FentetorMath series approximations, so results hold
+    /// only for small angles and radii.
+    /// </summary>
+    public class PolarCoordinate
+    {
+        public PolarCoordinate()
+        {
+            this.radius = 0f;
+            this.radians = 0f;
+        }
+
+        public PolarCoordinate(float Radius, float Radians)
+        {
+            this.radius = Radius;
+            this.radians = Radians;
+        }
+
+        public CartesianCoordinate ToCartesian()
+        {
+            return new CartesianCoordinate(this.radius * FentetorMath.cos(this.radians), this.radius * FentetorMath.sin(this.radians));
+        }
+        public void FromCartesian(float x, float y)
+        {
+            // FentetorMath.sqrt returns -1 when x*x + y*y exceeds 900, so radius is -1 for points
+            // farther than 30 units.
+            this.radius = FentetorMath.sqrt(x * x + y * y);
+            // Avoids dividing by zero; a point on the y axis gets +/-PI/2 once the sign of y is
+            // applied below.
+            if (x == 0f)
+            {
+                this.radians = 1.570795f;
+            }
+            else
+            {
+                // Taking abs of arctan folds every point into 0..PI/2, then the sign of y is
+                // restored; points with x < 0 do not get an angle beyond PI/2.
+                this.radians = FentetorMath.abs(FentetorMath.arctan(y / x));
+            }
+            if (y < 0f)
+            {
+                this.radians = -this.radians;
+            }
+        }
+        public float radius;
+        public float radians;
+    }
+}

@@ -1,0 +1,75 @@
+using System;
+
+namespace Fentetor.Drivers
+{
+
+    
+    
+    
+    /// <summary>
+    /// Start, Refresh and Stop are abstract, so each platform driver supplies the real watchdog
+    /// behaviour.
+    /// </summary>
+    public abstract class WatchDog
+    {
+        /// <summary>
+        /// The watchdog action when the set time expires
+        /// </summary>
+        public  enum WatchDogAction : uint
+        {
+            /// <summary>
+            /// No automatic action take place.
+            /// </summary>
+            NoDefaultAction = 0x00,
+            
+            /// <summary>
+            /// The kernel kills the process associated to the watchdog.
+            /// </summary>
+            KillProcess = 0x01,
+
+            /// <summary>
+            /// The system (device) with the device kernel.
+            /// </summary>
+            ResetDevice = 0x02,
+
+        }
+
+        /// <summary>
+        /// Minus one is used as the "no handle" marker for the watchdog handle below.
+        /// </summary>
+        private const int INVALID_HANDLE_VALUE = -1;
+        private const int RESERVED = 0;
+        private const int TIME_TO_WAIT = 0;
+        private const int HAL_REBOOT_PARAM = 0;
+        private const int FLAGS = 0;
+        /// <summary>
+        /// Both branches build the same value, so the handle begins as minus one on 32-bit and
+        /// 64-bit processes alike.
+        /// </summary>
+        private IntPtr hWD = IntPtr.Size == 8 ? new IntPtr(INVALID_HANDLE_VALUE) : new IntPtr(INVALID_HANDLE_VALUE);
+
+       
+
+
+
+        /// <summary>
+        /// Starts the watchdog- the <see cref="WatchDogAction"/> will take place when the set time expires after the watchdog's start
+        /// or refresh operation.
+        /// </summary>
+        /// <returns>True on success, False otherwise</returns>
+       
+        public abstract bool Start();
+
+        /// <summary>
+        /// Refreshes the watchdog.The watchdog default action will take place when the set time expires
+        /// </summary>
+        /// <returns>True on success, False otherwise</returns>
+        public abstract bool Refresh();
+
+        /// <summary>
+        /// Stops the watchdog automatic action
+        /// </summary>
+        /// <returns>True on Success, False otherwise</returns>
+        public abstract bool Stop();
+    }
+}
