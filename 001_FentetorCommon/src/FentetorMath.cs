@@ -127,9 +127,8 @@ namespace Fentetor.Common
         }
 
         /// <summary>
-        /// For |r| &gt;= 1 uses arctan(r) = PI/2 - arctan(1/r), keeping the series argument within
-        /// 1. Example: r = 2 uses 1/r = 0.5. The identity holds only for positive r; negative r
-        /// below -1 gives a value off by PI.
+        /// For |r| &gt;= 1 uses arctan(r) = +/-PI/2 - arctan(1/r), with the sign of r, keeping the
+        /// series argument within 1. Example: r = 2 uses 1/r = 0.5.
         /// </summary>
         public static float arctan(float r)
         {
@@ -150,7 +149,7 @@ namespace Fentetor.Common
             float num7 = r - num2 / 3f + num3 / 5f - num4 / 7f + num5 / 9f - num6 / 11f;
             if (flag)
             {
-                num7 = 1.570795f - num7;
+                num7 = (r < 0f ? -1.570795f : 1.570795f) - num7;
             }
             return num7;
         }

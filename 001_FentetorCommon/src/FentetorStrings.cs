@@ -38,12 +38,6 @@ namespace Fentetor.Common
                 text = "-";
                 num = -num;
             }
-            // Scaled value 10 returns "10" without the decimal point, so 1.0 with 1 place prints
-            // "10", not "1.0".
-            if (num == 10)
-            {
-                return text + "10";
-            }
             // Any value that truncates to 0 prints as "0" (or "-0" for small negatives), without
             // decimal places.
             if (num == 0)
@@ -64,9 +58,9 @@ namespace Fentetor.Common
                 num /= 10;
                 index++;
             }
-            while (num != 0);
-            // When all digits are fractional, a leading "0." is added. Example: 0.05 with 2 places
-            // gives 5, printed "0.5", since leading fractional zeros are not padded.
+            while (num != 0 || index < DecimalPlaces);
+            // The fractional digits are padded with leading zeros; when all digits are fractional,
+            // a leading "0." is added. Example: 0.05 with 2 places gives 5, printed "0.05".
             if (index == DecimalPlaces)
             {
                 text = "0." + text;
@@ -95,10 +89,6 @@ namespace Fentetor.Common
                 text = "-";
                 num = -num;
             }
-            if (num == 10)
-            {
-                return text + "10";
-            }
             if (num == 0)
             {
                 return text + "0";
@@ -116,7 +106,7 @@ namespace Fentetor.Common
                 num /= 10;
                 index++;
             }
-            while (num != 0);
+            while (num != 0 || index < DecimalPlaces);
             if (index == DecimalPlaces)
             {
                 text = "0." + text;
