@@ -14,7 +14,7 @@ namespace Fentetor.ZigBee
         {
             // Source route frames only exist in API mode. Transparent mode carries raw serial
             // data.
-            if (OperationMode == OperationModeEnum.TransparentMode)
+            if (OperationMode == OperationModeEnum.Transparent)
             {
                 throw new NotSupportedException("CreateSourceRoute. This method is only supported in API operation mode.");
             }
@@ -386,7 +386,7 @@ namespace Fentetor.ZigBee
         {
             // Every overload routes the same way: transparent mode uses the text command, API mode
             // uses a local or remote request depending on XDMRemoteATCmdEnable.
-            if (OperationMode == OperationModeEnum.TransparentMode)
+            if (OperationMode == OperationModeEnum.Transparent)
             {
                 return TransparentATCommand(Command, new byte[0]);
             }
@@ -401,7 +401,7 @@ namespace Fentetor.ZigBee
 
         private ATCmdRsp ATCommand(string Command, byte[] Parameter)
         {
-            if (OperationMode == OperationModeEnum.TransparentMode)
+            if (OperationMode == OperationModeEnum.Transparent)
             {
                 return TransparentATCommand(Command, Parameter);
             }
@@ -416,7 +416,7 @@ namespace Fentetor.ZigBee
 
         private ATCmdRsp ATCommand(string Command, string Parameter)
         {
-            if (OperationMode == OperationModeEnum.TransparentMode)
+            if (OperationMode == OperationModeEnum.Transparent)
             {
                 return TransparentATCommand(Command, Parameter);
             }
@@ -436,7 +436,7 @@ namespace Fentetor.ZigBee
             byte[] CmdParameter = new byte[1];
             CmdParameter[0] = Parameter;
 
-            if (OperationMode == OperationModeEnum.TransparentMode)
+            if (OperationMode == OperationModeEnum.Transparent)
             {
                 return TransparentATCommand(Command, CmdParameter);
             }
@@ -451,7 +451,7 @@ namespace Fentetor.ZigBee
 
         private ATCmdRsp ATCommand(string Command, ushort Parameter)
         {
-            if (OperationMode == OperationModeEnum.TransparentMode)
+            if (OperationMode == OperationModeEnum.Transparent)
             {
                 return TransparentATCommand(Command, XDMHelperMethods.UshortToByte(Parameter));
             }
@@ -466,7 +466,7 @@ namespace Fentetor.ZigBee
 
         private ATCmdRsp ATCommand(string Command, uint Parameter)
         {
-            if (OperationMode == OperationModeEnum.TransparentMode)
+            if (OperationMode == OperationModeEnum.Transparent)
             {
                 return TransparentATCommand(Command, XDMHelperMethods.UintToByte(Parameter));
             }
@@ -653,7 +653,7 @@ namespace Fentetor.ZigBee
             }
             else
             {
-                FrameData[0] = (byte)FrameTypeEnum.AT_Cmd_QReq;
+                FrameData[0] = (byte)FrameTypeEnum.AT_Cmd_Queue_Req;
             }
 
             // The random frame ID is drawn from 1 to 255, never 0, so a response is always
@@ -862,7 +862,7 @@ namespace Fentetor.ZigBee
         {
             byte[] FrameData = new byte[20 + RFData.Length];
 
-            FrameData[0] = (byte)FrameTypeEnum.Explicit_Addr_Req;
+            FrameData[0] = (byte)FrameTypeEnum.Explicit_Tx_Req;
 
             // Same rule as APITransmit: the 0xFFFF / 0xFFFE destination is sent with frame ID zero
             // and gets no status frame.

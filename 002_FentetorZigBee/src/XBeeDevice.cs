@@ -652,13 +652,13 @@ namespace Fentetor.ZigBee
         }
 
         /// <summary>
-        /// Returns the locally held endpoint with no radio traffic. The Transparenet check reads
+        /// Returns the locally held endpoint with no radio traffic. The Transparent check reads
         /// the manager's mode at each call, so the same object can answer or throw depending on the
         /// manager's current mode.
         /// </summary>
         public byte SourceEndpoint()
         {
-            if (XDXBeeDeviceManager.OperationMode == OperationModeEnum.Transparenet)
+            if (XDXBeeDeviceManager.OperationMode == XBeeSerialPort.OperationModeEnum.Transparent)
             {
                 throw new NotSupportedException("SourceEndpoint. Invalid command. This command is only supported in API operation mode.");
             }
@@ -672,7 +672,7 @@ namespace Fentetor.ZigBee
         /// </summary>
         public bool SourceEndpoint(byte Endpoint)
         {
-            if (XDXBeeDeviceManager.OperationMode == OperationModeEnum.Transparenet)
+            if (XDXBeeDeviceManager.OperationMode == XBeeSerialPort.OperationModeEnum.Transparent)
             {
                 throw new NotSupportedException("SourceEndpoint. Invalid command. This command is only supported in API operation mode.");
             }
@@ -687,7 +687,7 @@ namespace Fentetor.ZigBee
         /// </summary>
         public byte DestinationEndpoint()
         {
-            if (XDXBeeDeviceManager.OperationMode == OperationModeEnum.Transparenet)
+            if (XDXBeeDeviceManager.OperationMode == XBeeSerialPort.OperationModeEnum.Transparent)
             {
                 throw new NotSupportedException("DestinationEndpoint. Invalid command. This command is only supported in API operation mode.");
             }
@@ -701,7 +701,7 @@ namespace Fentetor.ZigBee
         /// </summary>
         public bool DestinationEndpoint(byte Endpoint)
         {
-            if (XDXBeeDeviceManager.OperationMode == OperationModeEnum.Transparenet)
+            if (XDXBeeDeviceManager.OperationMode == XBeeSerialPort.OperationModeEnum.Transparent)
             {
                 throw new NotSupportedException("DestinationEndpoint. Invalid command. This command is only supported in API operation mode.");
             }
@@ -712,11 +712,11 @@ namespace Fentetor.ZigBee
         }
 
         /// <summary>
-        /// Local read of the cluster used by Transmit, refused in Transparenet mode.
+        /// Local read of the cluster used by Transmit, refused in Transparent mode.
         /// </summary>
         public ushort ClusterIdentifier()
         {
-            if (XDXBeeDeviceManager.OperationMode == OperationModeEnum.Transparenet)
+            if (XDXBeeDeviceManager.OperationMode == XBeeSerialPort.OperationModeEnum.Transparent)
             {
                 throw new NotSupportedException("ClusterIdentifier. Invalid command. This command is only supported in API operation mode.");
             }
@@ -730,7 +730,7 @@ namespace Fentetor.ZigBee
         /// </summary>
         public bool ClusterIdentifier(ushort Identifier)
         {
-            if (XDXBeeDeviceManager.OperationMode == OperationModeEnum.Transparenet)
+            if (XDXBeeDeviceManager.OperationMode == XBeeSerialPort.OperationModeEnum.Transparent)
             {
                 throw new NotSupportedException("ClusterIdentifier. Invalid command. This command is only supported in API operation mode.");
             }
@@ -742,12 +742,12 @@ namespace Fentetor.ZigBee
 
         /// <summary>
         /// Reads the local value only; no radio traffic. The operation-mode check runs first, so a
-        /// Transparenet manager reports the mode message even on ZNet firmware. Transmit still
+        /// Transparent manager reports the mode message even on ZNet firmware. Transmit still
         /// copies XDProfileId into the manager whatever the firmware.
         /// </summary>
         public ushort ProfileIdentifier()
         {
-            if (XDXBeeDeviceManager.OperationMode == OperationModeEnum.Transparenet)
+            if (XDXBeeDeviceManager.OperationMode == XBeeSerialPort.OperationModeEnum.Transparent)
             {
                 throw new NotSupportedException("ProfileIdentifier. Invalid command. This command is only supported in API operation mode.");
             }
@@ -768,7 +768,7 @@ namespace Fentetor.ZigBee
         /// </summary>
         public bool ProfileIdentifier(ushort Identifier)
         {
-            if (XDXBeeDeviceManager.OperationMode == OperationModeEnum.Transparenet)
+            if (XDXBeeDeviceManager.OperationMode == XBeeSerialPort.OperationModeEnum.Transparent)
             {
                 throw new NotSupportedException("ProfileIdentifier. Invalid command. This command is only supported in API operation mode.");
             }

@@ -169,7 +169,7 @@ namespace Fentetor.ZigBee
                             StatusRspEnum Status_Rsp = (StatusRspEnum)NDResponses.ReadByte();
 
                             // If an Error was found
-                            if (Status_Rsp != StatusRspEnum.OK)
+                            if (Status_Rsp != StatusRspEnum.Ok)
                             {
                                 throw new Exception("NodeDiscover. " + Status_Rsp.ToString());
                             }
@@ -261,7 +261,7 @@ namespace Fentetor.ZigBee
                 }
                 // In transparent mode the reply is plain ASCII text split by <CR>. In API mode it
                 // is binary frames, parsed like the remote case.
-                if (OperationMode == XBeeModuleOperatingMode.TransparentMode)
+                if (OperationMode == OperationModeEnum.Transparent)
                 {
                     byte[] ND_Cmd = new byte[5];
                     byte[] NDResponses;
@@ -272,7 +272,7 @@ namespace Fentetor.ZigBee
                     System.Array.Copy(Encoding.ASCII.GetBytes("ATND"), ND_Cmd, 4);
                     // ATND is sent with a trailing <CR>, which the module needs to run a command
                     // typed in command mode.
-                    ND_Cmd[4] = ((byte)SpecialBytesEnum.CarriageReturn);
+                    ND_Cmd[4] = (CR);
 
                     // Enter AT Command State Machine
                     if (ATCommandMode == false)
@@ -306,7 +306,7 @@ namespace Fentetor.ZigBee
                             // The whole reply is collected, but only received units whose first
                             // byte is <CR> add to the count. The node count is derived from those
                             // <CR> units.
-                            if (XBeeRspFrame[0] == (byte)SpecialBytesEnum.CarriageReturn)       // We need to count the number of <CR> received
+                            if (XBeeRspFrame[0] == CR)       // We need to count the number of <CR> received
                             {
                                 NumberNodes += 1;
                             }
@@ -356,7 +356,7 @@ namespace Fentetor.ZigBee
                             byte idbyte = (byte)tm.ReadByte();
                             // The identifier runs up to the next <CR>. An empty identifier is a
                             // bare <CR> and gives an empty string.
-                            while (idbyte != (byte)SpecialBytesEnum.CarriageReturn)
+                            while (idbyte != CR)
                             { idt.WriteByte(idbyte); idbyte = (byte)tm.ReadByte(); };
                             NodesDiscovered[NodeCounter].Identifier = XDMEncoding.GetString(idt.ToArray(), 0, (int)idt.Length);
                             
@@ -390,7 +390,7 @@ namespace Fentetor.ZigBee
 
                             // Device Type Identifier
                             byte MIdByte = (byte)tm.ReadByte();       // This status is related with the last field. 
-                            if (MIdByte != (byte)SpecialBytesEnum.CarriageReturn)
+                            if (MIdByte != CR)
                             {
                                 byte[] DId = new byte[9];
                                 // Stepping back is needed because the byte just read is the first
@@ -492,7 +492,7 @@ namespace Fentetor.ZigBee
                                 // Command Status
                                 StatusRspEnum Status_Rsp = (StatusRspEnum)NDResponses.ReadByte();
                                 // Any status other than OK aborts the whole discovery.
-                                if ((byte)Status_Rsp != (byte)StatusRspEnum.OK)
+                                if ((byte)Status_Rsp != (byte)StatusRspEnum.Ok)
                                 {
                                     throw new Exception("NodeDiscover. Error.");
                                 }
@@ -599,12 +599,12 @@ namespace Fentetor.ZigBee
                 // 7200.
                 XDMTimeout = (int)(NodeDiscoveryT * 1.2);
                 ATCmdRsp ret = ATCommand("DN", Identifier);
-                if (ret.CmdStatus == StatusRspEnum.OK)
+                if (ret.CmdStatus == StatusRspEnum.Ok)
                 {
                     XDMTimeout = BackupTimeout;
                     // In transparent mode DN sets the module's own destination and returns no
                     // data, so only in API mode are the addresses copied back into this class.
-                    if (OperationMode != XBeeModuleOperatingMode.TransparentMode)   // Only makes sence to get the address if we are sending AT
+                    if (OperationMode != OperationModeEnum.Transparent)   // Only makes sence to get the address if we are sending AT
                     {
                         bool Success;
                         byte[] NwkAddr = new byte[2];                                   // Network Address
@@ -678,7 +678,7 @@ namespace Fentetor.ZigBee
                 throw new System.Exception("ScanChannels. " + e.Message);
             }
 
-            if (ret.CmdStatus == StatusRspEnum.OK)
+            if (ret.CmdStatus == StatusRspEnum.Ok)
             {
                 return XDMHelperMethods.ByteToUshort(ret.CmdData);
             }
@@ -717,7 +717,7 @@ namespace Fentetor.ZigBee
             }
 
             // Invalid_Parameter throws, while any other non-OK status only returns false.
-            if (ret.CmdStatus == StatusRspEnum.OK)
+            if (ret.CmdStatus == StatusRspEnum.Ok)
             {
                 return true;
             }
@@ -755,7 +755,7 @@ namespace Fentetor.ZigBee
                 throw new System.Exception("ScanDuration. " + e.Message);
             }
 
-            if (ret.CmdStatus == StatusRspEnum.OK)
+            if (ret.CmdStatus == StatusRspEnum.Ok)
             {
                 // The raw byte is cast without a check, so a value the module returns outside
                 // ScanTimesEnum passes through as an undefined enum value.
@@ -799,7 +799,7 @@ namespace Fentetor.ZigBee
                     throw new System.Exception("ScanDuration. " + e.Message);
                 }
 
-                if (ret.CmdStatus == StatusRspEnum.OK)
+                if (ret.CmdStatus == StatusRspEnum.Ok)
                 {
                     return true;
                 }
@@ -839,7 +839,7 @@ namespace Fentetor.ZigBee
                 throw new System.Exception("ZigBeeStackProfile. " + e.Message);
             }
 
-            if (ret.CmdStatus == StatusRspEnum.OK)
+            if (ret.CmdStatus == StatusRspEnum.Ok)
             {
                 // The raw profile byte is returned without checking its range.
                 return ret.CmdData[0];
@@ -883,7 +883,7 @@ namespace Fentetor.ZigBee
 
             // Setter status mapping: OK gives true, Invalid_Command gives NotSupportedException,
             // Invalid_Parameter gives Exception, and anything else gives false.
-            if (ret.CmdStatus == StatusRspEnum.OK)
+            if (ret.CmdStatus == StatusRspEnum.Ok)
             {
                 return true;
             }
@@ -926,7 +926,7 @@ namespace Fentetor.ZigBee
                 throw new System.Exception("NodeJoinTime. " + e.Message);
             }
 
-            if (ret.CmdStatus == StatusRspEnum.OK)
+            if (ret.CmdStatus == StatusRspEnum.Ok)
             {
                 // The raw byte is returned as is. The limit in the summary is not checked here.
                 return ret.CmdData[0];
@@ -968,7 +968,7 @@ namespace Fentetor.ZigBee
                 throw new System.Exception("NodeJoinTime. " + e.Message);
             }
 
-            if (ret.CmdStatus == StatusRspEnum.OK)
+            if (ret.CmdStatus == StatusRspEnum.Ok)
             {
                 return true;
             }
@@ -1010,7 +1010,7 @@ namespace Fentetor.ZigBee
                 throw new System.Exception("ChannelVerification. " + e.Message);
             }
 
-            if (ret.CmdStatus == StatusRspEnum.OK)
+            if (ret.CmdStatus == StatusRspEnum.Ok)
             {
                 // Any non-zero byte reads as enabled, not just 1.
                 if (ret.CmdData[0] == 0)
@@ -1068,7 +1068,7 @@ namespace Fentetor.ZigBee
                 throw new System.Exception("ChannelVerification. " + e.Message);
             }
 
-            if (ret.CmdStatus == StatusRspEnum.OK)
+            if (ret.CmdStatus == StatusRspEnum.Ok)
             {
                 return true;
             }
@@ -1110,7 +1110,7 @@ namespace Fentetor.ZigBee
                 throw new System.Exception("JoinNotification. " + e.Message);
             }
 
-            if (ret.CmdStatus == StatusRspEnum.OK)
+            if (ret.CmdStatus == StatusRspEnum.Ok)
             {
                 // Any non-zero byte reads as enabled.
                 if (ret.CmdData[0] == 0)
@@ -1168,7 +1168,7 @@ namespace Fentetor.ZigBee
                 throw new System.Exception("JoinNotification. " + e.Message);
             }
 
-            if (ret.CmdStatus == StatusRspEnum.OK)
+            if (ret.CmdStatus == StatusRspEnum.Ok)
             {
                 return true;
             }
@@ -1207,7 +1207,7 @@ namespace Fentetor.ZigBee
                 throw new System.Exception("AggregateRoutingNotification. " + e.Message);
             }
 
-            if (ret.CmdStatus == StatusRspEnum.OK)
+            if (ret.CmdStatus == StatusRspEnum.Ok)
             {
                 return ret.CmdData[0];
             }
@@ -1247,7 +1247,7 @@ namespace Fentetor.ZigBee
                 throw new System.Exception("AggregateRoutingNotification. " + e.Message);
             }
 
-            if (ret.CmdStatus == StatusRspEnum.OK)
+            if (ret.CmdStatus == StatusRspEnum.Ok)
             {
                 return true;
             }
@@ -1285,7 +1285,7 @@ namespace Fentetor.ZigBee
                 throw new System.Exception("AssociationIndication. " + e.Message);
             }
 
-            if (ret.CmdStatus == StatusRspEnum.OK)
+            if (ret.CmdStatus == StatusRspEnum.Ok)
             {
                 // The raw status byte is cast to the enum without a check.
                 return (AssociationIndicationsEnum)ret.CmdData[0];
@@ -1324,7 +1324,7 @@ namespace Fentetor.ZigBee
                 throw new System.Exception("EncryptionEnable. " + e.Message);
             }
 
-            if (ret.CmdStatus == StatusRspEnum.OK)
+            if (ret.CmdStatus == StatusRspEnum.Ok)
             {
                 // Any non-zero byte means encryption is on.
                 if (ret.CmdData[0] == 0)
@@ -1378,7 +1378,7 @@ namespace Fentetor.ZigBee
                 throw new System.Exception("EncryptionEnable. " + e.Message);
             }
 
-            if (ret.CmdStatus == StatusRspEnum.OK)
+            if (ret.CmdStatus == StatusRspEnum.Ok)
             {
                 return true;
             }
@@ -1415,7 +1415,7 @@ namespace Fentetor.ZigBee
                 throw new System.Exception("EncryptionOptions. " + e.Message);
             }
 
-            if (ret.CmdStatus == StatusRspEnum.OK)
+            if (ret.CmdStatus == StatusRspEnum.Ok)
             {
                 // The raw bitfield is returned. Each bit stands for one flag, as in
                 // EncryptionOptionsEnum.
@@ -1453,7 +1453,7 @@ namespace Fentetor.ZigBee
                 throw new System.Exception("EncryptionOptions. " + e.Message);
             }
 
-            if (ret.CmdStatus == StatusRspEnum.OK)
+            if (ret.CmdStatus == StatusRspEnum.Ok)
             {
                 return true;
             }
@@ -1493,7 +1493,7 @@ namespace Fentetor.ZigBee
                 throw new System.Exception("NetworkEncryptionKey. " + e.Message);
             }
 
-            if (ret.CmdStatus == StatusRspEnum.OK)
+            if (ret.CmdStatus == StatusRspEnum.Ok)
             {
                 return true;
             }
@@ -1541,7 +1541,7 @@ namespace Fentetor.ZigBee
                 throw new System.Exception("LinkKey. " + e.Message);
             }
 
-            if (ret.CmdStatus == StatusRspEnum.OK)
+            if (ret.CmdStatus == StatusRspEnum.Ok)
             {
                 return true;
             }
@@ -1587,7 +1587,7 @@ namespace Fentetor.ZigBee
                 throw new System.Exception("PowerLevel. " + e.Message);
             }
 
-            if (ret.CmdStatus == StatusRspEnum.OK)
+            if (ret.CmdStatus == StatusRspEnum.Ok)
             {
                 // The raw level byte is returned without a range check.
                 return ret.CmdData[0];
@@ -1633,7 +1633,7 @@ namespace Fentetor.ZigBee
                 throw new System.Exception("PowerLevel. " + e.Message);
             }
 
-            if (ret.CmdStatus == StatusRspEnum.OK)
+            if (ret.CmdStatus == StatusRspEnum.Ok)
             {
                 return true;
             }
@@ -1674,7 +1674,7 @@ namespace Fentetor.ZigBee
                 throw new System.Exception("PowerMode. " + e.Message);
             }
 
-            if (ret.CmdStatus == StatusRspEnum.OK)
+            if (ret.CmdStatus == StatusRspEnum.Ok)
             {
                 // Any non-zero byte reads as boost mode on.
                 if (ret.CmdData[0] == 0)
@@ -1731,7 +1731,7 @@ namespace Fentetor.ZigBee
                 throw new System.Exception("PowerMode. " + e.Message);
             }
 
-            if (ret.CmdStatus == StatusRspEnum.OK)
+            if (ret.CmdStatus == StatusRspEnum.Ok)
             {
                 return true;
             }
@@ -1767,7 +1767,7 @@ namespace Fentetor.ZigBee
                 throw new System.Exception("ClearSignalStrength. " + e.Message);
             }
 
-            if (ret.CmdStatus == StatusRspEnum.OK)
+            if (ret.CmdStatus == StatusRspEnum.Ok)
             {
                 return true;
             }
@@ -1801,7 +1801,7 @@ namespace Fentetor.ZigBee
                 throw new System.Exception("ReceivedSignalStrength. " + e.Message);
             }
 
-            if (ret.CmdStatus == StatusRspEnum.OK)
+            if (ret.CmdStatus == StatusRspEnum.Ok)
             {
                 // The byte is returned unsigned, as the module reports it.
                 return ret.CmdData[0];

@@ -52,7 +52,7 @@ namespace Fentetor.ZigBee
             
             // Any status other than OK is thrown with the status name in the message, not
             // returned.
-            if (AtRsp.CmdStatus == StatusRspEnum.OK)
+            if (AtRsp.CmdStatus == StatusRspEnum.Ok)
             {
                 // The cached OperationMode changes only when the reply came from the local device.
                 // A reply to a remote AT command describes another node and must not change how
@@ -119,7 +119,7 @@ namespace Fentetor.ZigBee
             
             // OperationMode is updated only after the device reports OK, so a rejected or failed
             // command leaves the session state untouched.
-            if (AtRsp.CmdStatus == StatusRspEnum.OK)
+            if (AtRsp.CmdStatus == StatusRspEnum.Ok)
             {
                 // As in the getter, only a local reply may change this session's framing mode.
                 // Setting Disabled leaves OperationMode as it was.
@@ -173,7 +173,7 @@ namespace Fentetor.ZigBee
 
             // The option is read from the first data byte only. Zero means disabled and any
             // nonzero value is treated as enabled.
-            if (AtRsp.CmdStatus == StatusRspEnum.OK)
+            if (AtRsp.CmdStatus == StatusRspEnum.Ok)
                 if (AtRsp.CmdData[0] == 0)
                 {
                     // The cached XDMAPIOptions mirrors the local device only. It is left alone
@@ -235,7 +235,7 @@ namespace Fentetor.ZigBee
             
             // XDMAPIOptions is updated only on OK, so the cache never records a value the device
             // refused.
-            if (AtRsp.CmdStatus == StatusRspEnum.OK)
+            if (AtRsp.CmdStatus == StatusRspEnum.Ok)
             {
                 if (XDMRemoteATCmdEnable == false)
                     XDMAPIOptions = Enable;
@@ -280,7 +280,7 @@ namespace Fentetor.ZigBee
 
             // The value is taken from the last data byte. A reply of one byte or of several gives
             // the same low-order byte, e.g. data {0x00, 0x03} yields 3.
-            if (AtRsp.CmdStatus == StatusRspEnum.OK)
+            if (AtRsp.CmdStatus == StatusRspEnum.Ok)
                 return (BaudRateEnum)AtRsp.CmdData[AtRsp.CmdData.Length - 1];
             else
                 throw new Exception("InterfaceDataRate. " + AtRsp.CmdStatus);
@@ -330,7 +330,7 @@ namespace Fentetor.ZigBee
                 throw new Exception("InterfaceDataRate. " + e.Message);
             }
             
-            if (AtRsp.CmdStatus == StatusRspEnum.OK)
+            if (AtRsp.CmdStatus == StatusRspEnum.Ok)
             {
                 // Only a change to the local device requires the host port to follow. A remote
                 // node's rate does not affect this link.
@@ -410,7 +410,7 @@ namespace Fentetor.ZigBee
             }
 
             // As with BD, the value comes from the last data byte.
-            if (AtRsp.CmdStatus == StatusRspEnum.OK)
+            if (AtRsp.CmdStatus == StatusRspEnum.Ok)
                 return (ParityEnum)AtRsp.CmdData[AtRsp.CmdData.Length - 1];
             else
                 throw new Exception("SerialParity. Error.");
@@ -451,7 +451,7 @@ namespace Fentetor.ZigBee
             
             // The host port's parity is changed only after the device confirms, so both sides
             // change together or not at all.
-            if (AtRsp.CmdStatus == StatusRspEnum.OK)
+            if (AtRsp.CmdStatus == StatusRspEnum.Ok)
             {
                 if (XDMRemoteATCmdEnable == false)
                 {
@@ -511,7 +511,7 @@ namespace Fentetor.ZigBee
                 }
                 
                 // The timeout is read from the first data byte as a count of character times.
-                if (AtRsp.CmdStatus == StatusRspEnum.OK)
+                if (AtRsp.CmdStatus == StatusRspEnum.Ok)
                     return AtRsp.CmdData[0];
                 else
                     throw new Exception("PacketizationTimeout. Error.");
@@ -552,7 +552,7 @@ namespace Fentetor.ZigBee
 
                 // A status other than OK gives false. Only exceptions from ATCommand itself are
                 // thrown.
-                if (AtRsp.CmdStatus == StatusRspEnum.OK)
+                if (AtRsp.CmdStatus == StatusRspEnum.Ok)
                     return true;
                 else
                     return false;
@@ -593,7 +593,7 @@ namespace Fentetor.ZigBee
             }
             
             // The pin function is read from the last data byte and cast without range checking.
-            if (AtRsp.CmdStatus == StatusRspEnum.OK)
+            if (AtRsp.CmdStatus == StatusRspEnum.Ok)
                 return (DIO6Enum)AtRsp.CmdData[AtRsp.CmdData.Length - 1];
             else
                 throw new Exception("DIO6Configuration. " + AtRsp.CmdStatus);
@@ -635,7 +635,7 @@ namespace Fentetor.ZigBee
             }
 
             // This setter does not touch cached session state, unlike the AP, BD and NB setters.
-            if (AtRsp.CmdStatus == StatusRspEnum.OK)
+            if (AtRsp.CmdStatus == StatusRspEnum.Ok)
                 return true;
             else
                 return false;
@@ -672,7 +672,7 @@ namespace Fentetor.ZigBee
             }
             
             // Same last-byte rule as the other pin getters.
-            if (AtRsp.CmdStatus == StatusRspEnum.OK)
+            if (AtRsp.CmdStatus == StatusRspEnum.Ok)
                 return (DIO7Enum)AtRsp.CmdData[AtRsp.CmdData.Length - 1];
             else
                 throw new Exception("DIO7Configuration. Error.");
@@ -711,7 +711,7 @@ namespace Fentetor.ZigBee
                 throw new Exception("DIO7Configuration. " + e.Message);
             }
 
-            if (AtRsp.CmdStatus == StatusRspEnum.OK)
+            if (AtRsp.CmdStatus == StatusRspEnum.Ok)
                 return true;
             else
                 return false;
@@ -745,7 +745,7 @@ namespace Fentetor.ZigBee
             // Expected layout of the IS reply: byte 0 is the sample count, bytes 1-2 the digital
             // mask, byte 3 the analog mask, bytes 4-5 the digital samples (present only when the
             // digital mask is nonzero), then two bytes per analog sample.
-            if (AtRsp.CmdStatus == StatusRspEnum.OK)
+            if (AtRsp.CmdStatus == StatusRspEnum.Ok)
             {
                 Samples XBeeSamples;
                 int Index;
@@ -826,7 +826,7 @@ namespace Fentetor.ZigBee
                 throw new Exception("XBeeSensorSample. " + e.Message);
             }
             
-            if (AtRsp.CmdStatus == StatusRspEnum.OK)
+            if (AtRsp.CmdStatus == StatusRspEnum.Ok)
                 return AtRsp.CmdData;
 
             // Invalid_Command is mapped to NotSupportedException, as for IS.
@@ -859,7 +859,7 @@ namespace Fentetor.ZigBee
             
             // The whole reply data is passed to ByteToUshort to form the sample rate in
             // milliseconds.
-            if (AtRsp.CmdStatus == StatusRspEnum.OK)
+            if (AtRsp.CmdStatus == StatusRspEnum.Ok)
                 return XDMHelperMethods.ByteToUshort(AtRsp.CmdData);
 
             if (AtRsp.CmdStatus == StatusRspEnum.Invalid_Command)
@@ -898,7 +898,7 @@ namespace Fentetor.ZigBee
 
             // OK gives true and Invalid_Command throws NotSupportedException. Any other status
             // gives false.
-            if (AtRsp.CmdStatus == StatusRspEnum.OK)
+            if (AtRsp.CmdStatus == StatusRspEnum.Ok)
                 return true;
             if (AtRsp.CmdStatus == StatusRspEnum.Invalid_Command)
                 throw new NotSupportedException("IOSampleRate. Invalid command.");
@@ -929,7 +929,7 @@ namespace Fentetor.ZigBee
 
             // The whole reply data is converted to the 16-bit mask. Each set bit marks a DIO line
             // with edge detection enabled.
-            if (AtRsp.CmdStatus == StatusRspEnum.OK)
+            if (AtRsp.CmdStatus == StatusRspEnum.Ok)
                 return XDMHelperMethods.ByteToUshort(AtRsp.CmdData);
 
             if (AtRsp.CmdStatus == StatusRspEnum.Invalid_Command)
@@ -967,7 +967,7 @@ namespace Fentetor.ZigBee
                 throw new Exception("IODigitalChangeDetection. " + e.Message);
             }
 
-            if (AtRsp.CmdStatus == StatusRspEnum.OK)
+            if (AtRsp.CmdStatus == StatusRspEnum.Ok)
                 return true;
             // Invalid_Command throws instead of returning false, so an unsupported device is told
             // apart from a refused value.
@@ -1007,7 +1007,7 @@ namespace Fentetor.ZigBee
             }
             
             // Same last-byte rule as the other pin getters.
-            if (AtRsp.CmdStatus == StatusRspEnum.OK)
+            if (AtRsp.CmdStatus == StatusRspEnum.Ok)
                 return (PWM0Enum)AtRsp.CmdData[AtRsp.CmdData.Length - 1];
             else
                 throw new Exception("PWM0Configuration. Error.");
@@ -1046,7 +1046,7 @@ namespace Fentetor.ZigBee
                 throw new Exception("PWM0Configuration. " + e.Message);
             }
             
-            if (AtRsp.CmdStatus == StatusRspEnum.OK)
+            if (AtRsp.CmdStatus == StatusRspEnum.Ok)
                 return true;
             else
                 return false;
@@ -1085,7 +1085,7 @@ namespace Fentetor.ZigBee
             }
             
             // Same last-byte rule as the other pin getters.
-            if (AtRsp.CmdStatus == StatusRspEnum.OK)
+            if (AtRsp.CmdStatus == StatusRspEnum.Ok)
                 return (AD0DIO0Enum)AtRsp.CmdData[AtRsp.CmdData.Length - 1];
             else
                 throw new Exception("AD0/DIO0Configuration. Error.");
@@ -1125,7 +1125,7 @@ namespace Fentetor.ZigBee
                 throw new Exception("AD0/DIO0Configuration. " + e.Message);
             }
             
-            if (AtRsp.CmdStatus == StatusRspEnum.OK)
+            if (AtRsp.CmdStatus == StatusRspEnum.Ok)
                 return true;
             else
                 return false;
@@ -1162,7 +1162,7 @@ namespace Fentetor.ZigBee
             }
             
             // Same last-byte rule as the other pin getters.
-            if (AtRsp.CmdStatus == StatusRspEnum.OK)
+            if (AtRsp.CmdStatus == StatusRspEnum.Ok)
                 return (AD1DIO1Enum)AtRsp.CmdData[AtRsp.CmdData.Length - 1];
             else
                 throw new Exception("AD1/DIO1Configuration. Error.");
@@ -1201,7 +1201,7 @@ namespace Fentetor.ZigBee
                 throw new Exception("AD1/DIO1Configuration. " + e.Message);
             }
             
-            if (AtRsp.CmdStatus == StatusRspEnum.OK)
+            if (AtRsp.CmdStatus == StatusRspEnum.Ok)
                 return true;
             else
                 return false;
@@ -1238,7 +1238,7 @@ namespace Fentetor.ZigBee
             }
             
             // Same last-byte rule as the other pin getters.
-            if (AtRsp.CmdStatus == StatusRspEnum.OK)
+            if (AtRsp.CmdStatus == StatusRspEnum.Ok)
                 return (AD2DIO2Enum)AtRsp.CmdData[AtRsp.CmdData.Length - 1];
             else
                 throw new Exception("AD2/DIO2Configuration. Error.");
@@ -1277,7 +1277,7 @@ namespace Fentetor.ZigBee
                 throw new Exception("AD2/DIO2Configuration. " + e.Message);
             }
             
-            if (AtRsp.CmdStatus == StatusRspEnum.OK)
+            if (AtRsp.CmdStatus == StatusRspEnum.Ok)
                 return true;
             else
                 return false;
@@ -1314,7 +1314,7 @@ namespace Fentetor.ZigBee
             }
             
             // Same last-byte rule as the other pin getters.
-            if (AtRsp.CmdStatus == StatusRspEnum.OK)
+            if (AtRsp.CmdStatus == StatusRspEnum.Ok)
                 return (AD3DIO3Enum)AtRsp.CmdData[AtRsp.CmdData.Length - 1];
             else
                 throw new Exception("AD3/DIO3Configuration. Error.");
@@ -1353,7 +1353,7 @@ namespace Fentetor.ZigBee
                 throw new Exception("AD3/DIO3Configuration. " + e.Message);
             }
             
-            if (AtRsp.CmdStatus == StatusRspEnum.OK)
+            if (AtRsp.CmdStatus == StatusRspEnum.Ok)
                 return true;
             else
                 return false;
@@ -1389,7 +1389,7 @@ namespace Fentetor.ZigBee
             }
             
             // Same last-byte rule as the other pin getters.
-            if (AtRsp.CmdStatus == StatusRspEnum.OK)
+            if (AtRsp.CmdStatus == StatusRspEnum.Ok)
                 return (DIO4Enum)AtRsp.CmdData[AtRsp.CmdData.Length - 1];
             else
                 throw new Exception("DIO4Configuration. Error.");
@@ -1427,7 +1427,7 @@ namespace Fentetor.ZigBee
                 throw new Exception("DIO4Configuration. " + e.Message);
             }
             
-            if (AtRsp.CmdStatus == StatusRspEnum.OK)
+            if (AtRsp.CmdStatus == StatusRspEnum.Ok)
                 return true;
             else
                 return false;
@@ -1464,7 +1464,7 @@ namespace Fentetor.ZigBee
             }
             
             // Same last-byte rule as the other pin getters.
-            if (AtRsp.CmdStatus == StatusRspEnum.OK)
+            if (AtRsp.CmdStatus == StatusRspEnum.Ok)
                 return (DIO5Enum)AtRsp.CmdData[AtRsp.CmdData.Length - 1];
             else
                 throw new Exception("DIO5Configuration. Error.");
@@ -1503,7 +1503,7 @@ namespace Fentetor.ZigBee
                 throw new Exception("DIO5Configuration. " + e.Message);
             }
             
-            if (AtRsp.CmdStatus == StatusRspEnum.OK)
+            if (AtRsp.CmdStatus == StatusRspEnum.Ok)
                 return true;
             else
                 return false;
@@ -1577,7 +1577,7 @@ namespace Fentetor.ZigBee
             }
             
             // Same last-byte rule as the other pin getters.
-            if (AtRsp.CmdStatus == StatusRspEnum.OK)
+            if (AtRsp.CmdStatus == StatusRspEnum.Ok)
                 return (DIO11Enum)AtRsp.CmdData[AtRsp.CmdData.Length - 1];
             else
                 throw new Exception("DIO11Configuration. Error.");
@@ -1616,7 +1616,7 @@ namespace Fentetor.ZigBee
                 throw new Exception("DIO11Configuration. " + e.Message);
             }
             
-            if (AtRsp.CmdStatus == StatusRspEnum.OK)
+            if (AtRsp.CmdStatus == StatusRspEnum.Ok)
                 return true;
             else
                 return false;
@@ -1653,7 +1653,7 @@ namespace Fentetor.ZigBee
             }
             
             // Same last-byte rule as the other pin getters.
-            if (AtRsp.CmdStatus == StatusRspEnum.OK)
+            if (AtRsp.CmdStatus == StatusRspEnum.Ok)
                 return (DIO12Enum)AtRsp.CmdData[AtRsp.CmdData.Length - 1];
             else
                 throw new Exception("DIO12Configuration. Error.");
@@ -1691,7 +1691,7 @@ namespace Fentetor.ZigBee
                 throw new Exception("DIO12Configuration. " + e.Message);
             }
             
-            if (AtRsp.CmdStatus == StatusRspEnum.OK)
+            if (AtRsp.CmdStatus == StatusRspEnum.Ok)
                 return true;
             else
                 return false;
@@ -1751,7 +1751,7 @@ namespace Fentetor.ZigBee
             // The device reports the blink time in units of 10 ms, so the first data byte is
             // multiplied by 10. For example, 0x32 (50) gives 500 ms. The largest byte gives 255 ×
             // 10 = 2550, which fits in a ushort.
-            if (AtRsp.CmdStatus == StatusRspEnum.OK)
+            if (AtRsp.CmdStatus == StatusRspEnum.Ok)
                 return (ushort)(((int)AtRsp.CmdData[0]) * 10);
             else
                 throw new Exception("AssociateLEDBlinkTime. Error.");

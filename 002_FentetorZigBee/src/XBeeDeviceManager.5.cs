@@ -157,7 +157,7 @@ namespace Fentetor.ZigBee
             }
 
             // Any status other than OK or Invalid_Parameter returns false rather than throwing.
-            if (LocalATCmdRsp.CmdStatus == StatusRspEnum.OK)
+            if (LocalATCmdRsp.CmdStatus == StatusRspEnum.Ok)
             {
                 return true;
             }
@@ -194,7 +194,7 @@ namespace Fentetor.ZigBee
 
             // Any status other than OK throws, so a returned value always comes from a successful
             // reply.
-            if (LocalATCmdRsp.CmdStatus == StatusRspEnum.OK)
+            if (LocalATCmdRsp.CmdStatus == StatusRspEnum.Ok)
             {
                 return XDMHelperMethods.ByteToUshort(LocalATCmdRsp.CmdData);
             }
@@ -228,7 +228,7 @@ namespace Fentetor.ZigBee
                 throw new Exception("PullUpResistor. " + e.Message);
             }
 
-            if (LocalATCmdRsp.CmdStatus == StatusRspEnum.OK)
+            if (LocalATCmdRsp.CmdStatus == StatusRspEnum.Ok)
             {
                 return true;
             }
@@ -263,7 +263,7 @@ namespace Fentetor.ZigBee
                 throw new Exception("RSSIPWMTimer. " + e.Message);
             }
 
-            if (LocalATCmdRsp.CmdStatus == StatusRspEnum.OK)
+            if (LocalATCmdRsp.CmdStatus == StatusRspEnum.Ok)
             {
                 // The reply is in 100 ms units. For example, raw 3 returns 300 ms.
                 return (ushort)(LocalATCmdRsp.CmdData[0] * 100);
@@ -300,7 +300,7 @@ namespace Fentetor.ZigBee
                 throw new Exception("RSSIPWMTimer. " + e.Message);
             }
 
-            if (LocalATCmdRsp.CmdStatus == StatusRspEnum.OK)
+            if (LocalATCmdRsp.CmdStatus == StatusRspEnum.Ok)
             {
                 return true;
             }
@@ -339,7 +339,7 @@ namespace Fentetor.ZigBee
                 throw new Exception("CommissioningPushbutton. " + e.Message);
             }
 
-            if (LocalATCmdRsp.CmdStatus == StatusRspEnum.OK)
+            if (LocalATCmdRsp.CmdStatus == StatusRspEnum.Ok)
             {
                 return true;
             }
@@ -379,7 +379,7 @@ namespace Fentetor.ZigBee
                 throw new Exception("SupplyVoltage. " + e.Message);
             }
 
-            if (LocalATCmdRsp.CmdStatus == StatusRspEnum.OK)
+            if (LocalATCmdRsp.CmdStatus == StatusRspEnum.Ok)
             {
                 // The 10-bit reading is scaled so that raw 1023 gives 1200. For example, raw 512
                 // gives 600.58, truncated to 600.
@@ -417,7 +417,7 @@ namespace Fentetor.ZigBee
                 throw new Exception("SupplyVoltageThreshold. " + e.Message);
             }
 
-            if (LocalATCmdRsp.CmdStatus == StatusRspEnum.OK)
+            if (LocalATCmdRsp.CmdStatus == StatusRspEnum.Ok)
             {
                 return XDMHelperMethods.ByteToUshort(LocalATCmdRsp.CmdData);
             }
@@ -457,7 +457,7 @@ namespace Fentetor.ZigBee
                 throw new Exception("SupplyVoltageThreshold. " + e.Message);
             }
 
-            if (LocalATCmdRsp.CmdStatus == StatusRspEnum.OK)
+            if (LocalATCmdRsp.CmdStatus == StatusRspEnum.Ok)
             {
                 return true;
             }
@@ -497,7 +497,7 @@ namespace Fentetor.ZigBee
                 throw new Exception("FirmwareVersion. " + e.Message);
             }
 
-            if (LocalATCmdRsp.CmdStatus == StatusRspEnum.OK)
+            if (LocalATCmdRsp.CmdStatus == StatusRspEnum.Ok)
             {
                 return XDMHelperMethods.ByteToUshort(LocalATCmdRsp.CmdData);
             }
@@ -527,7 +527,7 @@ namespace Fentetor.ZigBee
                 throw new Exception("HardwareVersion. " + e.Message);
             }
 
-            if (LocalATCmdRsp.CmdStatus == StatusRspEnum.OK)
+            if (LocalATCmdRsp.CmdStatus == StatusRspEnum.Ok)
             {
                 return XDMHelperMethods.ByteToUshort(LocalATCmdRsp.CmdData);
             }
@@ -552,7 +552,7 @@ namespace Fentetor.ZigBee
         {
             // The escape sequence only applies in transparent mode. Other modes throw before
             // anything is written.
-            if (OperationMode == XBeeOperationMode.Transparent)
+            if (OperationMode == OperationModeEnum.Transparent)
             {
                 // The port must be silent for a guard time before the escape sequence, so this
                 // pause comes before "+++" is written.
@@ -629,7 +629,7 @@ namespace Fentetor.ZigBee
                 throw new Exception("CommandModeTimeout. " + e.Message);
             }
 
-            if (LocalATCmdRsp.CmdStatus == StatusRspEnum.OK)
+            if (LocalATCmdRsp.CmdStatus == StatusRspEnum.Ok)
             {
                 // The reply is in 100 ms units. For example, raw 100 returns 10000 ms. A raw value
                 // above 655 overflows the ushort cast.
@@ -676,7 +676,7 @@ namespace Fentetor.ZigBee
                 throw new Exception("CommandModeTimeout. " + e.Message);
             }
 
-            if (LocalATCmdRsp.CmdStatus == StatusRspEnum.OK)
+            if (LocalATCmdRsp.CmdStatus == StatusRspEnum.Ok)
             {
                 return true;
             }
@@ -715,7 +715,7 @@ namespace Fentetor.ZigBee
                 throw new Exception("ExitCommandMode. " + e.Message);
             }
 
-            if (LocalATCmdRsp.CmdStatus == StatusRspEnum.OK)
+            if (LocalATCmdRsp.CmdStatus == StatusRspEnum.Ok)
             {
                 //Command mode flag to false
                 ATCommandMode = false;
@@ -754,7 +754,7 @@ namespace Fentetor.ZigBee
                 throw new Exception("GuardTimes. " + e.Message);
             }
 
-            if (LocalATCmdRsp.CmdStatus == StatusRspEnum.OK)
+            if (LocalATCmdRsp.CmdStatus == StatusRspEnum.Ok)
             {
                 return XDMHelperMethods.ByteToUshort(LocalATCmdRsp.CmdData);
             }
@@ -794,7 +794,7 @@ namespace Fentetor.ZigBee
                 throw new Exception("GuardTimes. " + e.Message);
             }
 
-            if (LocalATCmdRsp.CmdStatus == StatusRspEnum.OK)
+            if (LocalATCmdRsp.CmdStatus == StatusRspEnum.Ok)
             {
                 return true;
             }
@@ -835,7 +835,7 @@ namespace Fentetor.ZigBee
                 throw new Exception("CommandSequenceCharacter. " + e.Message);
             }
 
-            if (LocalATCmdRsp.CmdStatus == StatusRspEnum.OK)
+            if (LocalATCmdRsp.CmdStatus == StatusRspEnum.Ok)
             {
                 // The first reply byte is returned as the character.
                 return (char)LocalATCmdRsp.CmdData[0];
@@ -877,7 +877,7 @@ namespace Fentetor.ZigBee
                 throw new Exception("CommandSequenceCharacter. " + e.Message);
             }
 
-            if (LocalATCmdRsp.CmdStatus == StatusRspEnum.OK)
+            if (LocalATCmdRsp.CmdStatus == StatusRspEnum.Ok)
             {
                 return true;
             }
@@ -922,7 +922,7 @@ namespace Fentetor.ZigBee
                 throw new Exception("SleepMode. " + e.Message);
             }
 
-            if (LocalATCmdRsp.CmdStatus == StatusRspEnum.OK)
+            if (LocalATCmdRsp.CmdStatus == StatusRspEnum.Ok)
             {
                 // Only the last byte of the reply is used, so a reply of one or more bytes maps to
                 // the enum.
@@ -971,7 +971,7 @@ namespace Fentetor.ZigBee
                 throw new Exception("SleepMode. " + e.Message);
             }
 
-            if (LocalATCmdRsp.CmdStatus == StatusRspEnum.OK)
+            if (LocalATCmdRsp.CmdStatus == StatusRspEnum.Ok)
             {
                 //Sleep mode
                 if (XDMRemoteATCmdEnable)
@@ -980,7 +980,7 @@ namespace Fentetor.ZigBee
                     {
                         if (NetworkNodes[index].IEEEAddress == XDMDestIEEEAddr)
                         {
-                            if (Mode == SleepModeEnum.Normal_Mode)
+                            if (Mode == SleepModeEnum.Disabled)
                             {
                                 NetworkNodes[index].NodeType = NodeTypeEnum.Router;
                                 break;
@@ -997,7 +997,7 @@ namespace Fentetor.ZigBee
                 {
                     // Without remote commands, entry 0 of NetworkNodes is taken as the local
                     // device.
-                    if (Mode == SleepModeEnum.Normal_Mode)
+                    if (Mode == SleepModeEnum.Disabled)
                     {
                         NetworkNodes[0].NodeType = NodeTypeEnum.Router;
                     }
@@ -1043,7 +1043,7 @@ namespace Fentetor.ZigBee
                 throw new Exception("NumberOfSleepPeriods. " + e.Message);
             }
 
-            if (LocalATCmdRsp.CmdStatus == StatusRspEnum.OK)
+            if (LocalATCmdRsp.CmdStatus == StatusRspEnum.Ok)
             {
                 return XDMHelperMethods.ByteToUshort(LocalATCmdRsp.CmdData);
             }
@@ -1085,7 +1085,7 @@ namespace Fentetor.ZigBee
                 throw new Exception("NumberOfSleepPeriods. " + e.Message);
             }
 
-            if (LocalATCmdRsp.CmdStatus == StatusRspEnum.OK)
+            if (LocalATCmdRsp.CmdStatus == StatusRspEnum.Ok)
             {
                 return true;
             }
@@ -1125,7 +1125,7 @@ namespace Fentetor.ZigBee
                 throw new Exception("SleepPeriod. " + e.Message);
             }
 
-            if (LocalATCmdRsp.CmdStatus == StatusRspEnum.OK)
+            if (LocalATCmdRsp.CmdStatus == StatusRspEnum.Ok)
             {
                 // The reply is in 10 ms units. For example, raw 3 returns 30 ms.
                 return (ushort)(XDMHelperMethods.ByteToUshort(LocalATCmdRsp.CmdData) * 10);
@@ -1162,7 +1162,7 @@ namespace Fentetor.ZigBee
                 throw new Exception("SleepPeriod. " + e.Message);
             }
 
-            if (LocalATCmdRsp.CmdStatus == StatusRspEnum.OK)
+            if (LocalATCmdRsp.CmdStatus == StatusRspEnum.Ok)
             {
                 return true;
             }
@@ -1198,7 +1198,7 @@ namespace Fentetor.ZigBee
                 throw new Exception("TimeBeforeSleep. " + e.Message);
             }
 
-            if (LocalATCmdRsp.CmdStatus == StatusRspEnum.OK)
+            if (LocalATCmdRsp.CmdStatus == StatusRspEnum.Ok)
             {
                 return XDMHelperMethods.ByteToUshort(LocalATCmdRsp.CmdData);
             }
@@ -1238,7 +1238,7 @@ namespace Fentetor.ZigBee
                 throw new Exception("TimeBeforeSleep. " + e.Message);
             }
 
-            if (LocalATCmdRsp.CmdStatus == StatusRspEnum.OK)
+            if (LocalATCmdRsp.CmdStatus == StatusRspEnum.Ok)
             {
                 return true;
             }
@@ -1279,7 +1279,7 @@ namespace Fentetor.ZigBee
                 throw new Exception("SleepOptions. " + e.Message);
             }
 
-            if (LocalATCmdRsp.CmdStatus == StatusRspEnum.OK)
+            if (LocalATCmdRsp.CmdStatus == StatusRspEnum.Ok)
             {
                 return LocalATCmdRsp.CmdData[0];
             }
@@ -1319,7 +1319,7 @@ namespace Fentetor.ZigBee
                 throw new Exception("SleepOptions. " + e.Message);
             }
 
-            if (LocalATCmdRsp.CmdStatus == StatusRspEnum.OK)
+            if (LocalATCmdRsp.CmdStatus == StatusRspEnum.Ok)
             {
                 return true;
             }
@@ -1462,7 +1462,7 @@ namespace Fentetor.ZigBee
                 throw new Exception("WakeHost. " + e.Message);
             }
 
-            if (LocalATCmdRsp.CmdStatus == StatusRspEnum.OK)
+            if (LocalATCmdRsp.CmdStatus == StatusRspEnum.Ok)
             {
                 return true;
             }
@@ -1498,7 +1498,7 @@ namespace Fentetor.ZigBee
                 throw new Exception("WakeHost. " + e.Message);
             }
 
-            if (LocalATCmdRsp.CmdStatus == StatusRspEnum.OK)
+            if (LocalATCmdRsp.CmdStatus == StatusRspEnum.Ok)
             {
                 return XDMHelperMethods.ByteToUshort(LocalATCmdRsp.CmdData);
             }
@@ -1537,7 +1537,7 @@ namespace Fentetor.ZigBee
                 throw new Exception("SleepImmediately. " + e.Message);
             }
 
-            if (LocalATCmdRsp.CmdStatus == StatusRspEnum.OK)
+            if (LocalATCmdRsp.CmdStatus == StatusRspEnum.Ok)
             {
                 return true;
             }
@@ -1581,7 +1581,7 @@ namespace Fentetor.ZigBee
                 throw new Exception("InvokeBootloader. " + e.Message);
             }
 
-            if (LocalATCmdRsp.CmdStatus == StatusRspEnum.OK)
+            if (LocalATCmdRsp.CmdStatus == StatusRspEnum.Ok)
             {
                 return true;
             }
@@ -1616,7 +1616,7 @@ namespace Fentetor.ZigBee
 
             // In transparent mode the bytes are written straight to the port with no framing, and
             // a default TransmitStatus is returned.
-            if (OperationMode == XBeeOperationMode.Transparent)
+            if (OperationMode == OperationModeEnum.Transparent)
             {
                 //Command mode
                 if (ATCommandMode)

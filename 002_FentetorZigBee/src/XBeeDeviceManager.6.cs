@@ -185,9 +185,9 @@ namespace Fentetor.ZigBee
             // unsubscribing are therefore serialized with every other synchronized member of this
             // object. The same applies to each event accessor below.
             [MethodImpl(MethodImplOptions.Synchronized)]
-            add { p += value; }
+            add { ReceivePacketHandler += value; }
             [MethodImpl(MethodImplOptions.Synchronized)]
-            remove { p -= value; }
+            remove { ReceivePacketHandler -= value; }
         }
         /// <summary>
         /// Fires whenever a parameter is received in an RX Packet frame.
@@ -219,9 +219,9 @@ namespace Fentetor.ZigBee
         public event ModemStatusEventHandler ModemStatus
         {
             [MethodImpl(MethodImplOptions.Synchronized)]
-            add { o += value; }
+            add { ModemStatusHandler += value; }
             [MethodImpl(MethodImplOptions.Synchronized)]
-            remove { o -= value; }
+            remove { ModemStatusHandler -= value; }
         }
         /// <summary>
         /// Fires whenever a parameter is received in a Modem Status frame.
@@ -242,9 +242,9 @@ namespace Fentetor.ZigBee
         public event IOSampleEventHandler IOSample
         {
             [MethodImpl(MethodImplOptions.Synchronized)]
-            add { q += value; }
+            add { IOSampleHandler += value; }
             [MethodImpl(MethodImplOptions.Synchronized)]
-            remove { q -= value; }
+            remove { IOSampleHandler -= value; }
         }
         /// <summary>
         /// Fires whenever a parameter is received in an IO Sample frame.
@@ -283,9 +283,9 @@ namespace Fentetor.ZigBee
         public event NodeIdentificationEventHandler NodeIdentification
         {
             [MethodImpl(MethodImplOptions.Synchronized)]
-            add { r += value; }
+            add { NodeIdentificationHandler += value; }
             [MethodImpl(MethodImplOptions.Synchronized)]
-            remove { r -= value; }
+            remove { NodeIdentificationHandler -= value; }
         }
         /// <summary>
         /// Fires whenever a parameter is received in a Node Identification indicator frame.
@@ -318,9 +318,9 @@ namespace Fentetor.ZigBee
         public event RouteRecordEventHandler RouteRecord
         {
             [MethodImpl(MethodImplOptions.Synchronized)]
-            add { s += value; }
+            add { RouteRecordHandler += value; }
             [MethodImpl(MethodImplOptions.Synchronized)]
-            remove { s -= value; }
+            remove { RouteRecordHandler -= value; }
         }
         /// <summary>
         /// Fires whenever a parameter is received in a Route Record Indicator frame.

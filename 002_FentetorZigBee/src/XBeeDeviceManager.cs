@@ -31,12 +31,12 @@ namespace Fentetor.ZigBee {
 		private bool XDMLoopback;
 		private bool XDMUploading;
 
-		private XDMModemStatusEventHandler XDMModemStatus;
-		private XDMReceivePacketEventHandler XDMReceivePacket;
-		private XDMIOSampleEventHandler XDMIOSample;
-		private XDMSensorSampleEventHandler XDMSensorSample;
-		private XDMNodeIdentificationEventHandler XDMNodeIdentification;
-		private XDMRouteRecordEventHandler XDMRouteRecord;
+		private XDMModemStatusEventHandler i;
+		private XDMReceivePacketEventHandler j;
+		private XDMIOSampleEventHandler k;
+		private XDMSensorSampleEventHandler l;
+		private XDMNodeIdentificationEventHandler m;
+		private XDMRouteRecordEventHandler n;
 		private ModemStatusEventHandler ModemStatusHandler;
 		private ReceivePacketEventHandler ReceivePacketHandler;
 		private IOSampleEventHandler IOSampleHandler;
@@ -93,7 +93,7 @@ namespace Fentetor.ZigBee {
 				XDMRouteRecord += new XDMRouteRecordEventHandler(XBeeDeviceManagerRouteRecord);
 		}
 
-		public XBeeDeviceManager(string XBeePortName, BaudRateEnum XBeeBaudRate)
+		public XBeeDeviceManager(string XBeePortName, XBeeSerialPort.BaudRateEnum XBeeBaudRate)
 			: base(XBeePortName, XBeeBaudRate) {
 				XBeeSerialPortOpen += new XBeeSerialPort.XBeeSerialPortOpenEventHandler(DetectingOperationMode);
 				XBeeFrameReceived += new XBeeSerialPort.XBeeFrameReceivedEventHandler(XBeeReceiveFrame);
@@ -104,7 +104,7 @@ namespace Fentetor.ZigBee {
 				XDMRouteRecord += new XDMRouteRecordEventHandler(XBeeDeviceManagerRouteRecord);
 		}
 
-		public XBeeDeviceManager(string XBeePortName, BaudRateEnum XBeeBaudRate, ParityEnum XBeeParity)
+		public XBeeDeviceManager(string XBeePortName, XBeeSerialPort.BaudRateEnum XBeeBaudRate, XBeeSerialPort.ParityEnum XBeeParity)
 			: base(XBeePortName, XBeeBaudRate, XBeeParity) {
 				XBeeSerialPortOpen += new XBeeSerialPort.XBeeSerialPortOpenEventHandler(DetectingOperationMode);
 				XBeeFrameReceived += new XBeeSerialPort.XBeeFrameReceivedEventHandler(XBeeReceiveFrame);
@@ -476,7 +476,7 @@ namespace Fentetor.ZigBee {
 		/// </summary>
 		/// <returns>The new frame identifier.</returns>
 		private byte NewFrameIdentifier() {
-			if (XDMFrameIdMode == FrameIdModeEnum.Sequential) {
+			if (XDMFrameIdMode == FrameIdModeEnum.Autoincrement) {
 				// Wraps from 0xFF to 1 instead of 0, so sequential mode never yields 0x00 and
 				// every frame asks for a response.
 				if (XDMFrameId == 0xFF) {

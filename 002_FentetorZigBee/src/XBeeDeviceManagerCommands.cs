@@ -22,7 +22,7 @@ namespace Fentetor.ZigBee
             catch (TimeoutException Ex) { throw new TimeoutException("DeviceTypeIdentifier. " + Ex.Message); }
             catch (Exception Ex) { throw new Exception("DeviceTypeIdentifier. " + Ex.Message); }
 
-            if (ATCommandResponse.CmdStatus == StatusRspEnum.Success)
+            if (ATCommandResponse.CmdStatus == StatusRspEnum.Ok)
             {
                 if (XDMRemoteATCmdEnable)
                 {
@@ -65,7 +65,7 @@ namespace Fentetor.ZigBee
                 catch (TimeoutException Ex) { throw new TimeoutException("SourceEndpoint. " + Ex.Message); }
                 catch (Exception Ex) { throw new Exception("SourceEndpoint. " + Ex.Message); }
 
-                if (ATCommandResponse.CmdStatus == StatusRspEnum.Success)
+                if (ATCommandResponse.CmdStatus == StatusRspEnum.Ok)
                 {
                     XDMSourceEP = ATCommandResponse.CmdData[0];
                     return XDMSourceEP;
@@ -93,7 +93,7 @@ namespace Fentetor.ZigBee
                 catch (TimeoutException Ex) { throw new TimeoutException("SourceEndpoint. " + Ex.Message); }
                 catch (Exception Ex) { throw new Exception("SourceEndpoint. " + Ex.Message); }
 
-                if (ATCommandResponse.CmdStatus == StatusRspEnum.Success)
+                if (ATCommandResponse.CmdStatus == StatusRspEnum.Ok)
                 {
                     XDMSourceEP = Endpoint;
                     return true;
@@ -121,7 +121,7 @@ namespace Fentetor.ZigBee
                 catch (TimeoutException Ex) { throw new TimeoutException("DestinationEndpoint. " + Ex.Message); }
                 catch (Exception Ex) { throw new Exception("DestinationEndpoint. " + Ex.Message); }
 
-                if (ATCommandResponse.CmdStatus == StatusRspEnum.Success)
+                if (ATCommandResponse.CmdStatus == StatusRspEnum.Ok)
                 {
                     XDMDestEP = ATCommandResponse.CmdData[0];
                     return XDMDestEP;
@@ -149,7 +149,7 @@ namespace Fentetor.ZigBee
                 catch (TimeoutException Ex) { throw new TimeoutException("DestinationEndpoint. " + Ex.Message); }
                 catch (Exception Ex) { throw new Exception("DestinationEndpoint. " + Ex.Message); }
 
-                if (ATCommandResponse.CmdStatus == StatusRspEnum.Success)
+                if (ATCommandResponse.CmdStatus == StatusRspEnum.Ok)
                 {
                     XDMDestEP = Endpoint;
                     return true;
@@ -177,7 +177,7 @@ namespace Fentetor.ZigBee
                 catch (TimeoutException Ex) { throw new TimeoutException("ClusterIdentifier. " + Ex.Message); }
                 catch (Exception Ex) { throw new Exception("ClusterIdentifier. " + Ex.Message); }
 
-                if (ATCommandResponse.CmdStatus == StatusRspEnum.Success)
+                if (ATCommandResponse.CmdStatus == StatusRspEnum.Ok)
                 {
                     XDMClusterId = XDMHelperMethods.ByteToUshort(ATCommandResponse.CmdData);
                     return XDMClusterId;
@@ -214,7 +214,7 @@ namespace Fentetor.ZigBee
                 catch (TimeoutException Ex) { throw new TimeoutException("ClusterIdentifier. " + Ex.Message); }
                 catch (Exception Ex) { throw new Exception("ClusterIdentifier. " + Ex.Message); }
 
-                if (ATCommandResponse.CmdStatus == StatusRspEnum.Success)
+                if (ATCommandResponse.CmdStatus == StatusRspEnum.Ok)
                 {
                     // The cache stores the value that was sent, which may be the masked one, not
                     // the caller's original argument.
@@ -268,7 +268,7 @@ namespace Fentetor.ZigBee
             catch (TimeoutException Ex) { throw new TimeoutException("MaxRFPayloadBytes. " + Ex.Message); }
             catch (Exception Ex) { throw new Exception("MaxRFPayloadBytes. " + Ex.Message); }
 
-            if (ATCommandResponse.CmdStatus == StatusRspEnum.Success)
+            if (ATCommandResponse.CmdStatus == StatusRspEnum.Ok)
             {
                 return XDMHelperMethods.ByteToUshort(ATCommandResponse.CmdData);
             }
@@ -288,7 +288,7 @@ namespace Fentetor.ZigBee
             catch (TimeoutException Ex) { throw new TimeoutException("ZigBeeApplicationLayerAddressing. " + Ex.Message); }
             catch (Exception Ex) { throw new Exception("ZigBeeApplicationLayerAddressing. " + Ex.Message); }
 
-            if (ATCommandResponse.CmdStatus == StatusRspEnum.Success)
+            if (ATCommandResponse.CmdStatus == StatusRspEnum.Ok)
             {
                 // Any nonzero byte counts as enabled.
                 if (ATCommandResponse.CmdData[0] == 0)
@@ -318,7 +318,7 @@ namespace Fentetor.ZigBee
             catch (TimeoutException Ex) { throw new TimeoutException("ZigBeeApplicationLayerAddressing. " + Ex.Message); }
             catch (Exception Ex) { throw new Exception("ZigBeeApplicationLayerAddressing. " + Ex.Message); }
 
-            if (ATCommandResponse.CmdStatus == StatusRspEnum.Success)
+            if (ATCommandResponse.CmdStatus == StatusRspEnum.Ok)
             {
                 return true;
             }
@@ -338,7 +338,7 @@ namespace Fentetor.ZigBee
             catch (TimeoutException Ex) { throw new TimeoutException("Binding Table Index. " + Ex.Message); }
             catch (Exception Ex) { throw new Exception("Binding Table Index. " + Ex.Message); }
 
-            if (ATCommandResponse.CmdStatus == StatusRspEnum.Success)
+            if (ATCommandResponse.CmdStatus == StatusRspEnum.Ok)
             {
                 return ATCommandResponse.CmdData[0];
             }
@@ -358,7 +358,7 @@ namespace Fentetor.ZigBee
             catch (TimeoutException Ex) { throw new TimeoutException("BindingTableIndex. " + Ex.Message); }
             catch (Exception Ex) { throw new Exception("BindingTableIndex. " + Ex.Message); }
 
-            if (ATCommandResponse.CmdStatus == StatusRspEnum.Success)
+            if (ATCommandResponse.CmdStatus == StatusRspEnum.Ok)
             {
                 return true;
             }
@@ -378,7 +378,7 @@ namespace Fentetor.ZigBee
             catch (TimeoutException Ex) { throw new TimeoutException("OperatingChannel. " + Ex.Message); }
             catch (Exception Ex) { throw new Exception("OperatingChannel. " + Ex.Message); }
 
-            if (ATCommandResponse.CmdStatus == StatusRspEnum.Success)
+            if (ATCommandResponse.CmdStatus == StatusRspEnum.Ok)
             {
                 return ATCommandResponse.CmdData[0];
             }
@@ -401,7 +401,7 @@ namespace Fentetor.ZigBee
             catch (TimeoutException Ex) { throw new TimeoutException("PANID. " + Ex.Message); }
             catch (Exception Ex) { throw new Exception("PANID. " + Ex.Message); }
 
-            if (ATCommandResponse.CmdStatus == StatusRspEnum.Success)
+            if (ATCommandResponse.CmdStatus == StatusRspEnum.Ok)
             {
                 return XDMHelperMethods.ByteToUshort(ATCommandResponse.CmdData);
             }
@@ -422,7 +422,7 @@ namespace Fentetor.ZigBee
             catch (TimeoutException Ex) { throw new TimeoutException("PANID. " + Ex.Message); }
             catch (Exception Ex) { throw new Exception("PanID. " + Ex.Message); }
 
-            if (ATCommandResponse.CmdStatus == StatusRspEnum.Success)
+            if (ATCommandResponse.CmdStatus == StatusRspEnum.Ok)
             {
                 return true;
             }
@@ -446,7 +446,7 @@ namespace Fentetor.ZigBee
             catch (TimeoutException Ex) { throw new TimeoutException("ExtendedPANID. " + Ex.Message); }
             catch (Exception Ex) { throw new Exception("ExtendedPANID. " + Ex.Message); }
 
-            if (ATCommandResponse.CmdStatus == StatusRspEnum.Success)
+            if (ATCommandResponse.CmdStatus == StatusRspEnum.Ok)
             {
                 return XDMHelperMethods.ByteToUlong(ATCommandResponse.CmdData);
             }
@@ -467,7 +467,7 @@ namespace Fentetor.ZigBee
             catch (TimeoutException Ex) { throw new TimeoutException("ExtendedPANID. " + Ex.Message); }
             catch (Exception Ex) { throw new Exception("ExtendedPANID. " + Ex.Message); }
 
-            if (ATCommandResponse.CmdStatus == StatusRspEnum.Success)
+            if (ATCommandResponse.CmdStatus == StatusRspEnum.Ok)
             {
                 return true;
             }
@@ -486,7 +486,7 @@ namespace Fentetor.ZigBee
             catch (TimeoutException Ex) { throw new TimeoutException("OperatingExtendedPANID. " + Ex.Message); }
             catch (Exception Ex) { throw new Exception("OperatingExtendedPANID. " + Ex.Message); }
 
-            if (ATCommandResponse.CmdStatus == StatusRspEnum.Success)
+            if (ATCommandResponse.CmdStatus == StatusRspEnum.Ok)
             {
                 return XDMHelperMethods.ByteToUlong(ATCommandResponse.CmdData);
             }
@@ -506,7 +506,7 @@ namespace Fentetor.ZigBee
             catch (TimeoutException Ex) { throw new TimeoutException("MaxUnicastHops. " + Ex.Message); }
             catch (Exception Ex) { throw new Exception("MaxUnicastHops. " + Ex.Message); }
 
-            if (ATCommandResponse.CmdStatus == StatusRspEnum.Success)
+            if (ATCommandResponse.CmdStatus == StatusRspEnum.Ok)
             {
                 // The stored byte is scaled to milliseconds. For example, 4 gives 4 * 50 + 100 =
                 // 300 ms.
@@ -531,7 +531,7 @@ namespace Fentetor.ZigBee
             catch (TimeoutException Ex) { throw new TimeoutException("MaxUnicastHops. " + Ex.Message); }
             catch (Exception Ex) { throw new Exception("MaxUnicastHops. " + Ex.Message); }
 
-            if (ATCommandResponse.CmdStatus == StatusRspEnum.Success)
+            if (ATCommandResponse.CmdStatus == StatusRspEnum.Ok)
             {
                 return true;
             }
@@ -552,7 +552,7 @@ namespace Fentetor.ZigBee
             catch (TimeoutException Ex) { throw new TimeoutException("MaxBroadcastHops. " + Ex.Message); }
             catch (Exception Ex) { throw new Exception("MaxBroadcastHops. " + Ex.Message); }
 
-            if (ATCommandResponse.CmdStatus == StatusRspEnum.Success)
+            if (ATCommandResponse.CmdStatus == StatusRspEnum.Ok)
             {
                 return ATCommandResponse.CmdData[0];
             }
@@ -572,7 +572,7 @@ namespace Fentetor.ZigBee
             catch (TimeoutException Ex) { throw new TimeoutException("MaxBroadcastHops. " + Ex.Message); }
             catch (Exception Ex) { throw new Exception("MaxBroadcastHops. " + Ex.Message); }
 
-            if (ATCommandResponse.CmdStatus == StatusRspEnum.Success)
+            if (ATCommandResponse.CmdStatus == StatusRspEnum.Ok)
             {
                 return true;
             }
@@ -594,7 +594,7 @@ namespace Fentetor.ZigBee
             catch (TimeoutException Ex) { throw new TimeoutException("OperatingPANID. " + Ex.Message); }
             catch (Exception Ex) { throw new Exception("OperatingPANID. " + Ex.Message); }
 
-            if (ATCommandResponse.CmdStatus == StatusRspEnum.Success)
+            if (ATCommandResponse.CmdStatus == StatusRspEnum.Ok)
             {
                 return XDMHelperMethods.ByteToUshort(ATCommandResponse.CmdData);
             }
@@ -613,7 +613,7 @@ namespace Fentetor.ZigBee
             catch (TimeoutException Ex) { throw new TimeoutException("NodeDiscoverTimeout. " + Ex.Message); }
             catch (Exception Ex) { throw new Exception("NodeDiscoverTimeout. " + Ex.Message); }
 
-            if (ATCommandResponse.CmdStatus == StatusRspEnum.Success)
+            if (ATCommandResponse.CmdStatus == StatusRspEnum.Ok)
             {
                 // The module value counts 100 ms units. For example, 0x3C (60) gives 6000 ms.
                 return (ushort)(XDMHelperMethods.ByteToUshort(ATCommandResponse.CmdData) * 100);
@@ -635,7 +635,7 @@ namespace Fentetor.ZigBee
             catch (TimeoutException Ex) { throw new TimeoutException("NodeDiscoverTimeout. " + Ex.Message); }
             catch (Exception Ex) { throw new Exception("NodeDiscoverTimeout. " + Ex.Message); }
 
-            if (ATCommandResponse.CmdStatus == StatusRspEnum.Success)
+            if (ATCommandResponse.CmdStatus == StatusRspEnum.Ok)
             {
                 return true;
             }
@@ -655,7 +655,7 @@ namespace Fentetor.ZigBee
             catch (TimeoutException Ex) { throw new TimeoutException("NetworkDiscoveryOptions. " + Ex.Message); }
             catch (Exception Ex) { throw new Exception("NetworkDiscoveryOptions. " + Ex.Message); }
 
-            if (ATCommandResponse.CmdStatus == StatusRspEnum.Success)
+            if (ATCommandResponse.CmdStatus == StatusRspEnum.Ok)
             {
                 return ATCommandResponse.CmdData[0];
             }
@@ -674,7 +674,7 @@ namespace Fentetor.ZigBee
             catch (TimeoutException Ex) { throw new TimeoutException("NetworkDiscoveryOptions. " + Ex.Message); }
             catch (Exception Ex) { throw new Exception("NetworkDiscoveryOptions. " + Ex.Message); }
 
-            if (ATCommandResponse.CmdStatus == StatusRspEnum.Success)
+            if (ATCommandResponse.CmdStatus == StatusRspEnum.Ok)
             {
                 return true;
             }
@@ -848,7 +848,7 @@ namespace Fentetor.ZigBee
             catch (TimeoutException Ex) { XDMTimeout = Backup; throw new TimeoutException("NodeDiscover. " + Ex.Message); }
             catch (Exception Ex) { XDMTimeout = Backup; throw new Exception("NodeDiscover. " + Ex.Message); }
 
-            if (ATCommandResponse.CmdStatus == StatusRspEnum.Success)
+            if (ATCommandResponse.CmdStatus == StatusRspEnum.Ok)
             {
                 XDMTimeout = Backup;
 

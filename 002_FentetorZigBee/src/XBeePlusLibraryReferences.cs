@@ -223,6 +223,9 @@ namespace Fentetor.ZigBee
 		AD = 0x01,
 		Temperature = 0x02,
 		Water_Present = 0x60,
+		Accelerometer = 0x03,
+		RSSI = 0x04,
+		SupplyVoltage = 0x05,
 	}
 
 	/// <summary>
