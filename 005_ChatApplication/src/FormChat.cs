@@ -8,11 +8,11 @@ using Fentetor.ZigBee;
 namespace ChatApplication {
 	public partial class FormChat : Form {
 		//Internal classes
-		XBeeDeviceManager MyXBeeDeviceManager = new XBeeDeviceManager("COM1", BaudRateEnum.B_9600);
+		XBeeDeviceManager MyXBeeDeviceManager = new XBeeDeviceManager("COM1", XBeeSerialPort.BaudRateEnum._9600);
 		Encoding InternalEncoding = Encoding.ASCII;
 
 		//Events
-		public void PacketReceived(XBeeDeviceManager sender, ulong? IEEEAddress, ushort? NetworkAddress, Rx_Options? Options, byte[] ReceivedData) {
+		public void PacketReceived(XBeeDeviceManager sender, byte[] ReceivedData) {
 			// Incoming text is marked with "<- " and sent text with "-> ", one message per line.
 			TextBoxLog.Text += "<- " + InternalEncoding.GetString(ReceivedData, 0, ReceivedData.Length) + "\r\n";
 		}
@@ -49,14 +49,14 @@ namespace ChatApplication {
 
 		private void ButtonOpenPort_Click(object sender, EventArgs e) {
 			//Open the connection
-			MyXBeeDeviceManager = new XBeeDeviceManager(ComboBoxCOMPort.Text, BaudRateEnum.B_9600);
-			MyXBeeDeviceManager.Open();
+			MyXBeeDeviceManager = new XBeeDeviceManager(ComboBoxCOMPort.Text, XBeeSerialPort.BaudRateEnum._9600);
+			MyXBeeDeviceManager.OpenSerialPort();
 
 			//Add events
 			MyXBeeDeviceManager.ReceivePacket += new XBeeDeviceManager.ReceivePacketEventHandler(PacketReceived);
 
 			//Dest
-			MyXBeeDeviceManager.DestinationAddress(MyXBeeDeviceManager.NetworkDevices[0].IEEEAddress);
+			MyXBeeDeviceManager.DestinationAddress(MyXBeeDeviceManager.Network[1].IEEEAddress);
 
 			//Visible Items
 			ButtonOpenPort.Enabled = false;

@@ -1,0 +1,74 @@
+// Stand-in for XBee radio hardware, not the real thing: the emulated ZigBee network (node list, delivery between nodes).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace XBeeStandIn
+{
+    public class Network
+    {
+        public readonly List<Node> Nodes = new List<Node>();
+
+        /* Builds and starts the nodes of a command line (see Program.Usage). */
+        public static Network Start(string[] args)
+        {
+            List<Type> kinds = typeof(Network).Assembly.GetTypes().Where(t => t.GetCustomAttribute<KindAttribute>() != null).ToList();
+            Network network = new Network();
+            foreach (NodeSpec spec in NodeSpec.Parse(args, kinds.Select(t => t.GetCustomAttribute<KindAttribute>().Name).ToList()))
+            {
+                // The kind whose flag is given wins over the plain one, e.g. "--module PATH --transparent".
+                Type type = kinds.Where(t => t.GetCustomAttribute<KindAttribute>().Name == spec.Kind)
+                    .Where(t => t.GetCustomAttribute<KindAttribute>().Flag == null || spec.Flags.Contains(t.GetCustomAttribute<KindAttribute>().Flag))
+                    .OrderBy(t => t.GetCustomAttribute<KindAttribute>().Flag == null).First();
+                try
+                {
+                    network.Nodes.Add((Node)Activator.CreateInstance(type, network, spec, network.Nodes.Count));
+                }
+                catch (TargetInvocationException e)
+                {
+                    throw e.InnerException;
+                }
+            }
+            try
+            {
+                foreach (Node node in network.Nodes)
+                    node.Start();
+            }
+            catch
+            {
+                network.Stop();
+                throw;
+            }
+            return network;
+        }
+
+        public void Stop()
+        {
+            foreach (Node node in Nodes)
+                node.Stop();
+        }
+
+        /* Delivers RF data as a transmit request addressed it. Returns the 0x8B fields: 16-bit address and delivery status. */
+        public ushort Transmit(RfPacket packet, ulong dest64, ushort dest16, out byte deliveryStatus)
+        {
+            deliveryStatus = 0x00;
+            if (dest64 == 0xFFFF)
+            {
+                packet.Options = 0x02;
+                foreach (Node n in Nodes.Where(n => n != packet.Source).ToList())
+                    n.ReceiveData(packet);
+                return 0xFFFE;
+            }
+            Node to = Nodes.FirstOrDefault(n => dest64 == 0xFFFFFFFFFFFFFFFFUL ? n.Address16 == dest16 : dest64 == 0 ? n.Index == 0 : n.Address64 == dest64);
+            if (to == null || to == packet.Source)
+            {
+                deliveryStatus = 0x24;   // address not found
+                return 0xFFFD;
+            }
+            packet.Options = 0x01;
+            to.ReceiveData(packet);
+            return to.Address16;
+        }
+    }
+}
