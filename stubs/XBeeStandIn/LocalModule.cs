@@ -39,8 +39,8 @@ namespace XBeeStandIn
         public string Path { get { return Spec.Args[0]; } }
         public bool Escaped { get { return Value("AP") == 2; } }
 
-        public override void Start() { Pty = new Pty(Path, OnBytes); }
-        public override void Stop() { if (Pty != null) Pty.Close(); }
+        public override void Start() { Pty = new Pty(Path, OnBytes); base.Start(); }
+        public override void Stop() { base.Stop(); if (Pty != null) Pty.Close(); }
 
         public override string Describe()
         {
@@ -191,6 +191,18 @@ namespace XBeeStandIn
             byte[] f = new byte[head.Length + p.Data.Length];
             head.CopyTo(f, 0);
             p.Data.CopyTo(f, head.Length);
+            SendFrame(f);
+        }
+
+        /* An IO sample from another node goes to the host as 0x92 [92, src64, src16, options, sample]. */
+        public override void ReceiveSample(Node from, byte[] sample)
+        {
+            byte[] f = new byte[12 + sample.Length];
+            f[0] = 0x92;
+            Frames.Put(f, 1, from.Address64, 8);
+            Frames.Put(f, 9, from.Address16, 2);
+            f[11] = 0x01;
+            sample.CopyTo(f, 12);
             SendFrame(f);
         }
 

@@ -49,6 +49,12 @@ namespace XBeeStandIn
                 node.Stop();
         }
 
+        /* The node a 64-bit address (0 = the coordinator, all ones = by 16-bit address) names, or null. */
+        public Node Find(ulong dest64, ushort dest16)
+        {
+            return Nodes.FirstOrDefault(n => dest64 == 0xFFFFFFFFFFFFFFFFUL ? n.Address16 == dest16 : dest64 == 0 ? n.Index == 0 : n.Address64 == dest64);
+        }
+
         /* Delivers RF data as a transmit request addressed it. Returns the 0x8B fields: 16-bit address and delivery status. */
         public ushort Transmit(RfPacket packet, ulong dest64, ushort dest16, out byte deliveryStatus)
         {
@@ -60,7 +66,7 @@ namespace XBeeStandIn
                     n.ReceiveData(packet);
                 return 0xFFFE;
             }
-            Node to = Nodes.FirstOrDefault(n => dest64 == 0xFFFFFFFFFFFFFFFFUL ? n.Address16 == dest16 : dest64 == 0 ? n.Index == 0 : n.Address64 == dest64);
+            Node to = Find(dest64, dest16);
             if (to == null || to == packet.Source)
             {
                 deliveryStatus = 0x24;   // address not found

@@ -15,7 +15,7 @@ namespace XBeeStandIn
     }
 
     /* A node; LocalModule adds a serial link, remote-only kinds (router, sensor...) subclass it and override ReceiveData. */
-    public class Node
+    public partial class Node
     {
         public readonly Network Network;
         public readonly NodeSpec Spec;
@@ -37,7 +37,9 @@ namespace XBeeStandIn
             Values["MY"] = Registers.Hex(Address16.ToString("X4"));
             Values["NI"] = Encoding.ASCII.GetBytes(defaultName);
             foreach (KeyValuePair<string, string> s in spec.Settings)
-                if (Registers.Table.ContainsKey(s.Key))
+                if (!Registers.Table.ContainsKey(s.Key))
+                    Inputs[s.Key] = s.Value;
+                else
                     Values[s.Key] = Registers.Table[s.Key].Width == 0 ? Encoding.ASCII.GetBytes(s.Value) : Fit(Registers.Hex(s.Value), Registers.Table[s.Key].Width);
         }
 
@@ -62,6 +64,8 @@ namespace XBeeStandIn
                 pending.Clear();
                 return new AtResult(AtResult.Ok);
             }
+            if (cmd == "IS" || cmd == "%V")
+                return Measure(cmd);
             Register r;
             if (!Registers.Table.TryGetValue(cmd, out r))
                 return new AtResult(AtResult.InvalidCommand);
@@ -107,8 +111,8 @@ namespace XBeeStandIn
         {
         }
 
-        public virtual void Start() { }
-        public virtual void Stop() { }
+        public virtual void Start() { StartSampling(); }
+        public virtual void Stop() { StopSampling(); }
 
         static byte[] Fit(byte[] value, int width)
         {
