@@ -39,7 +39,7 @@ namespace XBeeStandIn
         public string Path { get { return Spec.Args[0]; } }
         public bool Escaped { get { return Value("AP") == 2; } }
 
-        public override void Start() { Pty = new Pty(Path, OnBytes); base.Start(); }
+        public override void Start() { Pty = new Pty(Path, OnSerialBytes); base.Start(); }
         public override void Stop() { base.Stop(); if (Pty != null) Pty.Close(); }
 
         public override string Describe()

@@ -6,7 +6,7 @@ using System.Reflection;
 
 namespace XBeeStandIn
 {
-    public class Network
+    public partial class Network
     {
         public readonly List<Node> Nodes = new List<Node>();
 
@@ -67,6 +67,8 @@ namespace XBeeStandIn
                 return 0xFFFE;
             }
             Node to = Find(dest64, dest16);
+            if (to != null && Serve(to, packet))   // loopback, firmware update (Network.Services.cs)
+                return to.Address16;
             if (to == null || to == packet.Source)
             {
                 deliveryStatus = 0x24;   // address not found

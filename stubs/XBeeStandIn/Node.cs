@@ -66,6 +66,8 @@ namespace XBeeStandIn
             }
             if (cmd == "IS" || cmd == "%V")
                 return Measure(cmd);
+            if (cmd == "%P")
+                return InvokeBootloader(param);
             Register r;
             if (!Registers.Table.TryGetValue(cmd, out r))
                 return new AtResult(AtResult.InvalidCommand);
