@@ -42,7 +42,7 @@ namespace XBeeStandIn
         /* Serial side (115200 8N1 on a real module; a pty has no speed). Menu: CR shows the menu and the "BL >" prompt
            (ending in 0), '1' starts an XMODEM-CRC upload (one 'C'), '2' runs the firmware. Upload: each 133-byte block
            [01, n, ~n, 128 data, CRC hi, CRC lo] is ACKed when whole and next (or a resend of the last), NAKed when
-           its CRC or complement is wrong, CANcelled when out of order; EOT ends it. Returns what to write, as one write. */
+           its CRC or complement is wrong, cancelled (CAN, back to the menu) when out of order; EOT ends it. Returns what to write, as one write. */
         public byte[] OnSerial(byte[] buf, int count)
         {
             MemoryStream answer = new MemoryStream();
@@ -90,7 +90,10 @@ namespace XBeeStandIn
             if (b[1] == (byte)(next - 1) && blocks > 0)
                 return ACK;   // a resend of the block already kept
             if (b[1] != next)
+            {
+                uploading = false;   // out of step: the upload is cancelled, back to the menu
                 return CAN;
+            }
             image.Write(b, 3, 128);
             next++;
             blocks++;
