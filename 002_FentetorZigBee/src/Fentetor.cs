@@ -88,12 +88,13 @@ namespace Fentetor.ZigBee
             // Add padding if ByteArray is less than 8 bytes
             if (ByteArray.Length < 8)
             {
-                // A shorter array is right-aligned into eight zero bytes. An empty array gives 0,
+                // A shorter array is right-aligned (big-endian) or left-aligned (little-endian) into
+                // eight zero bytes. An empty array gives 0,
                 // and a null array throws on the Length check above.
                 byte[] PaddedByteArray = new byte[8];
                 // For example, big-endian {0x12,0x34} becomes {0,0,0,0,0,0,0x12,0x34} and converts
-                // to 0x1234.
-                Array.Copy(ByteArray, 0, PaddedByteArray, 8 - ByteArray.Length, ByteArray.Length);
+                // to 0x1234; little-endian it becomes {0x12,0x34,0,0,0,0,0,0}, 0x3412.
+                Array.Copy(ByteArray, 0, PaddedByteArray, InternalByteOrder == ByteOrder.Big_Endian ? 8 - ByteArray.Length : 0, ByteArray.Length);
                 ByteArray = PaddedByteArray;
             }
 
@@ -154,10 +155,10 @@ namespace Fentetor.ZigBee
 			// Add padding if ByteArray is less than 4 bytes
             if (ByteArray.Length < 4)
             {
-                // A shorter array is right-aligned into four zero bytes, so big-endian {0x3F,0xF5}
-                // gives 0x00003FF5. An empty array gives 0.
+                // A shorter array is right-aligned (big-endian) or left-aligned (little-endian) into
+                // four zero bytes, so {0x3F,0xF5} gives 0x00003FF5 or 0x0000F53F. An empty array gives 0.
                 byte[] PaddedByteArray = new byte[4];
-                Array.Copy(ByteArray, 0, PaddedByteArray, 4 - ByteArray.Length, ByteArray.Length);
+                Array.Copy(ByteArray, 0, PaddedByteArray, InternalByteOrder == ByteOrder.Big_Endian ? 4 - ByteArray.Length : 0, ByteArray.Length);
                 ByteArray = PaddedByteArray;
             }
 
@@ -218,10 +219,10 @@ namespace Fentetor.ZigBee
             // Add padding if ByteArray is less than 2 bytes
             if (ByteArray.Length < 2)
             {
-                // A one-byte array is right-aligned, so big-endian {0x1F} gives 0x001F. An empty
-                // array gives 0.
+                // A one-byte array is right-aligned (big-endian) or left-aligned (little-endian), so
+                // {0x1F} gives 0x001F either way. An empty array gives 0.
                 byte[] PaddedByteArray = new byte[2];
-                Array.Copy(ByteArray, 0, PaddedByteArray, 2 - ByteArray.Length, ByteArray.Length);
+                Array.Copy(ByteArray, 0, PaddedByteArray, InternalByteOrder == ByteOrder.Big_Endian ? 2 - ByteArray.Length : 0, ByteArray.Length);
                 ByteArray = PaddedByteArray;
             }
 

@@ -74,8 +74,8 @@ namespace Fentetor.ZigBee
             return ReturnString.ToString().ToUpper();
         }
         /// <summary>
-        /// Arrays longer than 8 bytes throw. Shorter arrays are copied to the end of an 8-byte
-        /// buffer with leading zeros before decoding. An empty array decodes to 0.
+        /// Arrays longer than 8 bytes throw. Shorter arrays are copied to the end (big-endian) or
+        /// the start (little-endian) of a zeroed 8-byte buffer before decoding. An empty array decodes to 0.
         /// </summary>
         public UInt64 ByteToUlong(byte[] ByteArray)
         {
@@ -87,9 +87,9 @@ namespace Fentetor.ZigBee
             {
                 byte[] localByteArray = new byte[8];
 
-                // Right-aligned copy: in big-endian mode {0x12, 0x34} becomes 00 00 00 00 00 00 12
-                // 34, which is 0x1234.
-                Array.Copy(ByteArray, 0, localByteArray, 8 - ByteArray.Length, ByteArray.Length);
+                // In big-endian mode {0x12, 0x34} becomes 00 00 00 00 00 00 12 34, which is 0x1234;
+                // in little-endian mode 12 34 00 00 00 00 00 00, which is 0x3412.
+                Array.Copy(ByteArray, 0, localByteArray, ByteOrder == ByteOrderEnum.Big_Endian ? 8 - ByteArray.Length : 0, ByteArray.Length);
 
                 ByteArray = localByteArray;
             }
@@ -142,8 +142,8 @@ namespace Fentetor.ZigBee
             return ReturnString.ToString().ToUpper();
         }
         /// <summary>
-        /// Arrays longer than 4 bytes throw. Shorter arrays are zero-filled at the front to 4 bytes
-        /// before decoding.
+        /// Arrays longer than 4 bytes throw. Shorter arrays are zero-filled at the front (big-endian)
+        /// or the back (little-endian) to 4 bytes before decoding.
         /// </summary>
         public UInt32 ByteToUint(byte[] ByteArray)
         {
@@ -155,7 +155,7 @@ namespace Fentetor.ZigBee
             {
                 byte[] localByteArray = new byte[4];
 
-                Array.Copy(ByteArray, 0, localByteArray, 4 - ByteArray.Length, ByteArray.Length);
+                Array.Copy(ByteArray, 0, localByteArray, ByteOrder == ByteOrderEnum.Big_Endian ? 4 - ByteArray.Length : 0, ByteArray.Length);
                 ByteArray = localByteArray;
             }
             if (ByteOrder == ByteOrderEnum.Big_Endian)
@@ -205,8 +205,8 @@ namespace Fentetor.ZigBee
             return ReturnString.ToString().ToUpper();
         }
         /// <summary>
-        /// Arrays longer than 2 bytes throw. A single byte is placed in the second position of a
-        /// zeroed 2-byte buffer.
+        /// Arrays longer than 2 bytes throw. A single byte is placed in the second (big-endian) or
+        /// first (little-endian) position of a zeroed 2-byte buffer.
         /// </summary>
         public UInt16 ByteToUshort(byte[] ByteArray)
         {
@@ -218,7 +218,7 @@ namespace Fentetor.ZigBee
             {
                 byte[] localByteArray = new byte[2];
 
-                Array.Copy(ByteArray, 0, localByteArray, 2 - ByteArray.Length, ByteArray.Length);
+                Array.Copy(ByteArray, 0, localByteArray, ByteOrder == ByteOrderEnum.Big_Endian ? 2 - ByteArray.Length : 0, ByteArray.Length);
 
                 ByteArray = localByteArray;
             }
