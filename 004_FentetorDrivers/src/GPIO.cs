@@ -14,12 +14,13 @@ namespace Fentetor.Drivers
 		
 	
 		/// <summary>
-		/// The uint backing keeps each value equal to its numeric code, 0 or 1.
+		/// The uint backing keeps each value equal to its numeric code.
 		/// </summary>
 		public enum DirectionValue : uint
 		{
 			Input = 0,
-			Output = 1
+			Output = 1,
+			Undefined = 2
 		}
 
 		/// <summary>
@@ -50,7 +51,7 @@ namespace Fentetor.Drivers
 
 		public abstract IoValue Value  { get; set; }
 
-		public abstract bool Wait();
+		public abstract int Wait();
 
 		/// <summary>
 		/// Checks the pin against the given level up to tries times, with sleep between attempts.

@@ -316,7 +316,7 @@ namespace Fentetor.Drivers
             GPIOMessageMx51 pGpio = this.gpioM;
 
             // Open file to configure
-            if (hGPIO.FileHandle == (IntPtr)(-1) && !hGPIO.CreateFile("PIO1:", GenericAccessRights.GENERIC_READ | GenericAccessRights.GENERIC_WRITE, 0, CreationDisposition.OPEN_EXISTING, 0))
+            if (hGPIO.FileHandle == (IntPtr)(-1) && !hGPIO.CreateFile("PIO1:", GenericAccessRights.ReadWrite, 0, CreationDisposition.OpenExisting, 0))
             {
                 throw new Exception("[GPIO]CreateFile failed");
             }
@@ -388,11 +388,11 @@ namespace Fentetor.Drivers
             byte[] nada1 = ConvertGpioMtoBuffer(pGpio);
             // The pin is released before it is configured again, so a pin that is already set up
             // can be reconfigured. The same release-then-config order is used in every setter.
-            if (hGPIO.DeviceIOControl(IOCTL_GPIO_RELEASE, ref nada1, nada1.Length, ref nada1, 0) == -1)
+            if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_RELEASE, ref nada1, nada1.Length, ref nada1, 0) == -1)
             {
                 throw new Exception("[GPIO]DeviceIOControl IOCTL_GPIO_RELEASE failed");
             }
-            if (hGPIO.DeviceIOControl(IOCTL_GPIO_CONFIG, ref nada1, nada1.Length, ref nada1, 0) == -1)
+            if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_CONFIG, ref nada1, nada1.Length, ref nada1, 0) == -1)
             {
                 throw new Exception("[GPIO]DeviceIOControl IOCTL_GPIO_CONFIG failed");
             }
@@ -406,7 +406,7 @@ namespace Fentetor.Drivers
             GPIOMessageMx51 pGpio = this.gpioM;
 
             // Open file to configure
-            if (hGPIO.FileHandle == (IntPtr)(-1) && !hGPIO.CreateFile("PIO1:", GenericAccessRights.GENERIC_READ | GenericAccessRights.GENERIC_WRITE, 0, CreationDisposition.OPEN_EXISTING, 0))
+            if (hGPIO.FileHandle == (IntPtr)(-1) && !hGPIO.CreateFile("PIO1:", GenericAccessRights.ReadWrite, 0, CreationDisposition.OpenExisting, 0))
             {
                 throw new Exception("[GPIO]CreateFile failed");
             }
@@ -480,11 +480,11 @@ namespace Fentetor.Drivers
 
             // Use IOCTL to send configuration
             byte[] nada2 = ConvertGpioMtoBuffer(pGpio);
-            if (hGPIO.DeviceIOControl(IOCTL_GPIO_RELEASE, ref nada2, nada2.Length, ref nada2, 0) == -1)
+            if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_RELEASE, ref nada2, nada2.Length, ref nada2, 0) == -1)
             {
                 throw new Exception("[GPIO]DeviceIOControl IOCTL_GPIO_RELEASE failed");
             }
-            if (hGPIO.DeviceIOControl(IOCTL_GPIO_CONFIG, ref nada2, nada2.Length, ref nada2, 0) == -1)
+            if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_CONFIG, ref nada2, nada2.Length, ref nada2, 0) == -1)
             {
                 throw new Exception("[GPIO]DeviceIOControl IOCTL_GPIO_CONFIG failed");
             }
@@ -623,11 +623,11 @@ namespace Fentetor.Drivers
 
                 // Use IOCTL to send configuration
                 byte[] nada1 = ConvertGpioMtoBuffer(pGpio);
-                if (hGPIO.DeviceIOControl(IOCTL_GPIO_RELEASE, ref nada1, nada1.Length, ref nada1, 0) == -1)
+                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_RELEASE, ref nada1, nada1.Length, ref nada1, 0) == -1)
                 {
                     throw new Exception("[GPIO]DeviceIOControl IOCTL_GPIO_RELEASE failed");
                 }
-                if (hGPIO.DeviceIOControl(IOCTL_GPIO_CONFIG, ref nada1, ref nada1) == -1)
+                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_CONFIG, ref nada1, ref nada1) == -1)
                 {
                     throw new Exception("[GPIO]DeviceIOControl IOCTL_GPIO_CONFIG failed");
                 }
@@ -714,11 +714,11 @@ namespace Fentetor.Drivers
 
                 // Use IOCTL to send configuration
                 byte[] nada1 = ConvertGpioMtoBuffer(pGpio);
-                if (hGPIO.DeviceIOControl(IOCTL_GPIO_RELEASE, ref nada1, nada1.Length, ref nada1, 0) == -1)
+                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_RELEASE, ref nada1, nada1.Length, ref nada1, 0) == -1)
                 {
                     throw new Exception("[GPIO]DeviceIOControl IOCTL_GPIO_RELEASE failed");
                 }
-                if (hGPIO.DeviceIOControl(IOCTL_GPIO_CONFIG, ref nada1, nada1.Length, ref nada1, 0) == -1)
+                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_CONFIG, ref nada1, nada1.Length, ref nada1, 0) == -1)
                 {
                     throw new Exception("[GPIO]DeviceIOControl IOCTL_GPIO_CONFIG failed");
                 }
@@ -796,11 +796,11 @@ namespace Fentetor.Drivers
 
                 // Use IOCTL to send configuration
                 byte[] nada1 = ConvertGpioMtoBuffer(pGpio);
-                if (hGPIO.DeviceIOControl(IOCTL_GPIO_RELEASE, ref nada1, nada1.Length, ref nada1, 0) == -1)
+                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_RELEASE, ref nada1, nada1.Length, ref nada1, 0) == -1)
                 {
                     throw new Exception("[GPIO]DeviceIOControl IOCTL_GPIO_RELEASE failed");
                 }
-                if (hGPIO.DeviceIOControl(IOCTL_GPIO_CONFIG, ref nada1, nada1.Length, ref nada1, 0) == -1)
+                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_CONFIG, ref nada1, nada1.Length, ref nada1, 0) == -1)
                 {
                     throw new Exception("[GPIO]DeviceIOControl IOCTL_GPIO_CONFIG failed");
                 }
@@ -891,11 +891,11 @@ namespace Fentetor.Drivers
 
                 // Use IOCTL to send configuration
                 byte[] nada1 = ConvertGpioMtoBuffer(pGpio);
-                if (hGPIO.DeviceIOControl(IOCTL_GPIO_RELEASE, ref nada1, nada1.Length, ref nada1, 0) == -1)
+                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_RELEASE, ref nada1, nada1.Length, ref nada1, 0) == -1)
                 {
                     throw new Exception("[GPIO]DeviceIOControl IOCTL_GPIO_RELEASE failed");
                 }
-                if (hGPIO.DeviceIOControl(IOCTL_GPIO_CONFIG, ref nada1, nada1.Length, ref nada1, 0) == -1)
+                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_CONFIG, ref nada1, nada1.Length, ref nada1, 0) == -1)
                 {
                     throw new Exception("[GPIO]DeviceIOControl IOCTL_GPIO_CONFIG failed");
                 }
@@ -965,11 +965,11 @@ namespace Fentetor.Drivers
 
                 // Use IOCTL to send configuration
                 byte[] nada1 = ConvertGpioMtoBuffer(pGpio);
-                if (hGPIO.DeviceIOControl(IOCTL_GPIO_RELEASE, ref nada1, nada1.Length, ref nada1, 0) == -1)
+                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_RELEASE, ref nada1, nada1.Length, ref nada1, 0) == -1)
                 {
                     throw new Exception("[GPIO]DeviceIOControl IOCTL_GPIO_RELEASE failed");
                 }
-                if (hGPIO.DeviceIOControl(IOCTL_GPIO_CONFIG, ref nada1, nada1.Length, ref nada1, 0) == -1)
+                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_CONFIG, ref nada1, nada1.Length, ref nada1, 0) == -1)
                 {
                     throw new Exception("[GPIO]DeviceIOControl IOCTL_GPIO_CONFIG failed");
                 }
@@ -1023,11 +1023,11 @@ namespace Fentetor.Drivers
 
                 // Use IOCTL to send configuration
                 byte[] nada1 = ConvertGpioMtoBuffer(pGpio);
-                if (hGPIO.DeviceIOControl(IOCTL_GPIO_RELEASE, ref nada1, nada1.Length, ref nada1, 0) == -1)
+                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_RELEASE, ref nada1, nada1.Length, ref nada1, 0) == -1)
                 {
                     throw new Exception("[GPIO]DeviceIOControl IOCTL_GPIO_RELEASE failed");
                 }
-                if (hGPIO.DeviceIOControl(IOCTL_GPIO_CONFIG, ref nada1, nada1.Length, ref nada1, 0) == -1)
+                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_CONFIG, ref nada1, nada1.Length, ref nada1, 0) == -1)
                 {
                     throw new Exception("[GPIO]DeviceIOControl IOCTL_GPIO_CONFIG failed");
                 }
@@ -1081,11 +1081,11 @@ namespace Fentetor.Drivers
 
                 // Use IOCTL to send configuration
                 byte[] nada1 = ConvertGpioMtoBuffer(pGpio);
-                if (hGPIO.DeviceIOControl(IOCTL_GPIO_RELEASE, ref nada1, nada1.Length, ref nada1, 0) == -1)
+                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_RELEASE, ref nada1, nada1.Length, ref nada1, 0) == -1)
                 {
                     throw new Exception("[GPIO]DeviceIOControl IOCTL_GPIO_RELEASE failed");
                 }
-                if (hGPIO.DeviceIOControl(IOCTL_GPIO_CONFIG, ref nada1, nada1.Length, ref nada1, 0) == -1)
+                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_CONFIG, ref nada1, nada1.Length, ref nada1, 0) == -1)
                 {
                     throw new Exception("[GPIO]DeviceIOControl IOCTL_GPIO_CONFIG failed");
                 }
@@ -1138,11 +1138,11 @@ namespace Fentetor.Drivers
 
                 // Use IOCTL to send configuration
                 byte[] nada1 = ConvertGpioMtoBuffer(pGpio);
-                if (hGPIO.DeviceIOControl(IOCTL_GPIO_RELEASE, ref nada1, nada1.Length, ref nada1, 0) == -1)
+                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_RELEASE, ref nada1, nada1.Length, ref nada1, 0) == -1)
                 {
                     throw new Exception("[GPIO]DeviceIOControl IOCTL_GPIO_RELEASE failed");
                 }
-                if (hGPIO.DeviceIOControl(IOCTL_GPIO_CONFIG, ref nada1, nada1.Length, ref nada1, 0) == -1)
+                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_CONFIG, ref nada1, nada1.Length, ref nada1, 0) == -1)
                 {
                     throw new Exception("[GPIO]DeviceIOControl IOCTL_GPIO_CONFIG failed");
                 }
@@ -1196,11 +1196,11 @@ namespace Fentetor.Drivers
 
                 // Use IOCTL to send configuration
                 byte[] nada1 = ConvertGpioMtoBuffer(pGpio);
-                if (hGPIO.DeviceIOControl(IOCTL_GPIO_RELEASE, ref nada1, nada1.Length, ref nada1, 0) == -1)
+                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_RELEASE, ref nada1, nada1.Length, ref nada1, 0) == -1)
                 {
                     throw new Exception("[GPIO]DeviceIOControl IOCTL_GPIO_RELEASE failed");
                 }
-                if (hGPIO.DeviceIOControl(IOCTL_GPIO_CONFIG, ref nada1, nada1.Length, ref nada1, 0) == -1)
+                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_CONFIG, ref nada1, nada1.Length, ref nada1, 0) == -1)
                 {
                     throw new Exception("[GPIO]DeviceIOControl IOCTL_GPIO_CONFIG failed");
                 }
@@ -1254,11 +1254,11 @@ namespace Fentetor.Drivers
 
                 // Use IOCTL to send configuration
                 byte[] nada1 = ConvertGpioMtoBuffer(pGpio);
-                if (hGPIO.DeviceIOControl(IOCTL_GPIO_RELEASE, ref nada1, nada1.Length, ref nada1, 0) == -1)
+                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_RELEASE, ref nada1, nada1.Length, ref nada1, 0) == -1)
                 {
                     throw new Exception("[GPIO]DeviceIOControl IOCTL_GPIO_RELEASE failed");
                 }
-                if (hGPIO.DeviceIOControl(IOCTL_GPIO_CONFIG, ref nada1, nada1.Length, ref nada1, 0) == -1)
+                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_CONFIG, ref nada1, nada1.Length, ref nada1, 0) == -1)
                 {
                     throw new Exception("[GPIO]DeviceIOControl IOCTL_GPIO_CONFIG failed");
                 }
@@ -1308,11 +1308,11 @@ namespace Fentetor.Drivers
 
                 // Use IOCTL to send configuration
                 byte[] nada1 = ConvertGpioMtoBuffer(pGpio);
-                if (hGPIO.DeviceIOControl(IOCTL_GPIO_RELEASE, ref nada1, nada1.Length, ref nada1, 0) == -1)
+                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_RELEASE, ref nada1, nada1.Length, ref nada1, 0) == -1)
                 {
                     throw new Exception("[GPIO]DeviceIOControl IOCTL_GPIO_RELEASE failed");
                 }
-                if (hGPIO.DeviceIOControl(IOCTL_GPIO_CONFIG, ref nada1, nada1.Length, ref nada1, 0) == -1)
+                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_CONFIG, ref nada1, nada1.Length, ref nada1, 0) == -1)
                 {
                     throw new Exception("[GPIO]DeviceIOControl IOCTL_GPIO_CONFIG failed");
                 }
@@ -1386,7 +1386,7 @@ namespace Fentetor.Drivers
 
             // The IOCTL's return value is passed back directly, so a driver failure appears as -1
             // instead of an exception.
-            return hGPIO.DeviceIOControl(IOCTL_GPIO_WAIT_FOR_IRQ, ref nada1, ref nada1);
+            return hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_WAIT_FOR_IRQ, ref nada1, ref nada1);
         }
 
         /// <summary>
@@ -1438,7 +1438,7 @@ namespace Fentetor.Drivers
 
             // Use IOCTL to send configuration
             byte[] nada1 = ConvertGpioMtoBuffer(pGpio);
-            if (hGPIO.DeviceIOControl(IOCTL_GPIO_RELEASE, ref nada1, nada1.Length, ref nada1, 0) == -1)
+            if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_RELEASE, ref nada1, nada1.Length, ref nada1, 0) == -1)
             {
                 throw new Exception("[GPIO]DeviceIOControl IOCTL_GPIO_RELEASE failed");
             }

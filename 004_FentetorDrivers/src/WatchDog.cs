@@ -7,10 +7,9 @@ namespace Fentetor.Drivers
     
     
     /// <summary>
-    /// Start, Refresh and Stop are abstract, so each platform driver supplies the real watchdog
-    /// behaviour.
+    /// Start, Refresh and Stop drive a kernel watchdog timer made through WatchDogFunc.
     /// </summary>
-    public abstract class WatchDog
+    public class WatchDog
     {
         /// <summary>
         /// The watchdog action when the set time expires
@@ -47,8 +46,15 @@ namespace Fentetor.Drivers
         /// 64-bit processes alike.
         /// </summary>
         private IntPtr hWD = IntPtr.Size == 8 ? new IntPtr(INVALID_HANDLE_VALUE) : new IntPtr(INVALID_HANDLE_VALUE);
+        private readonly Fentetor.Imported.WatchDogFunc wdf = new Fentetor.Imported.WatchDogFunc();
 
-       
+        /// <summary>
+        /// Creates the watchdog timer with its period (ms) and <see cref="WatchDogAction"/>.
+        /// </summary>
+        public WatchDog(uint Period, uint DfltAction)
+        {
+            hWD = wdf.CreateWatchDogTimer("", Period, TIME_TO_WAIT, DfltAction, HAL_REBOOT_PARAM);
+        }
 
 
 
@@ -58,18 +64,18 @@ namespace Fentetor.Drivers
         /// </summary>
         /// <returns>True on success, False otherwise</returns>
        
-        public abstract bool Start();
+        public bool Start() { return wdf.StartWatchDogTimer(hWD); }
 
         /// <summary>
         /// Refreshes the watchdog.The watchdog default action will take place when the set time expires
         /// </summary>
         /// <returns>True on success, False otherwise</returns>
-        public abstract bool Refresh();
+        public bool Refresh() { return wdf.RefreshWatchDogTimer(hWD); }
 
         /// <summary>
         /// Stops the watchdog automatic action
         /// </summary>
         /// <returns>True on Success, False otherwise</returns>
-        public abstract bool Stop();
+        public bool Stop() { return wdf.StopWatchDogTimer(hWD); }
     }
 }

@@ -63,7 +63,7 @@ namespace Test_WatchDog
             // 
             this.b_test.Location = new System.Drawing.Point(56, 157);
             this.b_test.Name = "b_test";
-            this.b_test.Size = new System.Drawing.Size(116, 21);
+            this.b_test.Size = new System.Drawing.Size(116, 23);
             this.b_test.TabIndex = 23;
             this.b_test.Text = "&Test WatchDog";
             this.b_test.Click += new System.EventHandler(this.b_test_Click);
