@@ -8,7 +8,8 @@ namespace XBeeStandIn
     {
         public const string Usage =
 @"usage: mono XBeeStandIn.exe --module PATH [REG=HEX | NI=TEXT | key=value | --flag]... [--module PATH ...]
-  Each --KIND starts a node (kinds: module = a local radio on a pseudo-terminal linked at PATH).
+  Each --KIND starts a node (kinds: module = a local radio on a pseudo-terminal linked at PATH;
+  display = an LCD display node, settings firmware=HEX4 switches=HEX2 screen=PATH.png).
   REG=HEX sets that node's AT register (e.g. NT=20 AO=01), NI=TEXT its node identifier;
   other key=value pairs and --flags that are not kinds belong to the node before them.
   The first node is the coordinator, the others routers. Ctrl-C stops.";

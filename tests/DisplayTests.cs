@@ -1,0 +1,161 @@
+using System;
+using System.Drawing;
+using System.IO;
+using Fentetor.ZigBee;
+using Xunit;
+
+// One stand-in network (a local radio and an LCD display node) and one manager for all display tests.
+public class DisplayNetwork : IDisposable
+{
+    public readonly string Dir = Path.Combine(Path.GetTempPath(), "display-" + Guid.NewGuid().ToString("N"));
+    public readonly XBeeStandIn.Network Radios;
+    public readonly XBeeDeviceManager Manager;
+
+    public DisplayNetwork()
+    {
+        Directory.CreateDirectory(Dir);
+        Radios = XBeeStandIn.Network.Start(new[] { "--module", Path.Combine(Dir, "xbee0"), "--display", "NI=LCD", "firmware=0213", "switches=05" });
+        Manager = new XBeeDeviceManager(Path.Combine(Dir, "xbee0"), XBeeSerialPort.BaudRateEnum._9600);
+        Manager.OpenSerialPort();
+    }
+
+    public XBeeStandIn.Display Node { get { return (XBeeStandIn.Display)Radios.Nodes[1]; } }
+
+    public void Dispose()
+    {
+        Manager.CloseSerialPort();
+        Radios.Stop();
+        Directory.Delete(Dir, true);
+    }
+}
+
+public class DisplayTests : IClassFixture<DisplayNetwork>
+{
+    readonly DisplayNetwork net;
+    readonly XBeeDisplay lcd;
+
+    public DisplayTests(DisplayNetwork network)
+    {
+        net = network;
+        lcd = new XBeeDisplay(net.Manager, net.Node.Address64);
+        lcd.DisplayReset();
+        lcd.ClearDisplay();
+    }
+
+    // The display node's screen equals XBeeDisplay's own screen (a query first, so every write has arrived).
+    void AssertScreenShown()
+    {
+        lcd.Status();
+        byte[] tiles = new byte[1024];
+        Bitmap b = lcd.DisplayScreen;
+        for (int y = 0; y < 64; y++)
+            for (int x = 0; x < 128; x++)
+                if (b.GetPixel(x, y).ToArgb() == Color.Black.ToArgb())
+                    tiles[y / 8 * 128 + x / 8 * 8 + y % 8] |= (byte)(0x80 >> (x % 8));
+        Assert.Equal(tiles, net.Node.Screen);
+    }
+
+    DisplayStatus St(DisplayResponse r)
+    {
+        return lcd.StatusInformation(r.StatusRsp.Value);
+    }
+
+    bool Black(int x, int y)
+    {
+        return lcd.DisplayScreen.GetPixel(x, y).ToArgb() == Color.Black.ToArgb();
+    }
+
+    [Fact]
+    public void QueriesAnswerWithAndWithoutStatus()
+    {
+        DisplayResponse fw = lcd.DisplayFirmwareVersion();
+        Assert.Equal(new byte[] { 0x02, 0x13 }, fw.CmdRsp);
+        Assert.Equal(new byte[] { 0x05 }, lcd.SwitchesStatus().CmdRsp);
+        Assert.True(St(lcd.Status()).DisplayOn);
+
+        lcd.StatusResponseRequest = XBeeDisplay.StatusReqEnum.Status_Rsp_Req;
+        Assert.Equal((byte?)0x10, lcd.DisplayFirmwareVersion().StatusRsp);
+        Assert.Equal(new byte[] { 0x20 }, lcd.ContrastStatus().CmdRsp);
+        DisplayResponse leds = lcd.LedsStatus();
+        Assert.Equal(new byte[] { 0x00, 0x00 }, leds.CmdRsp);
+        Assert.Equal((byte?)0x10, leds.StatusRsp);
+        Assert.Equal((byte?)0x10, lcd.SwitchesStatus().StatusRsp);
+    }
+
+    [Fact]
+    public void SettingsChangeTheDisplayState()
+    {
+        lcd.StatusResponseRequest = XBeeDisplay.StatusReqEnum.Status_Rsp_Req;
+        Assert.True(St(lcd.Backlight(true)).BacklightOn);
+        DisplayStatus st = St(lcd.Invert(true));
+        Assert.True(st.DisplayInverted && st.BacklightOn && st.DisplayOn && !st.LastCmdError);
+        Assert.False(St(lcd.Display(false)).DisplayOn);
+        Assert.True(St(lcd.PowerMode(true, false)).PowerControlEnabled);
+        Assert.False(St(lcd.PowerMode(false, true)).DisplayOn);
+        lcd.Leds(0xC2);
+        Assert.Equal(new byte[] { 0xC2, 0x00 }, lcd.LedsStatus().CmdRsp);
+        lcd.Leds(0x32, 0x20);
+        Assert.Equal(new byte[] { 0x32, 0x20 }, lcd.LedsStatus().CmdRsp);
+        lcd.Contrast(0x3F);
+        Assert.Equal(new byte[] { 0x3F }, lcd.ContrastStatus().CmdRsp);
+        Assert.Throws<ArgumentOutOfRangeException>(() => lcd.Contrast(0x40));
+
+        // Without a status request the settings are sent and nothing is awaited; a reset brings the power-up state back.
+        lcd.StatusResponseRequest = XBeeDisplay.StatusReqEnum.No_Status_Rsp_Req;
+        Assert.Null(lcd.Backlight(false).StatusRsp);
+        Assert.False(St(lcd.Status()).BacklightOn);
+        lcd.DisplayReset();
+        Assert.Equal((byte?)0x10, lcd.Status().StatusRsp);
+        Assert.Equal(new byte[] { 0x20 }, lcd.ContrastStatus().CmdRsp);
+    }
+
+    [Fact]
+    public void SilentNodeTimesOut()
+    {
+        // The local radio itself is in the node table but never answers display commands.
+        XBeeDisplay silent = new XBeeDisplay(net.Manager, net.Radios.Nodes[0].Address64);
+        silent.Timeout = 100;
+        TimeoutException e = Assert.Throws<TimeoutException>(() => silent.ContrastStatus());
+        Assert.StartsWith("Contrast Status. ", e.Message);
+        Assert.Throws<ArgumentOutOfRangeException>(() => silent.Timeout = -1);
+    }
+
+    [Fact]
+    public void ShapesReachTheDisplay()
+    {
+        lcd.SetPixel(new Point(3, 3), 0);
+        lcd.DrawLine(new Point(0, 0), new Point(127, 63), 0, XBeeDisplay.ColorEnum.Black);
+        Assert.True(Black(3, 3) && Black(2, 1) && Black(127, 63));
+        AssertScreenShown();
+        lcd.ClearPixel(new Point(3, 3), 0);
+        lcd.SetPixel(new Point(60, 10), 1);
+        Assert.True(Black(61, 10) && !Black(3, 3));
+        AssertScreenShown();
+        lcd.DrawCircle(new Point(100, 20), 12, 0, true, XBeeDisplay.ColorEnum.Black);
+        lcd.DrawCircle(new Point(100, 20), 6, 0, false, XBeeDisplay.ColorEnum.White);
+        Assert.True(Black(100, 20) && Black(100, 9) && !Black(106, 20) && !Black(113, 20));
+        lcd.DrawRectangle(new Point(5, 40), 30, 20, 0, false, XBeeDisplay.ColorEnum.Black);
+        lcd.DrawEllipse(new Point(5, 5), 40, 20, 0, true, XBeeDisplay.ColorEnum.Black);
+        Assert.True(Black(5, 40) && Black(34, 59) && !Black(20, 50) && Black(25, 15));
+        AssertScreenShown();
+
+        // With a status request every tile write waits for the display's answer.
+        lcd.StatusResponseRequest = XBeeDisplay.StatusReqEnum.Status_Rsp_Req;
+        lcd.DrawTriangle(new Point(40, 60), new Point(60, 40), new Point(80, 60), 0, true, XBeeDisplay.ColorEnum.Black);
+        lcd.DrawTriangle(new Point(90, 60), new Point(105, 45), new Point(120, 60), 0, false, XBeeDisplay.ColorEnum.Black);
+        lcd.ClearPixel(new Point(60, 55), 1);
+        Assert.True(Black(60, 50) && !Black(60, 55) && !Black(105, 55));
+        AssertScreenShown();
+        lcd.InvertArea(new Point(0, 0), 20, 10);
+        Assert.True(Black(3, 3) && !Black(0, 0) && !Black(2, 1));
+        lcd.InvertArea(XBeeDisplay.AreaEnum.Bottom_Right);
+        Assert.True(Black(127, 32) && Black(105, 55));
+        AssertScreenShown();
+
+        lcd.SetDisplay();
+        Assert.True(Array.TrueForAll(net.Node.Screen, b => b == 0xFF));
+        lcd.ClearDisplay();
+        lcd.Status();
+        Assert.True(Array.TrueForAll(net.Node.Screen, b => b == 0x00));
+    }
+}
