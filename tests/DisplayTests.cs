@@ -153,9 +153,45 @@ public class DisplayTests : IClassFixture<DisplayNetwork>
         AssertScreenShown();
 
         lcd.SetDisplay();
+        lcd.Status();
         Assert.True(Array.TrueForAll(net.Node.Screen, b => b == 0xFF));
         lcd.ClearDisplay();
         lcd.Status();
         Assert.True(Array.TrueForAll(net.Node.Screen, b => b == 0x00));
+    }
+
+    int BlackIn(int x0, int y0, int w, int h)
+    {
+        int n = 0;
+        for (int y = y0; y < y0 + h; y++)
+            for (int x = x0; x < x0 + w; x++)
+                n += Black(x, y) ? 1 : 0;
+        return n;
+    }
+
+    [Fact]
+    public void TextAndBitmapsReachTheDisplay()
+    {
+        Font font = new Font(FontFamily.GenericSansSerif, 8f);
+        lcd.DrawText("Hi", font, new Point(2, 2), XBeeDisplay.ColorEnum.Black);
+        lcd.DrawText("A", font, new Point(40, 2), 20, 14, false, XBeeDisplay.ColorEnum.White);
+        lcd.DrawText("B", font, new Point(64, 2), 30, 14, StringAlignment.Far, true, XBeeDisplay.ColorEnum.Black);
+        lcd.DrawText("C", font, new Point(100, 0), 28, 20, StringAlignment.Center, StringAlignment.Far, false, XBeeDisplay.ColorEnum.Black);
+        Assert.True(BlackIn(2, 2, 20, 14) > 5 && BlackIn(80, 2, 14, 14) > 5 && BlackIn(64, 2, 15, 14) == 0);
+        Assert.True(BlackIn(40, 2, 20, 14) > 150 && BlackIn(106, 6, 16, 14) > 5 && BlackIn(100, 0, 28, 5) == 0);
+        AssertScreenShown();
+
+        Bitmap bmp = new Bitmap(8, 8);
+        using (Graphics g = Graphics.FromImage(bmp))
+        {
+            g.Clear(Color.White);
+            g.FillRectangle(Brushes.Black, 0, 0, 4, 8);
+        }
+        lcd.DrawBitmap(bmp, XBeeDisplay.AlingmentEnum.Bottom_Right, false);
+        lcd.DrawBitmap(bmp, new Point(0, 40), true);
+        Assert.True(Black(120, 56) && !Black(124, 63) && Black(3, 47) && !Black(4, 40));
+        lcd.LinearMotion(bmp, new Point(10, 50), new Point(60, 30), 20, false);
+        Assert.True(BlackIn(56, 26, 4, 8) == 32 && BlackIn(60, 26, 4, 8) == 0 && !Black(6, 46) && !Black(26, 42));
+        AssertScreenShown();
     }
 }
