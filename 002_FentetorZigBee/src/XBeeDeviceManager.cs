@@ -188,12 +188,14 @@ namespace Fentetor.ZigBee {
 			}
 			set {
 				// The coordinator and broadcast addresses map straight to their network addresses
-				// without a node lookup, and neither updates the stored extended address.
+				// without a node lookup.
 				if (value == 0x0000000000000000) {	// Coordinator.
 					XDMDestNwkAddr = 0x0000;
+					XDMDestIEEEAddr = value;
 				} else {
 					if (value == 0x000000000000FFFF) {	// Broadcast.
 						XDMDestNwkAddr = 0xFFFE;
+						XDMDestIEEEAddr = value;
 					} else {
 						bool Found = false;
 

@@ -77,16 +77,23 @@ namespace XBeeStandIn
                 byte[] sample = Sample();
                 if (ir == 0 || sample == null || Frames.Get(Values["IR"], 0, 2) == 0)
                     continue;
-                Node to = Network.Find(Frames.Get(Values["DH"], 0, 4) << 32 | Frames.Get(Values["DL"], 0, 4), 0xFFFE);
-                if (to != null && to != this)
-                    to.ReceiveSample(this, sample);
+                SendSample(sample);
             }
+        }
+
+        /* To the node DH/DL names. */
+        void SendSample(byte[] sample)
+        {
+            Node to = Network.Find(Frames.Get(Values["DH"], 0, 4) << 32 | Frames.Get(Values["DL"], 0, 4), 0xFFFE);
+            if (to != null && to != this)
+                to.ReceiveSample(this, sample);
         }
 
         protected void StartSampling()
         {
             sampling = true;
             new Thread(SampleLoop) { IsBackground = true, Name = "IR " + Identifier }.Start();
+            new Thread(ChangeLoop) { IsBackground = true, Name = "IC " + Identifier }.Start();
         }
 
         protected void StopSampling() { sampling = false; }
