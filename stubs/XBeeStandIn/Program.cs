@@ -12,6 +12,7 @@ namespace XBeeStandIn
   display = an LCD display node, settings firmware=HEX4 switches=HEX2 screen=PATH.png;
   router, sensor (end device: light AD1, temperature AD2, humidity AD3, battery DIO11), wallrouter = remote-only nodes).
   adN=RAW (0-1023), dioN=0|1, supply=MV are a node's inputs, e.g. --sensor NI=SENSOR ad1=512 ad2=750 ad3=1000 dio11=1.
+  --transparent after a module: that radio runs in transparent (AT command) mode.
   REG=HEX sets that node's AT register (e.g. NT=20 AO=01), NI=TEXT its node identifier;
   other key=value pairs and --flags that are not kinds belong to the node before them.
   The first node is the coordinator, the others routers (a sensor is an end device). Ctrl-C stops.";
