@@ -641,7 +641,7 @@ namespace Fentetor.ZigBee
                 // Sends the menu choice '1' and waits up to 1 s for a reply ending in 'C', the
                 // XModem-CRC start request. Any other reply re-arms the wait.
                 XBeeSerialPortTx(new byte[] { 0x31 });
-                while (WaitXBeeRsp && (DateTime.Now < Dt))
+                do
                 {
                     Thread.Sleep(10);
                     if (WaitXBeeRsp == false)
@@ -656,7 +656,7 @@ namespace Fentetor.ZigBee
                             WaitXBeeRsp = true;
                         }
                     }
-                }
+                } while (WaitXBeeRsp && (DateTime.Now < Dt));
 
                 if (WaitCResponse == false)
                 {
@@ -730,7 +730,7 @@ namespace Fentetor.ZigBee
                     WaitXBeeRsp = true;
                     Dt = DateTime.Now.AddMilliseconds(1000);
                     XBeeSerialPortTx(new byte[] { 0x04 });
-                    while (WaitXBeeRsp && (DateTime.Now < Dt))
+                    do
                     {
                         Thread.Sleep(10);
                         if (WaitXBeeRsp == false)
@@ -745,7 +745,7 @@ namespace Fentetor.ZigBee
                                 throw new Exception("Failed to update firmware.");
                             }
                         }
-                    }
+                    } while (WaitXBeeRsp && (DateTime.Now < Dt));
                 }
 
                 if (RspEOT == false)
@@ -764,7 +764,7 @@ namespace Fentetor.ZigBee
                 // upload is counted as done.
                 XBeeSerialPortTx(new byte[] { 0x32 });
                 Dt = DateTime.Now.AddMilliseconds(1000);
-                while (WaitXBeeRsp && (DateTime.Now < Dt))
+                do
                 {
                     Thread.Sleep(10);
                     if (WaitXBeeRsp == false)
@@ -779,7 +779,7 @@ namespace Fentetor.ZigBee
                             WaitXBeeRsp = true;
                         }
                     }
-                }
+                } while (WaitXBeeRsp && (DateTime.Now < Dt));
 
                 if (CharacterZ == false)
                 {
@@ -818,7 +818,7 @@ namespace Fentetor.ZigBee
             WaitXBeeRsp = true;
             DateTime Dt = DateTime.Now.AddMilliseconds(3000);
             XBeeSerialPortTx(new byte[] { 0x0D });
-            while (WaitXBeeRsp && (DateTime.Now < Dt))
+            do
             {
                 Thread.Sleep(10);
                 if (WaitXBeeRsp == false)
@@ -832,7 +832,7 @@ namespace Fentetor.ZigBee
                         WaitXBeeRsp = true;
                     }
                 }
-            }
+            } while (WaitXBeeRsp && (DateTime.Now < Dt));
             return false;
         }
 
@@ -847,7 +847,7 @@ namespace Fentetor.ZigBee
                 WaitXBeeRsp = true;
                 DateTime Dt = DateTime.Now.AddMilliseconds(1000);
                 XBeeSerialPortTx(Packet);
-                while (WaitXBeeRsp && (DateTime.Now < Dt))
+                do
                 {
                     Thread.Sleep(10);
                     if (WaitXBeeRsp == false)
@@ -861,7 +861,7 @@ namespace Fentetor.ZigBee
                             throw new Exception("Failed to update firmware.");
                         }
                     }
-                }
+                } while (WaitXBeeRsp && (DateTime.Now < Dt));
             }
             return false;
         }
