@@ -54,5 +54,6 @@ namespace XBeeStandIn
         public ushort Cluster = 0x0011, Profile = 0xC105;
         public byte Options;       // receive options: 0x01 acknowledged, 0x02 broadcast
         public byte[] Data;
+        public ushort[] Route;     // source route hops (closest to the destination first), null when direct
     }
 }

@@ -165,6 +165,7 @@ namespace XBeeStandIn
         void SendTransmitStatus(byte fid, RfPacket p, ulong dest64, ushort dest16)
         {
             byte delivery;
+            p.Route = RouteTo(dest64, dest16);
             ushort to = Network.Transmit(p, dest64, dest16, out delivery);
             if (fid != 0)
                 SendFrame(new byte[] { 0x8B, fid, (byte)(to >> 8), (byte)to, 0x00, delivery, 0x00 });
@@ -173,6 +174,7 @@ namespace XBeeStandIn
         /* RF data from another node: 0x90 when AO is 0, 0x91 (with endpoints, cluster, profile) otherwise. */
         public override void ReceiveData(RfPacket p)
         {
+            SendRouteRecord(p);
             byte[] head;
             if (Value("AO") == 0)
                 head = new byte[12];

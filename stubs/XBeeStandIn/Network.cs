@@ -67,11 +67,11 @@ namespace XBeeStandIn
                 return 0xFFFE;
             }
             Node to = Find(dest64, dest16);
-            if (to == null || to == packet.Source)
-            {
-                deliveryStatus = 0x24;   // address not found
+            deliveryStatus = (byte)(to == null ? 0x24 : to == packet.Source ? 0x23   // address not found, self-addressed
+                : packet.Data.Length > (int)Frames.Get(packet.Source.Values["NP"], 0, 2) ? 0x74   // data too large
+                : packet.Route != null && packet.Route.Any(hop => Find(0xFFFFFFFFFFFFFFFFUL, hop) == null) ? 0x21 : 0x00);   // a source route hop does not answer
+            if (deliveryStatus != 0x00)
                 return 0xFFFD;
-            }
             packet.Options = 0x01;
             to.ReceiveData(packet);
             return to.Address16;

@@ -45,7 +45,7 @@ namespace XBeeStandIn
 
         /* The first node is the coordinator (16-bit address 0000), the others routers. */
         public virtual ushort Address16 { get { return (ushort)(Index == 0 ? 0 : 0x7A00 + Index); } }
-        public virtual byte DeviceType { get { return (byte)(Index == 0 ? 0 : 1); } }
+        public virtual byte DeviceType { get { return (byte)(Index == 0 ? 0 : Value("SM") == 0 ? 1 : 2); } }
         public string Identifier { get { return Encoding.ASCII.GetString(Values["NI"]); } }
         public byte Value(string reg) { byte[] v = Values[reg]; return v[v.Length - 1]; }
 
@@ -66,12 +66,15 @@ namespace XBeeStandIn
             }
             if (cmd == "IS" || cmd == "%V")
                 return Measure(cmd);
+            AtResult done = Execute(cmd, param);
+            if (done != null)
+                return done;
             Register r;
             if (!Registers.Table.TryGetValue(cmd, out r))
                 return new AtResult(AtResult.InvalidCommand);
             if (param.Length == 0)
                 return new AtResult(Values[cmd]);
-            if (r.ReadOnly || (r.Width == 0 ? param.Length > 20 : param.Length > r.Width))
+            if (!r.Allows(param))
                 return new AtResult(AtResult.InvalidParameter);
             byte[] value = r.Width == 0 ? param : Fit(param, r.Width);
             if (apply)
@@ -100,7 +103,7 @@ namespace XBeeStandIn
             r.AddRange(Values["SH"]);
             r.AddRange(Values["SL"]);
             r.AddRange(Values["NI"]);
-            r.AddRange(new byte[] { 0x00, 0xFF, 0xFE, DeviceType, 0x00, 0xC1, 0x05, 0x10, 0x1E });
+            r.AddRange(new byte[] { 0x00, (byte)(Parent >> 8), (byte)Parent, DeviceType, 0x00, 0xC1, 0x05, 0x10, 0x1E });
             if ((Value("NO") & 0x01) != 0)
                 r.AddRange(Values["DD"]);
             return r.ToArray();

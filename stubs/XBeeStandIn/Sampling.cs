@@ -78,7 +78,7 @@ namespace XBeeStandIn
                 if (ir == 0 || sample == null || Frames.Get(Values["IR"], 0, 2) == 0)
                     continue;
                 Node to = Network.Find(Frames.Get(Values["DH"], 0, 4) << 32 | Frames.Get(Values["DL"], 0, 4), 0xFFFE);
-                if (to != null && to != this)
+                if (to != null)   // a node whose DH/DL names itself gives its own samples to its host
                     to.ReceiveSample(this, sample);
             }
         }
