@@ -59,7 +59,17 @@ public class ManagerTests : IClassFixture<RadioFixture>
         Samples s = R.ForceSample();
         Assert.Equal((ushort?)0x0001, s.DigitalMask);
         Assert.Equal((ushort?)0x0001, s.DigitalSamples);
+        Assert.Equal((byte?)0x02, s.AnalogMask);
         Assert.Equal(new ushort[] { 512 }, s.AnalogSamples);
+        Assert.True(R.PWM0Configuration(PWM0Enum.Digital_Output_Low) && R.AD2DIO2Configuration(AD2DIO2Enum.Digital_Output_High)
+            && R.AD3DIO3Configuration(AD3DIO3Enum.Disabled) && R.DIO4Configuration(DIO4Enum.Digital_Input) && R.DIO5Configuration(DIO5Enum.Disabled)
+            && R.DIO6Configuration(DIO6Enum.RTS_Flow_Control) && R.DIO11Configuration(DIO11Enum.Digital_Output_High) && R.DIO12Configuration(DIO12Enum.Digital_Input_Monitored));
+        Assert.Equal(new object[] { PWM0Enum.Digital_Output_Low, AD2DIO2Enum.Digital_Output_High, AD3DIO3Enum.Disabled, DIO4Enum.Digital_Input, DIO5Enum.Disabled,
+            DIO6Enum.RTS_Flow_Control, DIO11Enum.Digital_Output_High, DIO12Enum.Digital_Input_Monitored, AD0DIO0Enum.Digital_Input, AD1DIO1Enum.Analog_Input },
+            new object[] { R.PWM0Configuration(), R.AD2DIO2Configuration(), R.AD3DIO3Configuration(), R.DIO4Configuration(), R.DIO5Configuration(),
+            R.DIO6Configuration(), R.DIO11Configuration(), R.DIO12Configuration(), R.AD0DIO0Configuration(), R.AD1DIO1Configuration() });
+        Assert.True(R.IOSampleRate(0x0032) && R.IOSampleRate(0));
+        Assert.Equal(0, R.IOSampleRate());
         Assert.True(R.IODigitalChangeDetection(0x0018));
         Assert.Equal(0x0018, R.IODigitalChangeDetection());
         Assert.True(R.AssociateLEDBlinkTime(250));
