@@ -77,16 +77,23 @@ namespace XBeeStandIn
                 byte[] sample = Sample();
                 if (ir == 0 || sample == null || Frames.Get(Values["IR"], 0, 2) == 0)
                     continue;
-                Node to = Network.Find(Frames.Get(Values["DH"], 0, 4) << 32 | Frames.Get(Values["DL"], 0, 4), 0xFFFE);
-                if (to != null)   // a node whose DH/DL names itself gives its own samples to its host
-                    to.ReceiveSample(this, sample);
+                SendSample(sample);
             }
+        }
+
+        /* To the node DH/DL names; a node whose DH/DL names itself gives its own samples to its host. */
+        void SendSample(byte[] sample)
+        {
+            Node to = Network.Find(Frames.Get(Values["DH"], 0, 4) << 32 | Frames.Get(Values["DL"], 0, 4), 0xFFFE);
+            if (to != null)
+                to.ReceiveSample(this, sample);
         }
 
         protected void StartSampling()
         {
             sampling = true;
             new Thread(SampleLoop) { IsBackground = true, Name = "IR " + Identifier }.Start();
+            new Thread(ChangeLoop) { IsBackground = true, Name = "IC " + Identifier }.Start();
         }
 
         protected void StopSampling() { sampling = false; }
