@@ -155,8 +155,16 @@ namespace XBeeStandIn
             Pty.Write(p.Data);
         }
 
-        /* IO samples reach a host only in API mode. */
+        /* IO samples, modem status and node identification reach a host only in API mode. */
         public override void ReceiveSample(Node from, byte[] sample)
+        {
+        }
+
+        public override void ModemStatus(byte status)
+        {
+        }
+
+        public override void ReceiveIdentification(Node from, byte[] record)
         {
         }
 
