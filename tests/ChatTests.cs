@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -45,22 +44,18 @@ public class ChatTests
 
     static void WaitForLog(FormChat chat, string expected)
     {
-        for (int i = 0; i < 60 && Log(chat) != expected; i++)
-            Thread.Sleep(50);
-        Assert.Equal(expected, Log(chat));
+        Radios.WaitFor(() => Log(chat) == expected, 3000);
     }
 
     [Fact]
     public void TwoChatWindowsTalkThroughTwoRadios()
     {
-        string dir = Path.Combine(Path.GetTempPath(), "chat-" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(dir);
-        XBeeStandIn.Network radios = XBeeStandIn.Network.Start(new[] { "--module", Path.Combine(dir, "xbee0"), "--module", Path.Combine(dir, "xbee1") });
+        Radios radios = new Radios("--module", "xbee0", "--module", "xbee1");
         FormChat alice = null, bob = null;
         try
         {
-            alice = OpenChat(Path.Combine(dir, "xbee0"));
-            bob = OpenChat(Path.Combine(dir, "xbee1"));
+            alice = OpenChat(radios.Path("xbee0"));
+            bob = OpenChat(radios.Path("xbee1"));
 
             Send(alice, "hello");
             WaitForLog(bob, "<- hello\r\n");
@@ -80,8 +75,7 @@ public class ChatTests
             foreach (FormChat chat in new[] { alice, bob })
                 if (chat != null)
                     ((XBeeDeviceManager)Field(chat, "MyXBeeDeviceManager")).CloseSerialPort();
-            radios.Stop();
-            Directory.Delete(dir, true);
+            radios.Dispose();
         }
     }
 }

@@ -1,32 +1,19 @@
 using System;
 using System.Drawing;
-using System.IO;
 using Fentetor.ZigBee;
 using Xunit;
 
 // One stand-in network (a local radio and an LCD display node) and one manager for all display tests.
-public class DisplayNetwork : IDisposable
+public class DisplayNetwork : Radios
 {
-    public readonly string Dir = Path.Combine(Path.GetTempPath(), "display-" + Guid.NewGuid().ToString("N"));
-    public readonly XBeeStandIn.Network Radios;
     public readonly XBeeDeviceManager Manager;
 
-    public DisplayNetwork()
+    public DisplayNetwork() : base("--module", "xbee0", "--display", "NI=LCD", "firmware=0213", "switches=05")
     {
-        Directory.CreateDirectory(Dir);
-        Radios = XBeeStandIn.Network.Start(new[] { "--module", Path.Combine(Dir, "xbee0"), "--display", "NI=LCD", "firmware=0213", "switches=05" });
-        Manager = new XBeeDeviceManager(Path.Combine(Dir, "xbee0"), XBeeSerialPort.BaudRateEnum._9600);
-        Manager.OpenSerialPort();
+        Manager = Open("xbee0");
     }
 
-    public XBeeStandIn.Display Node { get { return (XBeeStandIn.Display)Radios.Nodes[1]; } }
-
-    public void Dispose()
-    {
-        Manager.CloseSerialPort();
-        Radios.Stop();
-        Directory.Delete(Dir, true);
-    }
+    public XBeeStandIn.Display Node { get { return (XBeeStandIn.Display)Network.Nodes[1]; } }
 }
 
 public class DisplayTests : IClassFixture<DisplayNetwork>
@@ -113,7 +100,7 @@ public class DisplayTests : IClassFixture<DisplayNetwork>
     public void SilentNodeTimesOut()
     {
         // The local radio itself is in the node table but never answers display commands.
-        XBeeDisplay silent = new XBeeDisplay(net.Manager, net.Radios.Nodes[0].Address64);
+        XBeeDisplay silent = new XBeeDisplay(net.Manager, net.Network.Nodes[0].Address64);
         silent.Timeout = 100;
         TimeoutException e = Assert.Throws<TimeoutException>(() => silent.ContrastStatus());
         Assert.StartsWith("Contrast Status. ", e.Message);

@@ -1,36 +1,19 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Text;
-using System.Threading;
 using Fentetor.ZigBee;
 using Xunit;
 
 /* Three stand-in radios: xbee0 the coordinator (C), xbee1 a router (R) with a host each, xbee2 a router with none. */
-public class RadioFixture : IDisposable
+public class RadioFixture : Radios
 {
-    public readonly string Dir = Path.Combine(Path.GetTempPath(), "mgr-" + Guid.NewGuid().ToString("N"));
-    public readonly XBeeStandIn.Network Radios;
     public readonly XBeeDeviceManager C, R;
 
-    public RadioFixture()
+    public RadioFixture() : base("--module", "xbee0", "ad2=300", "--module", "xbee1", "dio0=1", "ad1=512", "--module", "xbee2")
     {
-        Directory.CreateDirectory(Dir);
-        Radios = XBeeStandIn.Network.Start(new[] { "--module", Path.Combine(Dir, "xbee0"), "ad2=300",
-            "--module", Path.Combine(Dir, "xbee1"), "dio0=1", "ad1=512", "--module", Path.Combine(Dir, "xbee2") });
-        C = new XBeeDeviceManager(Path.Combine(Dir, "xbee0"), XBeeSerialPort.BaudRateEnum._9600);
-        C.OpenSerialPort();
-        R = new XBeeDeviceManager(Path.Combine(Dir, "xbee1"), XBeeSerialPort.BaudRateEnum._9600);
-        R.OpenSerialPort();
-    }
-
-    public void Dispose()
-    {
-        C.CloseSerialPort();
-        R.CloseSerialPort();
-        Radios.Stop();
-        Directory.Delete(Dir, true);
+        C = Open("xbee0");
+        R = Open("xbee1");
     }
 }
 
@@ -40,13 +23,6 @@ public class ManagerTests : IClassFixture<RadioFixture>
     readonly XBeeDeviceManager C, R;
 
     public ManagerTests(RadioFixture f) { C = f.C; R = f.R; }
-
-    static void WaitFor(Func<bool> done)
-    {
-        for (int i = 0; i < 60 && !done(); i++)
-            Thread.Sleep(50);
-        Assert.True(done());
-    }
 
     [Fact]
     public void SettingsReadBackWhatWasSetAndComputedOnesFollowTheModule()
@@ -158,12 +134,12 @@ public class ManagerTests : IClassFixture<RadioFixture>
         Assert.True(R.NodeIdentifier("SAVED") && R.Write() && R.NodeIdentifier("UNSAVED"));
         Assert.True(R.SoftwareReset());
         Assert.Equal("SAVED", R.NodeIdentifier());
-        WaitFor(() => { lock (r) return r.SequenceEqual(new[] { ModemStatusEnum.Hardware_Reset, ModemStatusEnum.Associated }); });
+        Radios.WaitFor(() => { lock (r) return r.SequenceEqual(new[] { ModemStatusEnum.Hardware_Reset, ModemStatusEnum.Associated }); }, 3000);
         Assert.True(R.NodeIdentifier("XBEE1") && R.Write());
 
         Assert.True(C.NetworkReset(1));
-        WaitFor(() => { lock (c) return c.SequenceEqual(new[] { ModemStatusEnum.Coordinator_Started }); });
-        WaitFor(() => { lock (r) return r.Count == 3 && r[2] == ModemStatusEnum.Associated; });
+        Radios.WaitFor(() => { lock (c) return c.SequenceEqual(new[] { ModemStatusEnum.Coordinator_Started }); }, 3000);
+        Radios.WaitFor(() => { lock (r) return r.Count == 3 && r[2] == ModemStatusEnum.Associated; }, 3000);
     }
 
     [Fact]
@@ -232,14 +208,14 @@ public class ManagerTests : IClassFixture<RadioFixture>
             byte[] big = Enumerable.Range(0, 150).Select(i => (byte)i).ToArray();
             Assert.Equal(DeliveryEnum.Success, R.Transmit(big).DeliveryStatus);
             byte[] expected = Encoding.ASCII.GetBytes("hi").Concat(new byte[] { 7, 1, 2, 1, 2, 3, 4, 5, 6, 7, 8 }).Concat(big).ToArray();
-            WaitFor(() => { lock (got) return got.Count == expected.Length; });
+            Radios.WaitFor(() => { lock (got) return got.Count == expected.Length; }, 3000);
             Assert.Equal(expected, got.ToArray());
 
             // Broadcast: no status is awaited; the coordinator gets it.
             got.Clear();
             Assert.True(R.DestinationAddress(0xFFFF));
             Assert.Null(R.Transmit("all").DeliveryStatus);
-            WaitFor(() => { lock (got) return Encoding.ASCII.GetString(got.ToArray()) == "all"; });
+            Radios.WaitFor(() => { lock (got) return Encoding.ASCII.GetString(got.ToArray()) == "all"; }, 3000);
 
             Assert.True(R.DestinationAddress(R64));
             Assert.Equal(DeliveryEnum.Self_Addressed, R.Transmit("me").DeliveryStatus);
@@ -252,7 +228,7 @@ public class ManagerTests : IClassFixture<RadioFixture>
             R.ExplicitAddressingEnable = true;
             Assert.True(R.SourceEndpoint(0x10) && R.DestinationEndpoint(0x20) && R.ClusterIdentifier(0x0030) && R.ProfileIdentifier(0x1234));
             Assert.Equal(DeliveryEnum.Success, R.Transmit("ex").DeliveryStatus);
-            WaitFor(() => fields != null);
+            Radios.WaitFor(() => fields != null, 3000);
             Assert.Equal(new object[] { (byte)0x10, (byte)0x20, (ushort)0x0030, (ushort)0x1234, "ex" }, fields);
         }
         finally
@@ -276,7 +252,7 @@ public class ManagerTests : IClassFixture<RadioFixture>
         {
             R.CreateSourceRoute(new ushort[] { 0x7A02 });
             Assert.Equal(DeliveryEnum.Success, R.Transmit("routed").DeliveryStatus);
-            WaitFor(() => hops != null);
+            Radios.WaitFor(() => hops != null, 3000);
             Assert.Equal(new ushort[] { 0x7A02 }, hops);
             Assert.False(managerRecord);   // the manager's own event passes only records whose source is its module
             R.CreateSourceRoute(new ushort[] { 0x7A55 });
@@ -294,7 +270,7 @@ public class ManagerTests : IClassFixture<RadioFixture>
         object[] ident = null;
         C.NodeIdentification += (m, o, a64, a16, ni, parent, type, ev, profile, mfr, dd) => ident = new object[] { a64, a16, ni, type, ev };
         Assert.True(R.CommissioningPushbutton(1));
-        WaitFor(() => ident != null);
+        Radios.WaitFor(() => ident != null, 3000);
         Assert.Equal(new object[] { R64, (ushort)0x7A01, "XBEE1", NodeTypeEnum.Router, SourceEventEnum.Push_Button_Event }, ident);
 
         // The coordinator's DH/DL (0) name itself: its own samples come to its host at the IR rate.
@@ -303,7 +279,7 @@ public class ManagerTests : IClassFixture<RadioFixture>
         Assert.True(C.AD2DIO2Configuration(AD2DIO2Enum.Analog_Input) && C.IOSampleRate(100));
         try
         {
-            WaitFor(() => analog != null);
+            Radios.WaitFor(() => analog != null, 3000);
             Assert.Equal(new ushort[] { 300 }, analog);
         }
         finally

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Text;
 using System.Threading;
@@ -7,46 +6,25 @@ using Fentetor.ZigBee;
 using Xunit;
 
 /* One stand-in network for the class: the host's radio, a second radio with its own host, a router, two sensors, a wall router. */
-public class RemoteNetwork : IDisposable
+public class RemoteNetwork : Radios
 {
-    public readonly string Dir = Path.Combine(Path.GetTempPath(), "remote-" + Guid.NewGuid().ToString("N"));
-    public readonly XBeeStandIn.Network Radios;
     public readonly XBeeDeviceManager Manager, OtherHost;
 
-    public RemoteNetwork()
-    {
-        Directory.CreateDirectory(Dir);
-        Radios = XBeeStandIn.Network.Start(new[] { "--module", Path.Combine(Dir, "xbee0"), "--module", Path.Combine(Dir, "xbee1"),
+    public RemoteNetwork() : base("--module", "xbee0", "--module", "xbee1",
             "--router", "NI=ROUTER1", "--sensor", "NI=SENSOR", "ad1=512", "ad2=750", "ad3=1000", "dio11=1",
-            "--sensor", "NI=DRY", "DD=0003000E", "ad1=100", "ad2=600", "--wallrouter", "NI=WALL", "ad1=300", "ad2=700" });
-        Manager = new XBeeDeviceManager(Path.Combine(Dir, "xbee0"), XBeeSerialPort.BaudRateEnum._9600);
-        Manager.OpenSerialPort();
-        OtherHost = new XBeeDeviceManager(Path.Combine(Dir, "xbee1"), XBeeSerialPort.BaudRateEnum._9600);
-        OtherHost.OpenSerialPort();
-    }
-
-    public XBeeStandIn.Node Node(string name) { return Radios.Nodes.First(n => n.Spec.Settings.ContainsKey("NI") ? n.Spec.Settings["NI"] == name : n.Identifier == name); }
-
-    public void Dispose()
+            "--sensor", "NI=DRY", "DD=0003000E", "ad1=100", "ad2=600", "--wallrouter", "NI=WALL", "ad1=300", "ad2=700")
     {
-        Manager.CloseSerialPort();
-        OtherHost.CloseSerialPort();
-        Radios.Stop();
-        Directory.Delete(Dir, true);
+        Manager = Open("xbee0");
+        OtherHost = Open("xbee1");
     }
+
+    public XBeeStandIn.Node Node(string name) { return Network.Nodes.First(n => n.Spec.Settings.ContainsKey("NI") ? n.Spec.Settings["NI"] == name : n.Identifier == name); }
 }
 
 public class RemoteTests : IClassFixture<RemoteNetwork>
 {
     readonly RemoteNetwork net;
     public RemoteTests(RemoteNetwork net) { this.net = net; }
-
-    static void WaitFor(Func<bool> done, int ms)
-    {
-        for (int i = 0; i < ms / 20 && !done(); i++)
-            Thread.Sleep(20);
-        Assert.True(done());
-    }
 
     [Fact]
     public void RemoteSettingIsSetAndReadBack()
@@ -77,7 +55,7 @@ public class RemoteTests : IClassFixture<RemoteNetwork>
         // A device call on the other host puts its destination back to the coordinator (xbee0), its default.
         new XBeeDevice(net.OtherHost, node.Address64).NodeIdentifier();
         net.OtherHost.Transmit("from xbee1");
-        WaitFor(() => got != null, 2000);
+        Radios.WaitFor(() => got != null, 2000);
         Assert.Equal("from xbee1", got);
         Assert.Null(wrong);
     }
@@ -88,7 +66,7 @@ public class RemoteTests : IClassFixture<RemoteNetwork>
         XBeeStandIn.Node node = net.Node("SENSOR");
         XBeeSensor sensor = new XBeeSensor(net.Manager, node.Address64, 400);
         Assert.True(sensor.Start());
-        WaitFor(() => sensor.LowBattery.TimeStamp != null, 2000);
+        Radios.WaitFor(() => sensor.LowBattery.TimeStamp != null, 2000);
         Assert.Equal(512f, sensor.Light.Value);
         Assert.Equal(21.0f, sensor.Temperature.Value);
         Assert.Equal(79.32, sensor.Humidity.Value, 2);
@@ -103,7 +81,7 @@ public class RemoteTests : IClassFixture<RemoteNetwork>
         // Start watches the battery input (IC): its change is sampled at once, sampling stopped or not.
         lock (node.Inputs)
             node.Inputs["dio11"] = "0";
-        WaitFor(() => sensor.LowBattery.Value, 1000);
+        Radios.WaitFor(() => sensor.LowBattery.Value, 1000);
     }
 
     [Fact]
@@ -122,7 +100,7 @@ public class RemoteTests : IClassFixture<RemoteNetwork>
         int others = 0;
         new XBeeDevice(net.Manager, net.Node("DRY").Address64).IOSample += (d, o, n, dm, am, ds, a) => others++;
         Assert.True(wall.Start());
-        WaitFor(() => wall.Temperature.TimeStamp != null, 2000);
+        Radios.WaitFor(() => wall.Temperature.TimeStamp != null, 2000);
         Assert.Equal(300f, wall.Light.Value);
         Assert.Equal(16.0f, wall.Temperature.Value);
         Assert.True(wall.Stop());

@@ -17,13 +17,7 @@ namespace XBeeStandIn
         /* 0x95 [95, sender64, sender16, options 02 (broadcast), MY, 64-bit, NI, 00, parent, type, source event, profile, manufacturer, DD?]. */
         public override void ReceiveIdentification(Node from, byte[] record)
         {
-            byte[] f = new byte[12 + record.Length];
-            f[0] = 0x95;
-            Frames.Put(f, 1, from.Address64, 8);
-            Frames.Put(f, 9, from.Address16, 2);
-            f[11] = 0x02;
-            record.CopyTo(f, 12);
-            SendFrame(f);
+            SendFrom(0x95, from, 0x02, record);
         }
 
         /* 0x21 [21, fid 0, dest64, dest16, options, count, hops(2 each), closest to the destination first]: no reply; later

@@ -199,12 +199,18 @@ namespace XBeeStandIn
         /* An IO sample from another node goes to the host as 0x92 [92, src64, src16, options, sample]. */
         public override void ReceiveSample(Node from, byte[] sample)
         {
-            byte[] f = new byte[12 + sample.Length];
-            f[0] = 0x92;
+            SendFrom(0x92, from, 0x01, sample);
+        }
+
+        /* [type, from64, from16, options, body]: the head of the frames that pass on what came from another node. */
+        void SendFrom(byte type, Node from, byte options, byte[] body)
+        {
+            byte[] f = new byte[12 + body.Length];
+            f[0] = type;
             Frames.Put(f, 1, from.Address64, 8);
             Frames.Put(f, 9, from.Address16, 2);
-            f[11] = 0x01;
-            sample.CopyTo(f, 12);
+            f[11] = options;
+            body.CopyTo(f, 12);
             SendFrame(f);
         }
 
