@@ -272,7 +272,7 @@ namespace Fentetor.ZigBee
                     System.Array.Copy(Encoding.ASCII.GetBytes("ATND"), ND_Cmd, 4);
                     // ATND is sent with a trailing <CR>, which the module needs to run a command
                     // typed in command mode.
-                    ND_Cmd[4] = (CR);
+                    ND_Cmd[4] = CR;
 
                     // Enter AT Command State Machine
                     if (ATCommandMode == false)
