@@ -21,7 +21,7 @@ namespace XBeeStandIn
             }
             if (p.Cluster != 0x71FE && p.Cluster != 0x71FF)
                 return false;
-            Node target = Find(Frames.Get(to.Values["DH"], 0, 4) << 32 | Frames.Get(to.Values["DL"], 0, 4), 0xFFFE);
+            Node target = Find(to.Destination, 0xFFFE);
             Bootloader boot = target == null ? null : target.Boot;
             LocalModule updater = p.Source as LocalModule;
             if (boot != null && updater != null)

@@ -48,6 +48,8 @@ namespace XBeeStandIn
         public virtual byte DeviceType { get { return (byte)(Index == 0 ? 0 : Value("SM") == 0 ? 1 : 2); } }
         public string Identifier { get { return Encoding.ASCII.GetString(Values["NI"]); } }
         public byte Value(string reg) { byte[] v = Values[reg]; return v[v.Length - 1]; }
+        /* The 64-bit address DH/DL name (where data, samples and passed-on updates go). */
+        public ulong Destination { get { return Frames.Get(Values["DH"], 0, 4) << 32 | Frames.Get(Values["DL"], 0, 4); } }
 
         public virtual string Describe()
         {

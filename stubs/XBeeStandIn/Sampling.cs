@@ -84,7 +84,7 @@ namespace XBeeStandIn
         /* To the node DH/DL names; a node whose DH/DL names itself gives its own samples to its host. */
         void SendSample(byte[] sample)
         {
-            Node to = Network.Find(Frames.Get(Values["DH"], 0, 4) << 32 | Frames.Get(Values["DL"], 0, 4), 0xFFFE);
+            Node to = Network.Find(Destination, 0xFFFE);
             if (to != null)
                 to.ReceiveSample(this, sample);
         }

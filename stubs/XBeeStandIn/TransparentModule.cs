@@ -147,7 +147,7 @@ namespace XBeeStandIn
                 Cluster = (ushort)Frames.Get(Values["CI"], 0, 2), Data = data
             };
             byte status;
-            Network.Transmit(p, Frames.Get(Values["DH"], 0, 4) << 32 | Frames.Get(Values["DL"], 0, 4), 0xFFFE, out status);
+            Network.Transmit(p, Destination, 0xFFFE, out status);
         }
 
         public override void ReceiveData(RfPacket p)
