@@ -42,15 +42,11 @@ namespace XBeeStandIn
         {
             if (p.Route == null || p.Route.Length == 0)
                 return;
-            byte[] f = new byte[13 + 2 * p.Route.Length];
-            f[0] = 0xA1;
-            Frames.Put(f, 1, p.Source.Address64, 8);
-            Frames.Put(f, 9, p.Source.Address16, 2);
-            f[11] = p.Options;
-            f[12] = (byte)p.Route.Length;
+            byte[] hops = new byte[1 + 2 * p.Route.Length];
+            hops[0] = (byte)p.Route.Length;
             for (int i = 0; i < p.Route.Length; i++)
-                Frames.Put(f, 13 + 2 * i, p.Route[i], 2);
-            SendFrame(f);
+                Frames.Put(hops, 1 + 2 * i, p.Route[i], 2);
+            SendFrom(0xA1, p.Source, p.Options, hops);
         }
     }
 }
