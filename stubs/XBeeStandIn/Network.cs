@@ -13,14 +13,14 @@ namespace XBeeStandIn
         /* Builds and starts the nodes of a command line (see Program.Usage). */
         public static Network Start(string[] args)
         {
-            List<Type> kinds = typeof(Network).Assembly.GetTypes().Where(t => t.GetCustomAttribute<KindAttribute>() != null).ToList();
+            Dictionary<Type, KindAttribute> kinds = typeof(Network).Assembly.GetTypes().Where(t => t.GetCustomAttribute<KindAttribute>() != null)
+                .ToDictionary(t => t, t => t.GetCustomAttribute<KindAttribute>());
             Network network = new Network();
-            foreach (NodeSpec spec in NodeSpec.Parse(args, kinds.Select(t => t.GetCustomAttribute<KindAttribute>().Name).ToList()))
+            foreach (NodeSpec spec in NodeSpec.Parse(args, kinds.Values.Select(k => k.Name).ToList()))
             {
                 // The kind whose flag is given wins over the plain one, e.g. "--module PATH --transparent".
-                Type type = kinds.Where(t => t.GetCustomAttribute<KindAttribute>().Name == spec.Kind)
-                    .Where(t => t.GetCustomAttribute<KindAttribute>().Flag == null || spec.Flags.Contains(t.GetCustomAttribute<KindAttribute>().Flag))
-                    .OrderBy(t => t.GetCustomAttribute<KindAttribute>().Flag == null).First();
+                Type type = kinds.Where(k => k.Value.Name == spec.Kind && (k.Value.Flag == null || spec.Flags.Contains(k.Value.Flag)))
+                    .OrderBy(k => k.Value.Flag == null).First().Key;
                 try
                 {
                     network.Nodes.Add((Node)Activator.CreateInstance(type, network, spec, network.Nodes.Count));
