@@ -74,10 +74,11 @@ namespace XBeeStandIn
             {
                 int ir = (int)Frames.Get(Values["IR"], 0, 2);
                 Thread.Sleep(ir == 0 ? 50 : ir);
-                byte[] sample = Sample();
-                if (ir == 0 || sample == null || Frames.Get(Values["IR"], 0, 2) == 0)
+                if (ir == 0 || Frames.Get(Values["IR"], 0, 2) == 0)
                     continue;
-                SendSample(sample);
+                byte[] sample = Sample();
+                if (sample != null)
+                    SendSample(sample);
             }
         }
 
