@@ -13,7 +13,7 @@ namespace XBeeStandIn
             {
                 Thread.Sleep(20);
                 int ic = (int)Frames.Get(Values["IC"], 0, 2), levels = 0;
-                foreach (int pin in new[] { 0, 1, 2, 3, 4, 5, 6, 7, 10, 11, 12 })
+                foreach (int pin in Pins)
                     if (Value(PinRegister(pin)) == 3 && Input("dio" + pin, 0) != 0)
                         levels |= 1 << pin;
                 byte[] sample = ((levels ^ last) & ic) != 0 && last >= 0 ? Sample() : null;

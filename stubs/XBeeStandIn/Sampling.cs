@@ -22,6 +22,7 @@ namespace XBeeStandIn
 
         /* The pin register of DIOn: D0-D7, P0-P2 for DIO10-12. */
         static string PinRegister(int pin) { return pin < 8 ? "D" + pin : "P" + (pin - 10); }
+        static readonly int[] Pins = { 0, 1, 2, 3, 4, 5, 6, 7, 10, 11, 12 };
 
         /* IS data: [samples=1, digital mask(2), analog mask, digital levels(2) when the mask is not 0, analog counts(2 each)].
            Digital channels are pins set to 3 (input), 4 or 5 (output low/high); analog ones AD0-AD3 set to 2. Null: none. */
@@ -29,7 +30,7 @@ namespace XBeeStandIn
         {
             int dmask = 0, dlevels = 0, amask = 0;
             List<byte> analog = new List<byte>();
-            foreach (int pin in new[] { 0, 1, 2, 3, 4, 5, 6, 7, 10, 11, 12 })
+            foreach (int pin in Pins)
             {
                 byte mode = Value(PinRegister(pin));
                 if (mode >= 3 && mode <= 5)
