@@ -91,12 +91,10 @@ namespace System.IO.Ports
 
         public void Write(byte[] buffer, int offset, int count)
         {
-            byte[] data = new byte[count];
-            Array.Copy(buffer, offset, data, 0, count);
             for (int done = 0; done < count; )
             {
                 byte[] rest = new byte[count - done];
-                Array.Copy(data, done, rest, 0, rest.Length);
+                Array.Copy(buffer, offset + done, rest, 0, rest.Length);
                 int n = (int)write(fd, rest, (IntPtr)rest.Length);
                 if (n < 0)
                     throw new IOException("Write to " + portName + " failed (errno " + Marshal.GetLastWin32Error() + ").");
