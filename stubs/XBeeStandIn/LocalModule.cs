@@ -71,9 +71,10 @@ namespace XBeeStandIn
                     escapeNext = false;
                 }
                 frame.WriteByte(b);
-                byte[] f = frame.ToArray();
-                if (f.Length < 4 || f.Length < (f[1] << 8 | f[2]) + 4)
+                byte[] head = frame.GetBuffer();
+                if (frame.Length < 4 || frame.Length < (head[1] << 8 | head[2]) + 4)
                     continue;
+                byte[] f = frame.ToArray();
                 frame.SetLength(0);
                 byte[] data = new byte[f.Length - 4];
                 Array.Copy(f, 3, data, 0, data.Length);
