@@ -48,7 +48,7 @@ namespace XBeeStandIn
             byte[] s = new byte[11];
             s[0] = 0x01;
             for (int i = 0; i < 4; i++)
-                Frames.Put(s, 1 + 2 * i, (ulong)Math.Min(1023, Math.Max(0, Input("ad" + i, 0))), 2);
+                Frames.Put(s, 1 + 2 * i, (ulong)AnalogInput(i), 2);
             return new AtResult(s);
         }
     }

@@ -18,6 +18,9 @@ namespace XBeeStandIn
                 return Inputs.TryGetValue(name, out v) ? int.Parse(v) : otherwise;
         }
 
+        /* The ADC count of ADn (adN=RAW), held to the converter's 0-1023. */
+        public int AnalogInput(int pin) { return Math.Min(1023, Math.Max(0, Input("ad" + pin, 0))); }
+
         public readonly Dictionary<string, string> Inputs = new Dictionary<string, string>();
 
         /* The pin register of DIOn: D0-D7, P0-P2 for DIO10-12. */
@@ -42,7 +45,7 @@ namespace XBeeStandIn
                 else if (pin < 4 && mode == 2)
                 {
                     amask |= 1 << pin;
-                    int count = Math.Min(1023, Math.Max(0, Input("ad" + pin, 0)));
+                    int count = AnalogInput(pin);
                     analog.Add((byte)(count >> 8));
                     analog.Add((byte)count);
                 }
