@@ -157,8 +157,8 @@ public class ManagerTests : IClassFixture<RadioFixture>
             Assert.Equal(new ushort[] { 100, 2000 }, new[] { R.WakeHost(), R.TimeBeforeSleep() });
             Assert.True(R.TimeSleep(5000));
             Assert.Equal(new ushort[] { 0, 1, 5000 }, new[] { R.SleepOptions(), R.NumberOfSleepPeriods(), R.SleepPeriod() });
-            Assert.True(R.TimeSleep(60000));   // longer than one period (28 s): 3 periods of 20 s
-            Assert.Equal(new ushort[] { 6, 3, 20000 }, new[] { R.SleepOptions(), R.NumberOfSleepPeriods(), R.SleepPeriod() });
+            Assert.True(R.TimeSleep(60000));   // longer than one period (28 s): 5 periods of 12 s
+            Assert.Equal(new ushort[] { 6, 5, 12000 }, new[] { R.SleepOptions(), R.NumberOfSleepPeriods(), R.SleepPeriod() });
             Assert.Throws<Exception>(() => R.SleepPeriod(100));
         }
         finally

@@ -34,6 +34,9 @@ public class RemoteTests : IClassFixture<RemoteNetwork>
         Assert.Equal("KITCHEN", router.NodeIdentifier());
         Assert.True(router.IOSampleRate(1500));
         Assert.Equal(1500, router.IOSampleRate());
+        ulong host = net.Node("XBEE0").Address64;
+        Assert.True(router.DestinationAddress(host));
+        Assert.Equal(host, router.DestinationAddress());
         // A node that is no XBee sensor refuses 1S.
         Assert.Throws<NotSupportedException>(() => router.XBeeSensorSample());
     }

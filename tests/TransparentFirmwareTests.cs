@@ -30,6 +30,13 @@ public class TransparentFirmwareTests
 
             radio.Transmit("hello");
             Radios.WaitFor(() => { lock (received) return received.Contains("hello"); }, 2000);
+
+            // Data sent to the transparent radio reaches its host too; it comes with no sender address.
+            string got = "";
+            radio.ReceivePacket += (s, data) => { lock (received) got += Encoding.ASCII.GetString(data); };
+            Assert.True(peer.DestinationAddress(radio.Network[0].IEEEAddress));
+            peer.Transmit("to transparent");
+            Radios.WaitFor(() => { lock (received) return got == "to transparent"; }, 2000);
         }
     }
 

@@ -155,17 +155,18 @@ namespace Fentetor.ZigBee
 
             if ((CmdRspDH.CmdStatus == StatusRspEnum.Ok) && (CmdRspDL.CmdStatus == StatusRspEnum.Ok))
             {
+                // DH is the upper 32 bits and DL the lower. For example, DH 0x0013A200 and DL
+                // 0x40A1B2C3 give 0x0013A20040A1B2C3.
+                ulong Address = (XDMHelperMethods.ByteToUint(CmdRspDH.CmdData) * 0x100000000UL) +
+                    XDMHelperMethods.ByteToUint(CmdRspDL.CmdData);
+
+                // Under remote configuration the cache is not refreshed; the value read is returned.
                 if (!XDMRemoteATCmdEnable)
                 {
-                    // DH is the upper 32 bits and DL the lower. For example, DH 0x0013A200 and DL
-                    // 0x40A1B2C3 give 0x0013A20040A1B2C3.
-                    XDMDestIEEEAddr = (XDMHelperMethods.ByteToUint(CmdRspDH.CmdData) * 0x100000000UL) +
-                        XDMHelperMethods.ByteToUint(CmdRspDL.CmdData);
+                    XDMDestIEEEAddr = Address;
                 }
 
-                // Under remote configuration the cache is not refreshed, so this returns the
-                // current destination rather than the value just read.
-                return XDMDestIEEEAddr;
+                return Address;
             }
 
             throw new Exception("DestinationAddress. Error.");

@@ -1374,16 +1374,41 @@ namespace Fentetor.ZigBee
 
                 if (Time > 28000)
                 {
-                    // The total is split as Period times count. Period is the longest multiple of
-                    // 10 ms (SP's unit) up to 28000 ms that divides Time, taken down to whole 10 ms,
-                    // and the count is then Time / Period, so count * Period is that Time whenever
-                    // the count fits in 65535. For example, 60000 ms sends 3 periods of 20000 ms,
-                    // and 28001 ms sends 1 period of 28000 ms.
-                    ushort Period = 28000;
+                    // The total is split as Period times count. Factors come out of Time into
+                    // Period while Period stays below 28000, and the count is then Time / Period.
+                    // For example, 32768 ms doubles Period up to 16384 (doubling again would reach
+                    // 32768, not below 28000). That leaves remainder 2, so it sends 2 periods of
+                    // 16384 ms, and SleepPeriod stores ceil(1638.4) = 1639 ten-ms units.
+                    ushort Period = 1;
+                    ulong Remainder = Time;
 
-                    while ((Time / 10) % (ulong)(Period / 10) != 0)
+                    //Take out the factors of two first.
+                    while ((Remainder % 2 == 0) && (Period * 2 < 28000))
                     {
-                        Period -= 10;
+                        Period *= 2;
+                        Remainder /= 2;
+                    }
+
+                    //Then take out the odd factors.
+                    ushort Factor = 3;
+
+                    // The inner loop keeps dividing by the same factor before the next test, and
+                    // the factor only advances when it no longer divides, so the remainder is
+                    // worked down one prime at a time.
+                    while ((Factor <= Math.Sqrt(Remainder) + 1) && (Remainder > 1) && (Period * Factor < 28000))
+                    {
+                        if (Remainder % Factor == 0)
+                        {
+                            while ((Remainder % Factor == 0) && (Period * Factor < 28000))
+                            {
+                                Period *= Factor;
+                                Remainder /= Factor;
+                            }
+                        }
+                        else
+                        {
+                            Factor += 2;
+                        }
                     }
 
                     // The options are written before the count and period. A false from any step

@@ -351,9 +351,9 @@ namespace Fentetor.ZigBee {
 		#region Receive packet event handler
 
 		private void XBeeDeviceManagerReceivePacket(XBeeDeviceManager Sender, ulong? IEEEAddress, ushort? NwkAddress, byte? SourceEndPoint, byte? DestinationEndPoint, ushort? ClusterID, ushort? ProfileID, ReceiveOptionsEnum? Options, byte[] ReceivedData) {
-			// Packets with no sender address are dropped, and packets from this module's own
-			// address are treated as echoes and not passed on.
-			if ((ReceivePacketHandler != null) && (IEEEAddress != null)) {
+			// Packets from this module's own address are treated as echoes and not passed on.
+			// Transparent mode gives no sender address, so its data is passed on.
+			if (ReceivePacketHandler != null) {
 				// Not an echo reception.
 				if (XDMIEEEAddress != IEEEAddress) {
 					ReceivePacketHandler(this, ReceivedData);

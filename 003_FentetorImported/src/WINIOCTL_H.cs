@@ -3,7 +3,7 @@ using System;
 namespace Fentetor.Imported
 {
     /// <summary>
-    /// Device types of the I/O control codes; both spellings the callers use name one value.
+    /// Device types of the I/O control codes.
     /// </summary>
     public enum DeviceType : uint
     {
@@ -12,6 +12,9 @@ namespace Fentetor.Imported
         PhysicalNetcard = 0x17
     }
 
+    /// <summary>
+    /// Transfer methods of the I/O control codes; both spellings the callers use name one value.
+    /// </summary>
     public enum MethodType : uint
     {
         METHOD_BUFFERED = 0,
@@ -19,6 +22,9 @@ namespace Fentetor.Imported
         OutDirect = 2
     }
 
+    /// <summary>
+    /// Access rights of the I/O control codes; both spellings the callers use name one value.
+    /// </summary>
     public enum AccessType : uint
     {
         FILE_ANY_ACCESS = 0,
