@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.CompilerServices;
 using System.Threading;
 using Fentetor.Common;
 using Xunit;
@@ -9,6 +10,7 @@ public class CommonTests
     public void MathFunctionsApproximateTheirValues()
     {
         Assert.InRange(FentetorMath.sqrt(16f), 3.97f, 4.03f);
+        Assert.InRange(FentetorMath.sqrt(0.25f), 0.47f, 0.53f);
         Assert.Equal(-1f, FentetorMath.sqrt(901f));
         Assert.Equal(2.5f, FentetorMath.abs(-2.5f));
         Assert.Equal(3, FentetorMath.abs(-3));
@@ -80,6 +82,10 @@ public class CommonTests
         Assert.InRange(q.radians, -1.571f, -1.570f);
         q.FromCartesian(1f, -2f);
         Assert.InRange(q.radians, -1.109f, -1.105f);
+        q.FromCartesian(-2f, 1f);                                   // x < 0: beyond PI/2
+        Assert.InRange(q.radians, 2.676f, 2.680f);
+        Assert.InRange(new CartesianCoordinate(-2f, 1f).ToPolar().radians, 2.676f, 2.680f);
+        Assert.InRange(new CartesianCoordinate(-2f, -1f).ToPolar().radians, -2.680f, -2.676f);
     }
 
     [Fact]
@@ -106,11 +112,21 @@ public class CommonTests
         a.Set(2, new byte[] { 1, 2, 3 });
         a.Get(0, ref got);
         Assert.Equal(new byte[] { 0, 0, 1, 2, 3, 0, 0, 0 }, got);
-        a.Set(6, new byte[] { 9, 9, 9, 9 });
+        Assert.Throws<Exception>(() => a.Set(6, new byte[] { 9, 9, 9, 9 }));
         a.Get(0, ref got);
-        Assert.Equal(new byte[] { 0, 0, 1, 2, 3, 0, 9, 9 }, got);
+        Assert.Equal(new byte[] { 0, 0, 1, 2, 3, 0, 0, 0 }, got);
         Assert.Throws<Exception>(() => a.Get(4, 8, ref got));
         a.Destroy();
         a.Destroy();
+        DestroyOne();                       // its block's address may go to the next builder
+        StructBuilder b = new StructBuilder(8);
+        b.Set(0, new byte[] { 5 });
+        GC.Collect();
+        GC.WaitForPendingFinalizers();      // the destroyed builder's finalizer must not free it again
+        b.Get(0, ref got);
+        Assert.Equal(5, got[0]);
     }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    static void DestroyOne() { new StructBuilder(8).Destroy(); }
 }

@@ -1,3 +1,5 @@
+using System;
+using System.Runtime.InteropServices;
 using Fentetor.Imported;
 using Xunit;
 
@@ -22,6 +24,7 @@ public class ImportedTests
         Assert.Equal(0x0D010101u, q.Oid);
         q.pctDeviceName = "PCI\\E1001";
         Assert.Equal("PCI\\E1001", q.pctDeviceName);
+        Assert.Equal("PCI\\E1001", Marshal.PtrToStringUni(new IntPtr(BitConverter.ToInt64(q.GetBytes(), 4))));   // as the driver reads it
         q.Data = new byte[] { 1, 2, 3 };
         Assert.Equal(new byte[] { 1, 2, 3 }, new[] { q.Data[0], q.Data[1], q.Data[2] });
         Assert.Equal(0x0D010101u, q.Oid);

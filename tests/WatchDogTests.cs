@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -27,20 +28,35 @@ public class WatchDogTests
         return f;
     }
 
+    static IntPtr TestStarted(Form f)
+    {
+        Call(f, "b_test_Click");
+        object wd = null;
+        for (int i = 0; i < 100 && wd == null; i++) { Thread.Sleep(10); wd = Field(f, "hWatchDog"); }
+        return (IntPtr)Field(wd, "hWD");
+    }
+
     [Fact]
     public void RefreshKeepsTheWatchdogFromExpiringUntilUnticked()
     {
         Form f = NewForm(500, 250);
-        Call(f, "b_test_Click");
-        object wd = null;
-        for (int i = 0; i < 100 && wd == null; i++) { Thread.Sleep(10); wd = Field(f, "hWatchDog"); }
-        IntPtr h = (IntPtr)Field(wd, "hWD");
+        IntPtr h = TestStarted(f);
         EventHandling ev = new EventHandling();
         Assert.Equal(0x102u, ev.WaitForSingleObject(h, 1200));   // never expires while refreshed
         Call(Field(f, "cb_EnRefresh"), "OnClick", EventArgs.Empty);           // untick it as a click does
         Assert.Equal(0u, ev.WaitForSingleObject(h, 1000));       // expires, no default action: we live on
         Assert.False(((Button)Field(f, "b_test")).Enabled);
         f.Close();
+        f.Dispose();
+    }
+
+    [Fact]
+    public void ClosingTheFormStopsTheWatchdog()
+    {
+        Form f = NewForm(500, 250);
+        IntPtr h = TestStarted(f);
+        Call(f, "Form1_Closing", f, new CancelEventArgs());
+        Assert.Equal(0x102u, new EventHandling().WaitForSingleObject(h, 1200));   // does not expire after the close
         f.Dispose();
     }
 

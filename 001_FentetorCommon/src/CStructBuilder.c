@@ -1,6 +1,6 @@
 /* Native half of Fentetor.Common.StructBuilder: zero-filled memory blocks addressed by handle.
    Built to libCStructBuilder.so (DllImport "CStructBuilder.dll"). Handles are kept in a list of
-   live blocks, so a second Delete of the same handle (Destroy, then the finalizer) does nothing. */
+   live blocks, so a second Delete of the same handle (Destroy called twice) does nothing. */
 #include <stdint.h>
 #include <stdlib.h>
 #include <string.h>

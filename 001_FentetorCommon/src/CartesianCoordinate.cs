@@ -20,11 +20,17 @@ namespace Fentetor.Common
         /// </summary>
         public PolarCoordinate ToPolar()
         {
+            // abs of arctan gives 0..PI/2, taken from PI when x < 0; the sign of y is applied below.
+            float radians = FentetorMath.abs(FentetorMath.arctan(this.y / this.x));
+            if (this.x < 0f)
+            {
+                radians = FentetorMath.PI - radians;
+            }
             if (this.y < 0f)
             {
-                return new PolarCoordinate(FentetorMath.sqrt(this.x * this.x + this.y * this.y), -FentetorMath.abs(FentetorMath.arctan(this.y / this.x)));
+                return new PolarCoordinate(FentetorMath.sqrt(this.x * this.x + this.y * this.y), -radians);
             }
-            return new PolarCoordinate(FentetorMath.sqrt(this.x * this.x + this.y * this.y), FentetorMath.abs(FentetorMath.arctan(this.y / this.x)));
+            return new PolarCoordinate(FentetorMath.sqrt(this.x * this.x + this.y * this.y), radians);
         }
         /// <summary>
         /// cos and sin are Taylor series about 0, accurate only for Radians near 0 (roughly within

@@ -10,12 +10,14 @@ namespace Fentetor.Common
     {
         /// <summary>
         /// Returns false for an empty name without touching FileHandle, so a handle from an earlier
-        /// open is kept. Security attributes and template handle are always passed as 0.
+        /// open is kept; any other name closes that handle first. Security attributes and template
+        /// handle are always passed as 0.
         /// </summary>
         public bool CreateFile(string lpFileName, GenericAccessRights dwDesiredAccess, ShareMode dwShareMode, CreationDisposition dwCreationDisposition, FileAttrib dwFlagsAndAttributes)
         {
             if (lpFileName != "")
             {
+                this.Close();
                 this.FileHandle = DriverIO.ImportedFunctions.CreateFile(lpFileName, (uint) dwDesiredAccess, (uint) dwShareMode, 0u, (uint) dwCreationDisposition, (uint) dwFlagsAndAttributes, 0u);
                 // CreateFile signals failure with INVALID_HANDLE_VALUE (-1), not a zero handle, so
                 // only -1 counts as failure here.
@@ -101,9 +103,11 @@ namespace Fentetor.Common
         }
         public bool Close()
         {
-            // Closing an unopened handle counts as success. FileHandle is not reset to -1, so
-            // calling Close twice passes the stale handle again.
-            return this.FileHandle == new IntPtr(-1) || DriverIO.ImportedFunctions.CloseHandle(this.FileHandle);
+            // Closing an unopened handle counts as success. FileHandle is reset to -1, so a
+            // second Close or later I/O does not pass the closed handle again.
+            bool flag = this.FileHandle == new IntPtr(-1) || DriverIO.ImportedFunctions.CloseHandle(this.FileHandle);
+            this.FileHandle = new IntPtr(-1);
+            return flag;
         }
         public int WriteFile(byte[] buffer)
         {

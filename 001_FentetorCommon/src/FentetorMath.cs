@@ -21,13 +21,13 @@ namespace Fentetor.Common
         public const float F11 = 39916800f;
 
         /// <summary>
-        /// Bisection between 1 and 30 for ten steps, so inputs above 900 return -1 and inputs below
-        /// 1 cannot converge (result stays at least 1). Example: x = 4 starts at 14.5, then 7.75,
-        /// 4.375, 2.6875, ... ten halvings leave error up to about 0.03.
+        /// Bisection between 1 (0 for inputs below 1) and 30 for ten steps, so inputs above 900
+        /// return -1. Example: x = 4 starts at 14.5, then 7.75, 4.375, 2.6875, ... ten halvings
+        /// leave error up to about 0.03.
         /// </summary>
         public static float sqrt(float x)
         {
-            float num1 = 1f;
+            float num1 = x < 1f ? 0f : 1f;
             float num2 = 30f;
             float num3 = 14.5f;
             float num4 = 210.25f;

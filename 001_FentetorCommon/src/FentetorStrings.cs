@@ -49,7 +49,7 @@ namespace Fentetor.Common
             int index = 0;
             do
             {
-                if (index == DecimalPlaces)
+                if (index == DecimalPlaces && index > 0)
                 {
                     text = "." + text;
                 }
@@ -97,7 +97,7 @@ namespace Fentetor.Common
             int index = 0;
             do
             {
-                if (index == DecimalPlaces)
+                if (index == DecimalPlaces && index > 0)
                 {
                     text = "." + text;
                 }

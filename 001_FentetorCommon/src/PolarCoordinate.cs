@@ -35,9 +35,13 @@ namespace Fentetor.Common
             }
             else
             {
-                // Taking abs of arctan folds every point into 0..PI/2, then the sign of y is
-                // restored; points with x < 0 do not get an angle beyond PI/2.
+                // abs of arctan gives 0..PI/2, taken from PI when x < 0; then the sign of y is
+                // restored.
                 this.radians = FentetorMath.abs(FentetorMath.arctan(y / x));
+                if (x < 0f)
+                {
+                    this.radians = FentetorMath.PI - this.radians;
+                }
             }
             if (y < 0f)
             {

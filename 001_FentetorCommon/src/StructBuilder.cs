@@ -4,8 +4,8 @@ using System.Runtime.InteropServices;
 namespace Fentetor.Common
 {
     /// <summary>
-    /// Owns a native block allocated by CStructBuilder.dll; the handle is freed both by Destroy and
-    /// by the finalizer, so calling Destroy makes the finalizer free it again.
+    /// Owns a native block allocated by CStructBuilder.dll; the handle is freed by Destroy or, when
+    /// Destroy was not called, by the finalizer.
     /// </summary>
     public class StructBuilder
     {
@@ -23,11 +23,11 @@ namespace Fentetor.Common
         public void Destroy()
         {
             StructBuilder.dll.Delete(this.Handle);
+            GC.SuppressFinalize(this);
         }
 
         /// <summary>
-        /// Copies at most Size bytes of data, but start is not added to the check, so start +
-        /// length may pass the end of the block.
+        /// Copies at most Size bytes of data; start + length past the end of the block throws.
         /// </summary>
         public void Set(int start, byte[] data)
         {
@@ -36,8 +36,7 @@ namespace Fentetor.Common
 
         public void Set(int start, byte[] data, int length)
         {
-            // Checks only length against Size; unlike Get, start is not included.
-            if (length > this.Size)
+            if (start + length > this.Size)
             {
                 throw new Exception("StructBuilder.Set(int,byte[],int): Data length is greater than allocated size.");
             }

@@ -13,12 +13,12 @@ namespace Fentetor.Imported
     {
         StructBuilder m_ptcDeviceName;
         StructBuilder cStruct;
-        ASCIIEncoding encoding=new ASCIIEncoding();
+        UnicodeEncoding encoding=new UnicodeEncoding();
 
         public NDISUIO_QUERY_OID()
         {
             cStruct = new StructBuilder(150);
-            m_ptcDeviceName = new StructBuilder(1);
+            m_ptcDeviceName = new StructBuilder(2);
         }
 
         public UInt32 Oid
@@ -43,16 +43,16 @@ namespace Fentetor.Imported
         {
             get
             {
-                // Before the setter has run, the name buffer is a single byte.
+                // Before the setter has run, the name buffer holds only the terminator.
                 byte[] data=new byte[m_ptcDeviceName.GetSize()];
                 m_ptcDeviceName.Get(0, m_ptcDeviceName.GetSize(), ref data);
-                return encoding.GetString(data, 0, data.Length);
+                return encoding.GetString(data, 0, data.Length).TrimEnd('\0');
             }
             set
             {
-                byte[] temp = encoding.GetBytes(value);
-                // Each assignment makes a new name buffer sized to the ASCII bytes exactly, with
-                // no terminator added, and links it at offset 4.
+                byte[] temp = encoding.GetBytes(value + "\0");
+                // Each assignment makes a new name buffer of wide chars with a terminator, and
+                // links it at offset 4.
                 m_ptcDeviceName = new StructBuilder(temp.Length);
                 m_ptcDeviceName.Set(0, temp);
                 cStruct.SetStruct(4, m_ptcDeviceName);

@@ -95,8 +95,8 @@ namespace Fentetor.Drivers
                 }
 
                 buffer[1] = buffer[0];
-                buffer[0] = I2C_READ_INPUT;
-                if (!I2CFunctions.Write(ref buffer, 2))
+                buffer[0] = I2C_RW_OUTPUT;
+                if (!I2CFunctions.Write(ref buffer, 1))
                 {
                     throw(new Exception("[GPIO_I2CiMX51]Write failed"));
                 }
@@ -258,9 +258,9 @@ namespace Fentetor.Drivers
             {
                 byte[] buffer = new byte[2];
 
-                // The new output byte is built from the input register, so the other seven bits
-                // are written with the levels just read from those pins.
-                buffer[0] = I2C_READ_INPUT;
+                // The new output byte is built from the output register, so the other seven bits
+                // keep their latched levels.
+                buffer[0] = I2C_RW_OUTPUT;
                 if (!I2CFunctions.Write(ref buffer, 1))
                 {
                     throw(new Exception("[GPIO_I2CiMX51]Write failed"));

@@ -773,21 +773,21 @@ namespace Fentetor.Drivers
                 // Translate params
                 if (irqmode == 3)
                 {
-                    // Only LEVEL and INVER are cleared here, so FLAG_INTR_BOTH set through
-                    // IrqModeIXM51 remains in the flags.
-                    pGpio.ulFlags = (pGpio.ulFlags & (~(FLAG_INTR_LEVEL | FLAG_INTR_INVER))) | FLAG_INTR_INVER;
+                    // All three interrupt bits are cleared, so FLAG_INTR_BOTH set through
+                    // IrqModeIXM51 does not remain in the flags.
+                    pGpio.ulFlags = (pGpio.ulFlags & (~(FLAG_INTR_LEVEL | FLAG_INTR_INVER | FLAG_INTR_BOTH))) | FLAG_INTR_INVER;
                 }
                 else if (irqmode == 2)
                 {
-                    pGpio.ulFlags = (pGpio.ulFlags & (~(FLAG_INTR_LEVEL | FLAG_INTR_INVER)));
+                    pGpio.ulFlags = (pGpio.ulFlags & (~(FLAG_INTR_LEVEL | FLAG_INTR_INVER | FLAG_INTR_BOTH)));
                 }
                 else if (irqmode == 0)
                 {
-                    pGpio.ulFlags = (pGpio.ulFlags & (~(FLAG_INTR_LEVEL | FLAG_INTR_INVER))) | (FLAG_INTR_INVER | FLAG_INTR_LEVEL);
+                    pGpio.ulFlags = (pGpio.ulFlags & (~(FLAG_INTR_LEVEL | FLAG_INTR_INVER | FLAG_INTR_BOTH))) | (FLAG_INTR_INVER | FLAG_INTR_LEVEL);
                 }
                 else if (irqmode == 1)
                 {
-                    pGpio.ulFlags = (pGpio.ulFlags & (~(FLAG_INTR_LEVEL | FLAG_INTR_INVER))) | FLAG_INTR_LEVEL;
+                    pGpio.ulFlags = (pGpio.ulFlags & (~(FLAG_INTR_LEVEL | FLAG_INTR_INVER | FLAG_INTR_BOTH))) | FLAG_INTR_LEVEL;
                 }
                 else
                 {

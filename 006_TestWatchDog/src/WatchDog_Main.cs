@@ -86,6 +86,7 @@ namespace Test_WatchDog
                     hWatchDog.Refresh();
                 Thread.Sleep((int)PeriodRf);
             }
+            hWatchDog.Stop();
  
         }
 
@@ -98,7 +99,7 @@ namespace Test_WatchDog
 
         private void Form1_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
-            // The refresh loop sees this after its current sleep and stops refreshing.
+            // The refresh loop sees this after its current sleep and stops the watchdog.
             bClosed = true;
         }
     }
