@@ -111,10 +111,12 @@ public class DisplayTests : IClassFixture<DisplayNetwork>
     public void ShapesReachTheDisplay()
     {
         lcd.SetPixel(new Point(3, 3), 0);
+        AssertScreenShown();
         lcd.DrawLine(new Point(0, 0), new Point(127, 63), 0, XBeeDisplay.ColorEnum.Black);
         Assert.True(Black(3, 3) && Black(2, 1) && Black(127, 63));
         AssertScreenShown();
         lcd.ClearPixel(new Point(3, 3), 0);
+        AssertScreenShown();
         lcd.SetPixel(new Point(60, 10), 1);
         Assert.True(Black(61, 10) && !Black(3, 3));
         AssertScreenShown();

@@ -20,9 +20,10 @@ public class RadioFixture : Radios
 public class ManagerTests : IClassFixture<RadioFixture>
 {
     const ulong C64 = 0x0013A20040A00001, R64 = 0x0013A20040A00002, X64 = 0x0013A20040A00003;
+    readonly RadioFixture net;
     readonly XBeeDeviceManager C, R;
 
-    public ManagerTests(RadioFixture f) { C = f.C; R = f.R; }
+    public ManagerTests(RadioFixture f) { net = f; C = f.C; R = f.R; }
 
     [Fact]
     public void SettingsReadBackWhatWasSetAndComputedOnesFollowTheModule()
@@ -171,6 +172,12 @@ public class ManagerTests : IClassFixture<RadioFixture>
     [Fact]
     public void DiscoveryFindsTheNetworkAndSetsDestinations()
     {
+        // A port closed and opened again reads the answers of its new discovery; a bare port with no listener opens too.
+        R.CloseSerialPort();
+        R.OpenSerialPort();
+        XBeeSerialPort bare = new XBeeSerialPort(net.Path("xbee2"));
+        bare.OpenSerialPort();
+        bare.CloseSerialPort();
         Assert.Equal(new[] { "XBEE1", "XBEE0", "XBEE2" }, R.Network.Select(n => n.Identifier).ToArray());
         Assert.Equal(new[] { R64, C64, X64 }, R.Network.Select(n => n.IEEEAddress).ToArray());
         Assert.Equal(new[] { NodeTypeEnum.Router, NodeTypeEnum.Coordinator, NodeTypeEnum.Router }, R.Network.Select(n => n.NodeType).ToArray());

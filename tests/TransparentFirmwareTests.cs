@@ -76,10 +76,12 @@ public class TransparentFirmwareTests
             Assert.True(radio.FirmwareUpdate(file));
             Assert.Equal(image.Concat(Enumerable.Repeat((byte)0xFF, 84)), radios.Network.Nodes[0].Image);
             Assert.Equal("X0", radio.NodeIdentifier());
+            File.Open(file, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Close();   // the update closed the image
 
             // Over the air: loopbacks, remote %P, blocks of 64 on cluster 0x71FE answered by 0xA0.
             Assert.True(new XBeeDevice(radio, radio.Network[1].IEEEAddress).FirmwareUpdate(file));
             Assert.Equal(image.Concat(Enumerable.Repeat((byte)0xFF, 20)), radios.Network.Nodes[1].Image);
+            File.Open(file, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Close();
         }
     }
 }

@@ -1079,6 +1079,7 @@ namespace Fentetor.ZigBee
             byte BroadcastRadius = (byte)XDMBroadcastRadius;
             bool MulticastEnable = MulticastTransmissionEnable;
             bool ExplicitAddEnable = XDMExplicitAddressingEnable;
+            FrameIdModeEnum OldFrameIdMode = XDMFrameIdMode;
 
             XDMRemoteATCmdEnable = false;
 
@@ -1098,7 +1099,6 @@ namespace Fentetor.ZigBee
             {
                 XDMExplicitAddressingEnable = true;
 
-                FrameIdModeEnum OldFrameIdMode = XDMFrameIdMode;
                 XDMFrameIdMode = FrameIdModeEnum.Constant;
                 XDMFrameId = 0x00;
                 WaitXBeeRsp = true;
@@ -1140,6 +1140,7 @@ namespace Fentetor.ZigBee
                 MulticastTransmissionEnable = MulticastEnable;
                 XDMExplicitAddressingEnable = ExplicitAddEnable;
                 XDMRemoteATCmdEnable = RemoteConfig;
+                XDMFrameIdMode = OldFrameIdMode;
 
                 XDMLoopback = false;
             }

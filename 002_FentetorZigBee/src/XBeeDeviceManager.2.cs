@@ -611,6 +611,7 @@ namespace Fentetor.ZigBee
             XBeeSerialPort.ParityEnum stdParity = Parity;
             XBeeSerialPort.HandshakeEnum stdHandshake = Handshake;
             bool response = false;
+            Stream FileStream = null;
             try
             {
                 if (InvokeBootloader())
@@ -663,7 +664,6 @@ namespace Fentetor.ZigBee
                     throw new Exception("Failed to update firmware.");
                 }
 
-                Stream FileStream;
                 FileStream = File.OpenRead(Path);
 
                 byte[] Packet;
@@ -796,6 +796,8 @@ namespace Fentetor.ZigBee
             }
             finally
             {
+                if (FileStream != null)
+                    FileStream.Close();
                 XDMUploading = false;
                 Uploading = false;
                 Parity = stdParity;
@@ -941,12 +943,13 @@ namespace Fentetor.ZigBee
             bool broadTransmission;
             BaudRateEnum stdBaudRate;
             bool completed;
+            Stream FileStream = null;
 
             completed = false;
             broadTransmission = false;
-            // Defaults to 9600 so the finally block can still restore a rate if an exception
-            // happens before the rate is read.
-            stdBaudRate = BaudRateEnum._9600;
+            // Defaults to 115200 so the finally block changes no rate if an exception happens
+            // before the rate is read.
+            stdBaudRate = BaudRateEnum._115200;
 
             stdSourceEP = XDMSourceEP;
             stdDestEP = XDMDestEP;
@@ -961,6 +964,7 @@ namespace Fentetor.ZigBee
             stdApplyChangesEnable = ApplyChangesEnable;
             stdBroadcastRadius = XDMBroadcastRadius;
             stdMulticastTransmissionEnable = MulticastTransmissionEnable;
+            FrameIdModeEnum stdFrameIdMode = XDMFrameIdMode;
 
             try
             {
@@ -1117,7 +1121,6 @@ namespace Fentetor.ZigBee
 
                 if (XModemQuery())
                 {
-                    Stream FileStream;
                     FileStream = File.OpenRead(Path);
 
                     byte[] Packet;
@@ -1187,9 +1190,11 @@ namespace Fentetor.ZigBee
             }
             finally
             {
-                // Points the relay's destination back at its own address before the local settings
-                // are restored.
-                if (broadTransmission == false)
+                if (FileStream != null)
+                    FileStream.Close();
+                // Once the relay's destination was pointed at the target, points it back at the
+                // relay's own address before the local settings are restored.
+                if (broadTransmission == false && modAddr != 0L && XDMDestIEEEAddr == modAddr)
                 {
                     XDMRemoteATCmdEnable = true;
                     DestinationAddress(modAddr);
@@ -1211,6 +1216,7 @@ namespace Fentetor.ZigBee
                 XDMDestEP = stdDestEP;
                 XDMClusterId = stdClusterId;
                 XDMProfileId = stdProfileId;
+                XDMFrameIdMode = stdFrameIdMode;
                 XDMRemoteATCmdEnable = true;
                 ApplyChangesEnable = stdApplyChangesEnable;
             }

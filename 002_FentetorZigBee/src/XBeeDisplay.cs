@@ -300,6 +300,7 @@ namespace Fentetor.ZigBee
 			XDXBeeDeviceManager.XDMDestAddr = XDIEEEAddress;
 			XBeeDeviceManager.FrameIdModeEnum tempFrameIdentifierMode = XDXBeeDeviceManager.FrameIdentifierMode;
 			XDXBeeDeviceManager.FrameIdentifierMode = XBeeDeviceManager.FrameIdModeEnum.Constant;
+			byte tempFrameIdentifier = XDXBeeDeviceManager.FrameIdentifier;
 			XDXBeeDeviceManager.FrameIdentifier = 0;
 
 			byte[] XDData = null;
@@ -358,6 +359,7 @@ namespace Fentetor.ZigBee
 			finally
 			{			
 				// Restore coordinator transmit parameters
+				XDXBeeDeviceManager.FrameIdentifier = tempFrameIdentifier;
 				XDXBeeDeviceManager.FrameIdentifierMode = tempFrameIdentifierMode;
 				XDXBeeDeviceManager.ExplicitAddressingEnable = tempEnableExplicit;
 				XDXBeeDeviceManager.MulticastTransmissionEnable = tempEnableMulticast;				
@@ -1537,7 +1539,10 @@ namespace Fentetor.ZigBee
 			if (Stroke > 0)
 				DrawCircle(P, Stroke, 0, true, ColorEnum.Black);
 			else
+			{
 				FrameBuffer.SetPixel(P.X, P.Y, Color.Black);
+				RefreshDisplay();
+			}
 		}
 
 		/// <summary>
@@ -1551,7 +1556,10 @@ namespace Fentetor.ZigBee
 			if (Stroke > 0)
 				DrawCircle(P, Stroke, 0, true, ColorEnum.White);
 			else
+			{
 				FrameBuffer.SetPixel(P.X, P.Y, Color.White);
+				RefreshDisplay();
+			}
 		}
 
 		/// <summary>
@@ -1814,7 +1822,7 @@ namespace Fentetor.ZigBee
 			if (a <= 0 || b <= 0)
 				return;
 
-			for (int k = 0; k <= a + 1; k++)
+			for (int k = 0; k <= a; k++)
 			{
 				// Half-height of the ellipse at horizontal offset k. Example: a=10, b=5, k=6 gives
 				// 5*sqrt(1-0.36) = 4.
@@ -1999,12 +2007,12 @@ namespace Fentetor.ZigBee
 				// The background is painted in the opposite colour so the helper below can key it
 				// out when transparency is wanted.
 				MyMesure.Clear(System.Drawing.Color.White);
-				MyMesure.DrawString(Text, TextFont, new SolidBrush(System.Drawing.Color.Black), new RectangleF(0, 0, bmp.Width, bmp.Height));
+				MyMesure.DrawString(Text, TextFont, Brushes.Black, new RectangleF(0, 0, bmp.Width, bmp.Height));
 			}
 			else
 			{
 				MyMesure.Clear(System.Drawing.Color.Black);
-				MyMesure.DrawString(Text, TextFont, new SolidBrush(System.Drawing.Color.White), new RectangleF(0, 0, bmp.Width, bmp.Height));
+				MyMesure.DrawString(Text, TextFont, Brushes.White, new RectangleF(0, 0, bmp.Width, bmp.Height));
 			}
 			MyMesure.Dispose();
 			DrawText(bmp, P0, true, Color);
@@ -2027,12 +2035,12 @@ namespace Fentetor.ZigBee
 			if (Color == ColorEnum.Black)
 			{
 				MyMesure.Clear(System.Drawing.Color.White);
-				MyMesure.DrawString(Text, TextFont, new SolidBrush(System.Drawing.Color.Black), new Rectangle(0, 0, Width, Height));
+				MyMesure.DrawString(Text, TextFont, Brushes.Black, new Rectangle(0, 0, Width, Height));
 			}
 			else
 			{
 				MyMesure.Clear(System.Drawing.Color.Black);
-				MyMesure.DrawString(Text, TextFont, new SolidBrush(System.Drawing.Color.White), new Rectangle(0, 0, Width, Height));
+				MyMesure.DrawString(Text, TextFont, Brushes.White, new Rectangle(0, 0, Width, Height));
 			}
 			MyMesure.Dispose();
 			DrawText(bmp, P0, Transparent, Color);
@@ -2059,12 +2067,12 @@ namespace Fentetor.ZigBee
 			if (Color == ColorEnum.Black)
 			{
 				MyMesure.Clear(System.Drawing.Color.White);
-				MyMesure.DrawString(Text, TextFont, new SolidBrush(System.Drawing.Color.Black), new Rectangle(0, 0, Width, Height), Format);
+				MyMesure.DrawString(Text, TextFont, Brushes.Black, new Rectangle(0, 0, Width, Height), Format);
 			}
 			else
 			{
 				MyMesure.Clear(System.Drawing.Color.Black);
-				MyMesure.DrawString(Text, TextFont, new SolidBrush(System.Drawing.Color.White), new Rectangle(0, 0, Width, Height), Format);
+				MyMesure.DrawString(Text, TextFont, Brushes.White, new Rectangle(0, 0, Width, Height), Format);
 			}
 			MyMesure.Dispose();
 			DrawText(bmp, P0, Transparent, Color);
@@ -2095,12 +2103,12 @@ namespace Fentetor.ZigBee
 			if (Color == ColorEnum.Black)
 			{
 				MyMesure.Clear(System.Drawing.Color.White);
-				MyMesure.DrawString(Text, TextFont, new SolidBrush(System.Drawing.Color.Black), new Rectangle(0, 0, Width, Height), Format);
+				MyMesure.DrawString(Text, TextFont, Brushes.Black, new Rectangle(0, 0, Width, Height), Format);
 			}
 			else
 			{
 				MyMesure.Clear(System.Drawing.Color.Black);
-				MyMesure.DrawString(Text, TextFont, new SolidBrush(System.Drawing.Color.White), new Rectangle(0, 0, Width, Height), Format);
+				MyMesure.DrawString(Text, TextFont, Brushes.White, new Rectangle(0, 0, Width, Height), Format);
 			}
 			MyMesure.Dispose();
 			DrawText(bmp, P0, Transparent, Color);
@@ -2108,7 +2116,7 @@ namespace Fentetor.ZigBee
 
 		/// <summary>
 		/// Renders Bmp through a 1-bit DIB so anti-aliased text snaps to pure black or white before
-		/// it is copied into the frame buffer.
+		/// it is copied into the frame buffer. Bmp is the callers' text bitmap and is disposed here.
 		/// </summary>
 		private void DrawText(Bitmap Bmp, Point P0, bool Transparent, ColorEnum Color)
 		{
@@ -2170,6 +2178,9 @@ namespace Fentetor.ZigBee
 			g0.DrawImage(bmp, r0, 0, 0, Bmp.Width, Bmp.Height, GraphicsUnit.Pixel, ia);
 
 			g0.Dispose();
+			bmp.Dispose();
+			ia.Dispose();
+			Bmp.Dispose();
 			RefreshDisplay();
 		}
 
@@ -2228,6 +2239,8 @@ namespace Fentetor.ZigBee
 			g0.DrawImage(bmp, r0, 0, 0, Bmp.Width, Bmp.Height, GraphicsUnit.Pixel, ia);
 
 			g0.Dispose();
+			bmp.Dispose();
+			ia.Dispose();
 			RefreshDisplay();
 		}
 
@@ -2359,6 +2372,7 @@ namespace Fentetor.ZigBee
 			{
 				for (int i = 1; i <= PCache.Length; i++)
 				{
+					FrameBuffer.Dispose();
 					FrameBuffer = new Bitmap(Background);
 					DrawBitmap(Bmp, PCache[PCache.Length - i], Transparent);
 					RefreshDisplay();
@@ -2372,6 +2386,7 @@ namespace Fentetor.ZigBee
 			{
 				for (int i = 0; i < PCache.Length; i++)
 				{
+					FrameBuffer.Dispose();
 					FrameBuffer = new Bitmap(Background);
 					DrawBitmap(Bmp, PCache[i], Transparent);
 					RefreshDisplay();
@@ -2385,10 +2400,12 @@ namespace Fentetor.ZigBee
 			// last frame is redrawn exactly at P1.
 			if (!EndFlag)
 			{
+				FrameBuffer.Dispose();
 				FrameBuffer = new Bitmap(Background);
 				DrawBitmap(Bmp, new Point(OldP1.X - width / 2, OldP1.Y - height / 2), Transparent);
 				RefreshDisplay();
 			}
+			Background.Dispose();
 		}
 
 		/// <summary>

@@ -239,7 +239,8 @@ namespace Fentetor.ZigBee
                 // The handler is attached on every open and detached on close, which keeps exactly
                 // one subscription while the port is open.
                 this.XSPSerialPort.DataReceived += new SerialDataReceivedEventHandler(XBeeSerialPortRx);
-                m_XBeeSerialPortOpen(this);
+                if (m_XBeeSerialPortOpen != null)
+                    m_XBeeSerialPortOpen(this);
             }
             else
                 throw new InvalidOperationException("The specified serial port is open.");
@@ -253,7 +254,7 @@ namespace Fentetor.ZigBee
             {
                 this.XSPSerialPort.DataReceived -= new SerialDataReceivedEventHandler(XBeeSerialPortRx);
                 this.XSPSerialPort.Close();
-                this.XSPMemoryStream = null;
+                this.XSPMemoryStream = new MemoryStream(4096);
             }
         }
 
