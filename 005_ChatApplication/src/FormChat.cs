@@ -31,6 +31,7 @@ namespace ChatApplication {
 		public FormChat() {
 			// Must run first, because the controls filled below are created here.
 			InitializeComponent();
+			FormClosed += delegate { MyXBeeDeviceManager.CloseSerialPort(); };
 			
 			//Search for COM Ports
 			foreach (string Port in SerialPort.GetPortNames()) {
