@@ -81,9 +81,9 @@ namespace Fentetor.ZigBee
             }
             else
             {
-                // Any other address must already be in NetworkNodes. Otherwise the call throws
-                // before any command is sent.
-                for (int i = 0; i < NetworkNodes.Length; i++)
+                // Any other address must already be in NetworkNodes (none before a discovery has
+                // succeeded). Otherwise the call throws before any command is sent.
+                for (int i = 0; NetworkNodes != null && i < NetworkNodes.Length; i++)
                 {
                     if (NetworkNodes[i].IEEEAddress == IEEEAddress)
                     {

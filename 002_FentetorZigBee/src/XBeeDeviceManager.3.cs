@@ -574,7 +574,7 @@ namespace Fentetor.ZigBee
             // The identifier must match a node held in NetworkNodes exactly, with case and spaces
             // counted. Otherwise the DN command is never sent.
             bool found = false;
-            foreach (Node n in NetworkNodes)
+            foreach (Node n in NetworkNodes ?? new Node[0])
             {
                 if (n.Identifier == Identifier)
                 {

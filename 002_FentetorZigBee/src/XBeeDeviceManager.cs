@@ -199,9 +199,9 @@ namespace Fentetor.ZigBee {
 					} else {
 						bool Found = false;
 
-						// Any other address must appear in the last discovered node list; if
-						// discovery has not yet run, the list is null and the loop throws.
-						foreach (Node Node in NetworkNodes) {
+						// Any other address must appear in the last discovered node list; before
+						// a discovery has succeeded there is none, and no address is found.
+						foreach (Node Node in NetworkNodes ?? new Node[0]) {
 							if (Node.IEEEAddress == value) {
 								XDMDestNwkAddr = Node.NetworkAddress;
 								Found = true;

@@ -693,7 +693,7 @@ namespace Fentetor.ZigBee
 
             // Discovery only runs for an identifier that is already in NetworkNodes. Any other
             // name throws before anything is sent to the module.
-            foreach (Node NetworkNode in NetworkNodes)
+            foreach (Node NetworkNode in NetworkNodes ?? new Node[0])
             {
                 if (NetworkNode.Identifier == Identifier)
                 {
@@ -708,10 +708,9 @@ namespace Fentetor.ZigBee
 
             ushort NodeDiscoverTimeout;
 
-            // If the discovery timeout cannot be read, an empty Node is returned instead of
-            // throwing.
             try { NodeDiscoverTimeout = NodeDiscoveryTimeout(); }
-            catch { return Node; }
+            catch (TimeoutException Ex) { throw new TimeoutException("NodeDiscover. " + Ex.Message); }
+            catch (Exception Ex) { throw new Exception("NodeDiscover. " + Ex.Message); }
 
             if (OperationMode == OperationModeEnum.Transparent)
             {
@@ -723,9 +722,13 @@ namespace Fentetor.ZigBee
                 Array.Copy(Encoding.ASCII.GetBytes(Identifier), 0, PacketData, 4, Identifier.Length);
                 PacketData[PacketData.Length - 1] = 13; // Carriage return.
 
-                // Transparent discovery needs AT command mode. If entering it fails, an empty Node
-                // is returned.
-                if (!ATCommandMode) { try { EnterCommandMode(); } catch { return Node; } }
+                // Transparent discovery needs AT command mode.
+                if (!ATCommandMode)
+                {
+                    try { EnterCommandMode(); }
+                    catch (TimeoutException Ex) { throw new TimeoutException("NodeDiscover. " + Ex.Message); }
+                    catch (Exception Ex) { throw new Exception("NodeDiscover. " + Ex.Message); }
+                }
 
                 MemoryStream MS = new MemoryStream();
 
