@@ -159,6 +159,10 @@ public class ManagerTests : IClassFixture<RadioFixture>
             Assert.Equal(new ushort[] { 0, 1, 5000 }, new[] { R.SleepOptions(), R.NumberOfSleepPeriods(), R.SleepPeriod() });
             Assert.True(R.TimeSleep(60000));   // longer than one period (28 s): 5 periods of 12 s
             Assert.Equal(new ushort[] { 6, 5, 12000 }, new[] { R.SleepOptions(), R.NumberOfSleepPeriods(), R.SleepPeriod() });
+            Assert.True(R.TimeSleep(28001));   // a prime: 2 periods of 14001 ms (SP in 10 ms units)
+            Assert.Equal(new ushort[] { 6, 2, 14010 }, new[] { R.SleepOptions(), R.NumberOfSleepPeriods(), R.SleepPeriod() });
+            Assert.True(R.TimeSleep(1834980000));   // the longest: 65535 periods of 28 s
+            Assert.Equal(new ushort[] { 6, 65535, 28000 }, new[] { R.SleepOptions(), R.NumberOfSleepPeriods(), R.SleepPeriod() });
             Assert.Throws<Exception>(() => R.SleepPeriod(100));
         }
         finally

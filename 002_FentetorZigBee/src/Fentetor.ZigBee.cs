@@ -1287,9 +1287,8 @@ namespace Fentetor.ZigBee
 
         private ATCmdRsp TransparentATCommand(string Command, string Parameter)
         {
-            // Parameter.Length * 2 over-allocates for a text parameter. The unused bytes stay zero
-            // and are sent ahead of the carriage return in the last slot.
-            byte[] AtCmdFrame = new byte[0x04 + (Parameter.Length * 2) + 0x01];
+            // "AT", the command, the text and the carriage return in the last slot.
+            byte[] AtCmdFrame = new byte[0x04 + Parameter.Length + 0x01];
 
             if (Command.Length == 2)
             {

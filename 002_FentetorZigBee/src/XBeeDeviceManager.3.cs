@@ -109,17 +109,22 @@ namespace Fentetor.ZigBee
                 {
                     if (WaitXBeeRsp == false)
                     {
-                        // Frames are appended back to back with no length prefix. Parsing below
-                        // must therefore consume exactly each frame's length, or every later node
-                        // is read out of step.
-                        NDResponses.Write(XBeeRspFrame, 0, XBeeRspFrame.Length);    // Update the responses buffer
-                        // This re-arms the handshake before counting, so a frame that arrives
-                        // during the sleep below is still picked up.
+                        // An empty OK reply, which ends a discovery, carries no node and is neither
+                        // kept nor counted.
+                        if ((XBeeRspFrame.Length != 15) || (XBeeRspFrame[14] != 0))
+                        {
+                            // Frames are appended back to back with no length prefix. Parsing below
+                            // must therefore consume exactly each frame's length, or every later node
+                            // is read out of step.
+                            NDResponses.Write(XBeeRspFrame, 0, XBeeRspFrame.Length);    // Update the responses buffer
+                            // Each frame counts as one node. Any other frame that arrives in the
+                            // window is counted too, and it throws as an invalid identifier during
+                            // parsing.
+                            NumberNodes += 1;                                   // One more Frame received
+                        }
+                        // This re-arms the handshake, so a frame that arrives during the sleep
+                        // below is still picked up.
                         WaitXBeeRsp = true;                                 // Ask for the XBeeRspFrame update
-                        // Each frame counts as one node. Any other frame that arrives in the
-                        // window is counted too, and it throws as an invalid identifier during
-                        // parsing.
-                        NumberNodes += 1;                                   // One more Frame received
                         System.Threading.Thread.Sleep(10);
                     }
                 }
@@ -185,16 +190,16 @@ namespace Fentetor.ZigBee
                             NodesDiscovered[NodeCounter].IEEEAddress = XDMHelperMethods.ByteToUlong(Address);
 
                             // Get the Node Identifier (Array of ASCII Bytes ended in a null (0x00) byte)
-                            byte idbyte;            // String ASCII value
+                            int idbyte;             // String ASCII value, -1 at the end of the stream
                             MemoryStream idt = new MemoryStream();
-                            idbyte = (byte)NDResponses.ReadByte();
+                            idbyte = NDResponses.ReadByte();
                             // The identifier ends at the first 0x00. An empty identifier is just
-                            // that single 0x00 and gives an empty string. At the end of the stream
-                            // ReadByte returns -1, which casts to 0xFF and does not stop the loop.
-                            while (idbyte != 0x00)
+                            // that single 0x00 and gives an empty string. A reply cut short ends
+                            // it at the end of the stream.
+                            while (idbyte > 0x00)
                             {
-                                idt.WriteByte(idbyte);
-                                idbyte = (byte)NDResponses.ReadByte();
+                                idt.WriteByte((byte)idbyte);
+                                idbyte = NDResponses.ReadByte();
                             }
                             // XDMEncoding, not ASCII, decodes the identifier, so this must stay in
                             // step with how identifiers are written with NI.
@@ -452,9 +457,13 @@ namespace Fentetor.ZigBee
                     {
                         if (WaitXBeeRsp == false)
                         {
-                            NDResponses.Write(XBeeRspFrame, 0, XBeeRspFrame.Length);    // Update the responses buffer
+                            // The empty OK reply that ends a discovery carries no node.
+                            if ((XBeeRspFrame.Length != 5) || (XBeeRspFrame[4] != 0))
+                            {
+                                NDResponses.Write(XBeeRspFrame, 0, XBeeRspFrame.Length);    // Update the responses buffer
+                                NumberNodes += 1;                                   // One more Frame received
+                            }
                             WaitXBeeRsp = true;                                 // Ask for the XBeeRspFrame update
-                            NumberNodes += 1;                                   // One more Frame received
                             System.Threading.Thread.Sleep(10);
                         }
                     }
@@ -506,15 +515,15 @@ namespace Fentetor.ZigBee
                                 NodesDiscovered[NodeCounter].IEEEAddress = XDMHelperMethods.ByteToUlong(Address);
 
                                 // Get the Node Identifier (Array of ASCII Bytes ended in a null (0x00) byte)
-                                byte idbyte;            // String ASCII value
+                                int idbyte;             // String ASCII value, -1 at the end of the stream
                                 MemoryStream idt = new MemoryStream();
-                                idbyte = (byte)NDResponses.ReadByte();
+                                idbyte = NDResponses.ReadByte();
                                 // The identifier is NUL-terminated here, unlike the <CR> end used
-                                // in transparent mode.
-                                while (idbyte != 0x00)
+                                // in transparent mode. A reply cut short ends it at the stream end.
+                                while (idbyte > 0x00)
                                 {
-                                    idt.WriteByte(idbyte);
-                                    idbyte = (byte)NDResponses.ReadByte();
+                                    idt.WriteByte((byte)idbyte);
+                                    idbyte = NDResponses.ReadByte();
                                 }
                                 NodesDiscovered[NodeCounter].Identifier = XDMEncoding.GetString(idt.ToArray(), 0, (int)idt.Length);
 

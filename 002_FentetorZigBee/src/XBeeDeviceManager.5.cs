@@ -1411,9 +1411,17 @@ namespace Fentetor.ZigBee
                         }
                     }
 
+                    // Few small factors leave Period under SP's 320 ms or the count over 65535. Then
+                    // the fewest periods up to 28000 ms are used and the count is rounded up, so
+                    // 28001 ms sends 2 periods of 14001 ms.
+                    if ((Period < 320) || (Time / Period > 65535))
+                    {
+                        Period = (ushort)Math.Ceiling(Time / Math.Ceiling(Time / 28000.0));
+                    }
+
                     // The options are written before the count and period. A false from any step
                     // stops the rest and returns false.
-                    if (SleepOptions(6) && NumberOfSleepPeriods((ushort)(Time / Period)) && SleepPeriod(Period))
+                    if (SleepOptions(6) && NumberOfSleepPeriods((ushort)Math.Ceiling((double)Time / Period)) && SleepPeriod(Period))
                     {
                         return true;
                     }

@@ -86,7 +86,7 @@ namespace XBeeStandIn
             string arg = text.Substring(4);
             byte[] param;
             if (TextCommands.Contains(cmd))
-                param = Encoding.ASCII.GetBytes(arg.TrimEnd('\0'));   // the library pads text with NULs
+                param = Encoding.ASCII.GetBytes(arg);
             else if (arg.All(Uri.IsHexDigit))
                 param = Registers.Hex(arg);
             else
