@@ -81,9 +81,9 @@ namespace Fentetor.ZigBee
             }
             else
             {
-                // Any other address must already be in NetworkNodes. Otherwise the call throws
-                // before any command is sent.
-                for (int i = 0; i < NetworkNodes.Length; i++)
+                // Any other address must already be in NetworkNodes (none before a discovery has
+                // succeeded). Otherwise the call throws before any command is sent.
+                for (int i = 0; NetworkNodes != null && i < NetworkNodes.Length; i++)
                 {
                     if (NetworkNodes[i].IEEEAddress == IEEEAddress)
                     {
@@ -1288,9 +1288,8 @@ namespace Fentetor.ZigBee
 
         private ATCmdRsp TransparentATCommand(string Command, string Parameter)
         {
-            // Parameter.Length * 2 over-allocates for a text parameter. The unused bytes stay zero
-            // and are sent ahead of the carriage return in the last slot.
-            byte[] AtCmdFrame = new byte[0x04 + (Parameter.Length * 2) + 0x01];
+            // "AT", the command, the text and the carriage return in the last slot.
+            byte[] AtCmdFrame = new byte[0x04 + Parameter.Length + 0x01];
 
             if (Command.Length == 2)
             {
