@@ -109,22 +109,17 @@ namespace Fentetor.ZigBee
                 {
                     if (WaitXBeeRsp == false)
                     {
-                        // An empty OK reply, which ends a discovery, carries no node and is neither
-                        // kept nor counted.
-                        if ((XBeeRspFrame.Length != 15) || (XBeeRspFrame[14] != 0))
-                        {
-                            // Frames are appended back to back with no length prefix. Parsing below
-                            // must therefore consume exactly each frame's length, or every later node
-                            // is read out of step.
-                            NDResponses.Write(XBeeRspFrame, 0, XBeeRspFrame.Length);    // Update the responses buffer
-                            // Each frame counts as one node. Any other frame that arrives in the
-                            // window is counted too, and it throws as an invalid identifier during
-                            // parsing.
-                            NumberNodes += 1;                                   // One more Frame received
-                        }
-                        // This re-arms the handshake, so a frame that arrives during the sleep
-                        // below is still picked up.
+                        // Frames are appended back to back with no length prefix. Parsing below
+                        // must therefore consume exactly each frame's length, or every later node
+                        // is read out of step.
+                        NDResponses.Write(XBeeRspFrame, 0, XBeeRspFrame.Length);    // Update the responses buffer
+                        // This re-arms the handshake before counting, so a frame that arrives
+                        // during the sleep below is still picked up.
                         WaitXBeeRsp = true;                                 // Ask for the XBeeRspFrame update
+                        // Each frame counts as one node. Any other frame that arrives in the
+                        // window is counted too, and it throws as an invalid identifier during
+                        // parsing.
+                        NumberNodes += 1;                                   // One more Frame received
                         System.Threading.Thread.Sleep(10);
                     }
                 }
@@ -358,11 +353,12 @@ namespace Fentetor.ZigBee
 
                             // Node Identifier = The last char received is 0x0D
                             MemoryStream idt = new MemoryStream();
-                            byte idbyte = (byte)tm.ReadByte();
+                            int idbyte = tm.ReadByte();
                             // The identifier runs up to the next <CR>. An empty identifier is a
-                            // bare <CR> and gives an empty string.
-                            while (idbyte != CR)
-                            { idt.WriteByte(idbyte); idbyte = (byte)tm.ReadByte(); };
+                            // bare <CR> and gives an empty string. A reply cut short ends it at the
+                            // end of the stream (-1).
+                            while (idbyte != CR && idbyte != -1)
+                            { idt.WriteByte((byte)idbyte); idbyte = tm.ReadByte(); };
                             NodesDiscovered[NodeCounter].Identifier = XDMEncoding.GetString(idt.ToArray(), 0, (int)idt.Length);
                             
                             // Parent Network Address
@@ -457,13 +453,9 @@ namespace Fentetor.ZigBee
                     {
                         if (WaitXBeeRsp == false)
                         {
-                            // The empty OK reply that ends a discovery carries no node.
-                            if ((XBeeRspFrame.Length != 5) || (XBeeRspFrame[4] != 0))
-                            {
-                                NDResponses.Write(XBeeRspFrame, 0, XBeeRspFrame.Length);    // Update the responses buffer
-                                NumberNodes += 1;                                   // One more Frame received
-                            }
+                            NDResponses.Write(XBeeRspFrame, 0, XBeeRspFrame.Length);    // Update the responses buffer
                             WaitXBeeRsp = true;                                 // Ask for the XBeeRspFrame update
+                            NumberNodes += 1;                                   // One more Frame received
                             System.Threading.Thread.Sleep(10);
                         }
                     }

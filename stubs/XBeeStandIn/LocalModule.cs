@@ -101,7 +101,7 @@ namespace XBeeStandIn
         }
 
         /* 0x08 AT command (applied now) and 0x09 AT command queued until AC: one 0x88 reply, none for frame id 0.
-           ND gets one 0x88 per node, spaced so the host's single reply slot takes each, then (without an NI filter) an empty OK reply that ends it. */
+           ND gets one 0x88 per node, spaced so the host's single reply slot takes each. */
         [FrameType(0x08), FrameType(0x09)]
         void OnAtCommand(byte[] f)
         {
@@ -113,8 +113,6 @@ namespace XBeeStandIn
             if (cmd == "ND")
             {
                 List<byte[]> records = NodeDiscover(param);
-                if (param.Length == 0)
-                    records.Add(new byte[0]);
                 for (int i = 0; i < records.Count && f[1] != 0; i++)
                 {
                     if (i > 0)
