@@ -27,10 +27,10 @@ namespace Fentetor.Common
         /// </summary>
         public static float sqrt(float x)
         {
-            float num1 = x < 1f ? 0f : 1f;
-            float num2 = 30f;
-            float num3 = 14.5f;
-            float num4 = 210.25f;
+            float low = x < 1f ? 0f : 1f;
+            float high = 30f;
+            float mid = 14.5f;
+            float midSquared = 210.25f;
             if ((double) x == 0)
             {
                 return 0.0f;
@@ -45,24 +45,24 @@ namespace Fentetor.Common
             }
             for (int index = 0; index < 10; ++index)
             {
-                if ((double) num4 > (double) x)
+                if ((double) midSquared > (double) x)
                 {
-                    num2 = num3;
-                    num3 = (num1 + num2) / 2f;
-                    num4 = num3 * num3;
+                    high = mid;
+                    mid = (low + high) / 2f;
+                    midSquared = mid * mid;
                 }
-                else if ((double) num4 < (double) x)
+                else if ((double) midSquared < (double) x)
                 {
-                    num1 = num3;
-                    num3 = (num1 + num2) / 2f;
-                    num4 = num3 * num3;
+                    low = mid;
+                    mid = (low + high) / 2f;
+                    midSquared = mid * mid;
                 }
-                else if ((double) num4 == (double) x)
+                else if ((double) midSquared == (double) x)
                 {
-                    return num3;
+                    return mid;
                 }
             }
-            return num3;
+            return mid;
         }
 
         public static float abs(float x)
@@ -85,9 +85,9 @@ namespace Fentetor.Common
 
         public static float distance(float x1, float y1, float x2, float y2)
         {
-            float num1 = x2 - x1;
-            float num2 = y2 - y1;
-            return FentetorMath.sqrt(num1 * num1 + num2 * num2);
+            float dx = x2 - x1;
+            float dy = y2 - y1;
+            return FentetorMath.sqrt(dx * dx + dy * dy);
         }
 
         /// <summary>
@@ -96,13 +96,13 @@ namespace Fentetor.Common
         /// </summary>
         public static float sin(float r)
         {
-            float num1 = r * r;
-            float num2 = r * num1;
-            float num3 = num2 * num1;
-            float num4 = num3 * num1;
-            float num5 = num4 * num1;
-            float num6 = num5 * num1;
-            return r - num2 / 6f + num3 / F5 - num4 / F7 + num5 / F9 - num6 / F11;
+            float r2 = r * r;
+            float r3 = r * r2;
+            float r5 = r3 * r2;
+            float r7 = r5 * r2;
+            float r9 = r7 * r2;
+            float r11 = r9 * r2;
+            return r - r3 / 6f + r5 / F5 - r7 / F7 + r9 / F9 - r11 / F11;
         }
 
         /// <summary>
@@ -110,12 +110,12 @@ namespace Fentetor.Common
         /// </summary>
         public static float cos(float r)
         {
-            float num1 = r * r;
-            float num2 = num1 * num1;
-            float num3 = num2 * num1;
-            float num4 = num3 * num1;
-            float num5 = num4 * num1;
-            return 1f - num1 / 2f + num2 / F4 - num3 / F6 + num4 / F8 - num5 / F10;
+            float r2 = r * r;
+            float r4 = r2 * r2;
+            float r6 = r4 * r2;
+            float r8 = r6 * r2;
+            float r10 = r8 * r2;
+            return 1f - r2 / 2f + r4 / F4 - r6 / F6 + r8 / F8 - r10 / F10;
         }
 
         /// <summary>
@@ -132,26 +132,26 @@ namespace Fentetor.Common
         /// </summary>
         public static float arctan(float r)
         {
-            bool flag = false;
+            bool inverted = false;
             if ((double) FentetorMath.abs(r) >= 1.0)
             {
                 r = 1f / r;
-                flag = true;
+                inverted = true;
             }
-            float num1 = r * r;
-            float num2 = r * num1;
-            float num3 = num2 * num1;
-            float num4 = num3 * num1;
-            float num5 = num4 * num1;
-            float num6 = num5 * num1;
+            float r2 = r * r;
+            float r3 = r * r2;
+            float r5 = r3 * r2;
+            float r7 = r5 * r2;
+            float r9 = r7 * r2;
+            float r11 = r9 * r2;
             // Series to r^11 converges slowly near |r| = 1; at r = 1 it gives about 0.7365 against
             // 0.7854.
-            float num7 = r - num2 / 3f + num3 / 5f - num4 / 7f + num5 / 9f - num6 / 11f;
-            if (flag)
+            float angle = r - r3 / 3f + r5 / 5f - r7 / 7f + r9 / 9f - r11 / 11f;
+            if (inverted)
             {
-                num7 = (r < 0f ? -1.570795f : 1.570795f) - num7;
+                angle = (r < 0f ? -1.570795f : 1.570795f) - angle;
             }
-            return num7;
+            return angle;
         }
 
         public static float ToDegrees(float radians)
@@ -187,22 +187,22 @@ namespace Fentetor.Common
         /// </summary>
         public static int BuffToInt(byte[] buff, int index, bool LSB)
         {
-            int num;
+            int value;
             if (LSB)
             {
-                num = (int) buff[index];
-                num |= (int) buff[index + 1] << 8;
-                num |= (int) buff[index + 2] << 16;
-                num |= (int) buff[index + 3] << 24;
+                value = (int) buff[index];
+                value |= (int) buff[index + 1] << 8;
+                value |= (int) buff[index + 2] << 16;
+                value |= (int) buff[index + 3] << 24;
             }
             else
             {
-                num = (int) buff[index] << 24;
-                num |= (int) buff[index + 1] << 16;
-                num |= (int) buff[index + 2] << 8;
-                num |= (int) buff[index + 3];
+                value = (int) buff[index] << 24;
+                value |= (int) buff[index + 1] << 16;
+                value |= (int) buff[index + 2] << 8;
+                value |= (int) buff[index + 3];
             }
-            return num;
+            return value;
         }
 
         public static uint BuffToUint(byte[] buff, int index)
@@ -212,22 +212,22 @@ namespace Fentetor.Common
 
         public static uint BuffToUint(byte[] buff, int index, bool LSB)
         {
-            uint num;
+            uint value;
             if (LSB)
             {
-                num = (uint) buff[index];
-                num |= (uint) buff[index + 1] << 8;
-                num |= (uint) buff[index + 2] << 16;
-                num |= (uint) buff[index + 3] << 24;
+                value = (uint) buff[index];
+                value |= (uint) buff[index + 1] << 8;
+                value |= (uint) buff[index + 2] << 16;
+                value |= (uint) buff[index + 3] << 24;
             }
             else
             {
-                num = (uint) buff[index] << 24;
-                num |= (uint) buff[index + 1] << 16;
-                num |= (uint) buff[index + 2] << 8;
-                num |= (uint) buff[index + 3];
+                value = (uint) buff[index] << 24;
+                value |= (uint) buff[index + 1] << 16;
+                value |= (uint) buff[index + 2] << 8;
+                value |= (uint) buff[index + 3];
             }
-            return num;
+            return value;
         }
 
         public static short BuffToShort(byte[] buff, int index)
@@ -240,18 +240,18 @@ namespace Fentetor.Common
         /// </summary>
         public static short BuffToShort(byte[] buff, int index, bool LSB)
         {
-            int num;
+            int value;
             if (LSB)
             {
-                num = (int) buff[index];
-                num |= (int) buff[index + 1] << 8;
+                value = (int) buff[index];
+                value |= (int) buff[index + 1] << 8;
             }
             else
             {
-                num = (int) buff[index] << 8;
-                num |= (int) buff[index + 1];
+                value = (int) buff[index] << 8;
+                value |= (int) buff[index + 1];
             }
-            return (short) num;
+            return (short) value;
         }
 
         public static void IntToBuff(byte[] buff, int index, int Value)
