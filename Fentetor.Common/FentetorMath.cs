@@ -31,33 +31,33 @@ namespace Fentetor.Common
             float high = 30f;
             float mid = 14.5f;
             float midSquared = 210.25f;
-            if ((double) x == 0)
+            if (x == 0f)
             {
                 return 0.0f;
             }
-            if ((double) x == 1.0)
+            if (x == 1f)
             {
                 return 1f;
             }
-            if ((double) x > 900.0)
+            if (x > 900f)
             {
                 return -1f;
             }
             for (int index = 0; index < 10; ++index)
             {
-                if ((double) midSquared > (double) x)
+                if (midSquared > x)
                 {
                     high = mid;
                     mid = (low + high) / 2f;
                     midSquared = mid * mid;
                 }
-                else if ((double) midSquared < (double) x)
+                else if (midSquared < x)
                 {
                     low = mid;
                     mid = (low + high) / 2f;
                     midSquared = mid * mid;
                 }
-                else if ((double) midSquared == (double) x)
+                else if (midSquared == x)
                 {
                     return mid;
                 }
@@ -67,7 +67,7 @@ namespace Fentetor.Common
 
         public static float abs(float x)
         {
-            if ((double) x >= 0.0)
+            if (x >= 0f)
             {
                 return x;
             }
@@ -133,7 +133,7 @@ namespace Fentetor.Common
         public static float arctan(float r)
         {
             bool inverted = false;
-            if ((double) FentetorMath.abs(r) >= 1.0)
+            if (FentetorMath.abs(r) >= 1f)
             {
                 r = 1f / r;
                 inverted = true;
@@ -190,17 +190,17 @@ namespace Fentetor.Common
             int value;
             if (LSB)
             {
-                value = (int) buff[index];
-                value |= (int) buff[index + 1] << 8;
-                value |= (int) buff[index + 2] << 16;
-                value |= (int) buff[index + 3] << 24;
+                value = buff[index];
+                value |= buff[index + 1] << 8;
+                value |= buff[index + 2] << 16;
+                value |= buff[index + 3] << 24;
             }
             else
             {
-                value = (int) buff[index] << 24;
-                value |= (int) buff[index + 1] << 16;
-                value |= (int) buff[index + 2] << 8;
-                value |= (int) buff[index + 3];
+                value = buff[index] << 24;
+                value |= buff[index + 1] << 16;
+                value |= buff[index + 2] << 8;
+                value |= buff[index + 3];
             }
             return value;
         }
@@ -243,13 +243,13 @@ namespace Fentetor.Common
             int value;
             if (LSB)
             {
-                value = (int) buff[index];
-                value |= (int) buff[index + 1] << 8;
+                value = buff[index];
+                value |= buff[index + 1] << 8;
             }
             else
             {
-                value = (int) buff[index] << 8;
-                value |= (int) buff[index + 1];
+                value = buff[index] << 8;
+                value |= buff[index + 1];
             }
             return (short) value;
         }
