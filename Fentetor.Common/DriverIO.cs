@@ -21,7 +21,7 @@ namespace Fentetor.Common
                 this.FileHandle = DriverIO.ImportedFunctions.CreateFile(lpFileName, (uint) dwDesiredAccess, (uint) dwShareMode, 0u, (uint) dwCreationDisposition, (uint) dwFlagsAndAttributes, 0u);
                 // CreateFile signals failure with INVALID_HANDLE_VALUE (-1), not a zero handle, so
                 // only -1 counts as failure here.
-                if (this.FileHandle == new IntPtr(-1))
+                if (this.FileHandle == new IntPtr(InvalidHandleValue))
                 {
                     return false;
                 }
@@ -57,12 +57,12 @@ namespace Fentetor.Common
             uint num = 0u;
             // The returned byte count is discarded; use DeviceIOControl_BytesRead when the
             // driver's reply length matters.
-            return this.FileHandle != new IntPtr(-1) && DriverIO.ImportedFunctions.DeviceIoControl(this.FileHandle, IOControlCode, WriteBuffer, (uint) WriteBufferLength, ReadBuffer, (uint) ReadBufferLength, ref num, 0u);
+            return this.FileHandle != new IntPtr(InvalidHandleValue) && DriverIO.ImportedFunctions.DeviceIoControl(this.FileHandle, IOControlCode, WriteBuffer, (uint) WriteBufferLength, ReadBuffer, (uint) ReadBufferLength, ref num, 0u);
         }
         public int DeviceIOControl_BytesRead(uint IOControlCode, ref byte[] WriteBuffer, int WriteBufferLength, ref byte[] ReadBuffer, int ReadBufferLength)
         {
             uint num = 0u;
-            if (this.FileHandle == new IntPtr(-1))
+            if (this.FileHandle == new IntPtr(InvalidHandleValue))
             {
                 return -1;
             }
@@ -90,7 +90,7 @@ namespace Fentetor.Common
         public int ReadFile(byte[] buffer, int BytesToRead)
         {
             uint num = 0u;
-            if (this.FileHandle == new IntPtr(-1))
+            if (this.FileHandle == new IntPtr(InvalidHandleValue))
             {
                 return -1;
             }
@@ -105,8 +105,8 @@ namespace Fentetor.Common
         {
             // Closing an unopened handle counts as success. FileHandle is reset to -1, so a
             // second Close or later I/O does not pass the closed handle again.
-            bool flag = this.FileHandle == new IntPtr(-1) || DriverIO.ImportedFunctions.CloseHandle(this.FileHandle);
-            this.FileHandle = new IntPtr(-1);
+            bool flag = this.FileHandle == new IntPtr(InvalidHandleValue) || DriverIO.ImportedFunctions.CloseHandle(this.FileHandle);
+            this.FileHandle = new IntPtr(InvalidHandleValue);
             return flag;
         }
         public int WriteFile(byte[] buffer)
@@ -124,7 +124,7 @@ namespace Fentetor.Common
         public int WriteFile(byte[] buffer, int BytesToWrite)
         {
             uint num = 0u;
-            if (this.FileHandle == new IntPtr(-1))
+            if (this.FileHandle == new IntPtr(InvalidHandleValue))
             {
                 return -1;
             }
@@ -140,7 +140,7 @@ namespace Fentetor.Common
         /// <summary>
         /// Starts invalid so every I/O method fails with -1/false until CreateFile succeeds.
         /// </summary>
-        public IntPtr FileHandle = new IntPtr(-1);
+        public IntPtr FileHandle = new IntPtr(InvalidHandleValue);
         private static class ImportedFunctions
         {
             /// <summary>

@@ -102,7 +102,7 @@ namespace Fentetor.Common
             float r7 = r5 * r2;
             float r9 = r7 * r2;
             float r11 = r9 * r2;
-            return r - r3 / 6f + r5 / F5 - r7 / F7 + r9 / F9 - r11 / F11;
+            return r - r3 / F3 + r5 / F5 - r7 / F7 + r9 / F9 - r11 / F11;
         }
 
         /// <summary>
@@ -115,7 +115,7 @@ namespace Fentetor.Common
             float r6 = r4 * r2;
             float r8 = r6 * r2;
             float r10 = r8 * r2;
-            return 1f - r2 / 2f + r4 / F4 - r6 / F6 + r8 / F8 - r10 / F10;
+            return 1f - r2 / F2 + r4 / F4 - r6 / F6 + r8 / F8 - r10 / F10;
         }
 
         /// <summary>
@@ -149,7 +149,7 @@ namespace Fentetor.Common
             float angle = r - r3 / 3f + r5 / 5f - r7 / 7f + r9 / 9f - r11 / 11f;
             if (inverted)
             {
-                angle = (r < 0f ? -1.570795f : 1.570795f) - angle;
+                angle = (r < 0f ? -PIo2 : PIo2) - angle;
             }
             return angle;
         }

@@ -31,7 +31,7 @@ namespace Fentetor.Common
             // applied below.
             if (x == 0f)
             {
-                this.radians = 1.570795f;
+                this.radians = FentetorMath.PIo2;
             }
             else
             {
