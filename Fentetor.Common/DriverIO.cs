@@ -54,24 +54,23 @@ namespace Fentetor.Common
         /// </summary>
         public bool DeviceIOControl(uint IOControlCode, ref byte[] WriteBuffer, int WriteBufferLength, ref byte[] ReadBuffer, int ReadBufferLength)
         {
-            uint num = 0u;
+            uint bytesReturned = 0u;
             // The returned byte count is discarded; use DeviceIOControl_BytesRead when the
             // driver's reply length matters.
-            return this.FileHandle != new IntPtr(InvalidHandleValue) && DriverIO.ImportedFunctions.DeviceIoControl(this.FileHandle, IOControlCode, WriteBuffer, (uint) WriteBufferLength, ReadBuffer, (uint) ReadBufferLength, ref num, 0u);
+            return this.FileHandle != new IntPtr(InvalidHandleValue) && DriverIO.ImportedFunctions.DeviceIoControl(this.FileHandle, IOControlCode, WriteBuffer, (uint) WriteBufferLength, ReadBuffer, (uint) ReadBufferLength, ref bytesReturned, 0u);
         }
         public int DeviceIOControl_BytesRead(uint IOControlCode, ref byte[] WriteBuffer, int WriteBufferLength, ref byte[] ReadBuffer, int ReadBufferLength)
         {
-            uint num = 0u;
+            uint bytesReturned = 0u;
             if (this.FileHandle == new IntPtr(InvalidHandleValue))
             {
                 return -1;
             }
-            bool flag = DriverIO.ImportedFunctions.DeviceIoControl(this.FileHandle, IOControlCode, WriteBuffer, (uint) WriteBufferLength, ReadBuffer, (uint) ReadBufferLength, ref num, 0u);
-            if (flag)
+            if (DriverIO.ImportedFunctions.DeviceIoControl(this.FileHandle, IOControlCode, WriteBuffer, (uint) WriteBufferLength, ReadBuffer, (uint) ReadBufferLength, ref bytesReturned, 0u))
             {
                 // The count can be less than ReadBufferLength; only that many bytes of ReadBuffer
                 // hold reply data.
-                return (int) num;
+                return (int) bytesReturned;
             }
             return -1;
         }
@@ -89,15 +88,14 @@ namespace Fentetor.Common
         /// </summary>
         public int ReadFile(byte[] buffer, int BytesToRead)
         {
-            uint num = 0u;
+            uint bytesRead = 0u;
             if (this.FileHandle == new IntPtr(InvalidHandleValue))
             {
                 return -1;
             }
-            bool flag = DriverIO.ImportedFunctions.ReadFile(this.FileHandle, buffer, (uint) BytesToRead, ref num, 0u);
-            if (flag)
+            if (DriverIO.ImportedFunctions.ReadFile(this.FileHandle, buffer, (uint) BytesToRead, ref bytesRead, 0u))
             {
-                return (int) num;
+                return (int) bytesRead;
             }
             return -1;
         }
@@ -105,9 +103,9 @@ namespace Fentetor.Common
         {
             // Closing an unopened handle counts as success. FileHandle is reset to -1, so a
             // second Close or later I/O does not pass the closed handle again.
-            bool flag = this.FileHandle == new IntPtr(InvalidHandleValue) || DriverIO.ImportedFunctions.CloseHandle(this.FileHandle);
+            bool closed = this.FileHandle == new IntPtr(InvalidHandleValue) || DriverIO.ImportedFunctions.CloseHandle(this.FileHandle);
             this.FileHandle = new IntPtr(InvalidHandleValue);
-            return flag;
+            return closed;
         }
         public int WriteFile(byte[] buffer)
         {
@@ -123,15 +121,14 @@ namespace Fentetor.Common
         /// </summary>
         public int WriteFile(byte[] buffer, int BytesToWrite)
         {
-            uint num = 0u;
+            uint bytesWritten = 0u;
             if (this.FileHandle == new IntPtr(InvalidHandleValue))
             {
                 return -1;
             }
-            bool flag = DriverIO.ImportedFunctions.WriteFile(this.FileHandle, buffer, (uint) BytesToWrite, ref num, 0u);
-            if (flag)
+            if (DriverIO.ImportedFunctions.WriteFile(this.FileHandle, buffer, (uint) BytesToWrite, ref bytesWritten, 0u))
             {
-                return (int) num;
+                return (int) bytesWritten;
             }
             return -1;
         }
