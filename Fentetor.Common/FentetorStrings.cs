@@ -27,20 +27,20 @@ namespace Fentetor.Common
         public static string FloatToString(float j, int DecimalPlaces)
         {
             string text = "";
-            bool flag = j < 0f;
+            bool negative = j < 0f;
             for (int i = 0; i < DecimalPlaces; i++)
             {
                 j *= 10f;
             }
-            int num = (int) j;
-            if (flag)
+            int scaled = (int) j;
+            if (negative)
             {
                 text = "-";
-                num = -num;
+                scaled = -scaled;
             }
             // Any value that truncates to 0 prints as "0" (or "-0" for small negatives), without
             // decimal places.
-            if (num == 0)
+            if (scaled == 0)
             {
                 return text + "0";
             }
@@ -53,19 +53,19 @@ namespace Fentetor.Common
                 {
                     text = "." + text;
                 }
-                int digit = num % 10;
+                int digit = scaled % 10;
                 text = (char) (48 + digit) + text;
-                num /= 10;
+                scaled /= 10;
                 index++;
             }
-            while (num != 0 || index < DecimalPlaces);
+            while (scaled != 0 || index < DecimalPlaces);
             // The fractional digits are padded with leading zeros; when all digits are fractional,
             // a leading "0." is added. Example: 0.05 with 2 places gives 5, printed "0.05".
             if (index == DecimalPlaces)
             {
                 text = "0." + text;
             }
-            if (flag)
+            if (negative)
             {
                 text = "-" + text;
             }
@@ -78,18 +78,18 @@ namespace Fentetor.Common
         public static string DoubleToString(double j, int DecimalPlaces)
         {
             string text = "";
-            bool flag = j < 0.0;
+            bool negative = j < 0.0;
             for (int i = 0; i < DecimalPlaces; i++)
             {
                 j *= 10.0;
             }
-            int num = (int) j;
-            if (flag)
+            int scaled = (int) j;
+            if (negative)
             {
                 text = "-";
-                num = -num;
+                scaled = -scaled;
             }
-            if (num == 0)
+            if (scaled == 0)
             {
                 return text + "0";
             }
@@ -101,17 +101,17 @@ namespace Fentetor.Common
                 {
                     text = "." + text;
                 }
-                int digit = num % 10;
+                int digit = scaled % 10;
                 text = (char) (48 + digit) + text;
-                num /= 10;
+                scaled /= 10;
                 index++;
             }
-            while (num != 0 || index < DecimalPlaces);
+            while (scaled != 0 || index < DecimalPlaces);
             if (index == DecimalPlaces)
             {
                 text = "0." + text;
             }
-            if (flag)
+            if (negative)
             {
                 text = "-" + text;
             }
@@ -124,8 +124,8 @@ namespace Fentetor.Common
         public static string IntToString(int i)
         {
             string text = "";
-            bool flag = i < 0;
-            if (flag)
+            bool negative = i < 0;
+            if (negative)
             {
                 text = "-";
                 i = -i;
@@ -146,7 +146,7 @@ namespace Fentetor.Common
                 i /= 10;
             }
             while (i != 0);
-            if (flag)
+            if (negative)
             {
                 text = "-" + text;
             }
@@ -159,55 +159,55 @@ namespace Fentetor.Common
         /// </summary>
         public static bool TryParseFloat(string s, out float result)
         {
-            bool flag = true;
-            bool flag2 = false;
-            int num = 0;
-            int num2 = 0;
+            bool valid = true;
+            bool negative = false;
+            int divisor = 0;
+            int start = 0;
             result = 0f;
             try
             {
                 if (s[0] == '-')
                 {
-                    flag2 = true;
-                    num2 = 1;
+                    negative = true;
+                    start = 1;
                 }
 
-                for (int i = num2; i < s.Length; i++)
+                for (int i = start; i < s.Length; i++)
                 {
-                    // num becomes 1 at the first '.', then grows by 10 per digit after it, so
-                    // dividing by num places the decimal point. Example: "12.34" gives 1234 / 100.
+                    // divisor becomes 1 at the first '.', then grows by 10 per digit after it, so
+                    // dividing by it places the decimal point. Example: "12.34" gives 1234 / 100.
                     // A second '.' is treated as an invalid character.
-                    if (s[i] == '.' && num == 0)
+                    if (s[i] == '.' && divisor == 0)
                     {
-                        num = 1;
+                        divisor = 1;
                     }
                     else if (s[i] < '0' || s[i] > '9')
                     {
-                        flag = false;
+                        valid = false;
                     }
                     else
                     {
                         result *= 10f;
-                        num *= 10;
+                        divisor *= 10;
                         result += (float)(s[i] - '0');
                     }
                 }
 
-                if (num != 0)
+                if (divisor != 0)
                 {
-                    result = result / (float)num;
+                    result = result / (float)divisor;
                 }
 
-                if (flag2)
+                if (negative)
                 {
                     result *= -1f;
                 }
             }
             catch
             {
-                flag = false;
+                valid = false;
             }
-            return flag;
+            return valid;
         }
     }
 }
