@@ -189,13 +189,13 @@ namespace Fentetor.Common
                     {
                         result *= 10f;
                         divisor *= 10;
-                        result += (float)(s[i] - '0');
+                        result += s[i] - '0';
                     }
                 }
 
                 if (divisor != 0)
                 {
-                    result = result / (float)divisor;
+                    result = result / divisor;
                 }
 
                 if (negative)
