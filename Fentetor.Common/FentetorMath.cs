@@ -170,9 +170,9 @@ namespace Fentetor.Common
         /// </summary>
         public static byte ReverseByte(byte b)
         {
-            b = (byte) (((int) b >> 1 & 85) | ((int) b << 1 & 170));
-            b = (byte) (((int) b >> 2 & 51) | ((int) b << 2 & 204));
-            b = (byte) (((int) b >> 4 & 15) | ((int) b << 4 & 240));
+            b = (byte) ((b >> 1 & 85) | (b << 1 & 170));
+            b = (byte) ((b >> 2 & 51) | (b << 2 & 204));
+            b = (byte) ((b >> 4 & 15) | (b << 4 & 240));
             return b;
         }
 
