@@ -19,11 +19,11 @@ namespace Fentetor.Imported
             if (Name != "")
                 return ImportedFunctions.CreateEvent(System.IntPtr.Zero, ManualReset, InitialState, Name);
             else
-                return (System.IntPtr)0;
+                return IntPtr.Zero;
         }
         public unsafe Boolean ResetEvent(IntPtr Handle)
         {
-            if (Handle != (System.IntPtr)0)
+            if (Handle != IntPtr.Zero)
                 return ImportedFunctions.ResetEvent(Handle);
             else
                 return false;
