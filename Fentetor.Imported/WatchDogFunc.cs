@@ -19,21 +19,21 @@ namespace Fentetor.Imported
             // A zero handle is treated as a failed create, and this returns false without calling
             // the system.
             if (h != IntPtr.Zero)
-                return ImportedFunctions.StartWatchDogTimer(h, (uint)0);
+                return ImportedFunctions.StartWatchDogTimer(h, 0);
             else
                 return false;
         }
         public unsafe Boolean RefreshWatchDogTimer(IntPtr h)
         {
             if (h != IntPtr.Zero)
-                return ImportedFunctions.RefreshWatchDogTimer(h, (uint)0);
+                return ImportedFunctions.RefreshWatchDogTimer(h, 0);
             else
                 return false;
         }
         public unsafe Boolean StopWatchDogTimer(IntPtr h)
         {
             if (h != IntPtr.Zero)
-                return ImportedFunctions.StopWatchDogTimer(h, (uint)0);
+                return ImportedFunctions.StopWatchDogTimer(h, 0);
             else
                 return false;
         }
