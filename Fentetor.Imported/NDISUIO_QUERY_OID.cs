@@ -50,11 +50,11 @@ namespace Fentetor.Imported
             }
             set
             {
-                byte[] temp = encoding.GetBytes(value + "\0");
+                byte[] nameBytes = encoding.GetBytes(value + "\0");
                 // Each assignment makes a new name buffer of wide chars with a terminator, and
                 // links it at offset 4.
-                m_ptcDeviceName = new StructBuilder(temp.Length);
-                m_ptcDeviceName.Set(0, temp);
+                m_ptcDeviceName = new StructBuilder(nameBytes.Length);
+                m_ptcDeviceName.Set(0, nameBytes);
                 cStruct.SetStruct(4, m_ptcDeviceName);
             }
         }
