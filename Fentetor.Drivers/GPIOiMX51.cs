@@ -385,14 +385,14 @@ namespace Fentetor.Drivers
             }
 
             // Use IOCTL to send configuration
-            byte[] nada1 = ConvertGpioMtoBuffer(pGpio);
+            byte[] buffer = ConvertGpioMtoBuffer(pGpio);
             // The pin is released before it is configured again, so a pin that is already set up
             // can be reconfigured. The same release-then-config order is used in every setter.
-            if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_RELEASE, ref nada1, nada1.Length, ref nada1, 0) == -1)
+            if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_RELEASE, ref buffer, buffer.Length, ref buffer, 0) == -1)
             {
                 throw new Exception("[GPIO]DeviceIOControl IOCTL_GPIO_RELEASE failed");
             }
-            if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_CONFIG, ref nada1, nada1.Length, ref nada1, 0) == -1)
+            if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_CONFIG, ref buffer, buffer.Length, ref buffer, 0) == -1)
             {
                 throw new Exception("[GPIO]DeviceIOControl IOCTL_GPIO_CONFIG failed");
             }
@@ -479,12 +479,12 @@ namespace Fentetor.Drivers
             }
 
             // Use IOCTL to send configuration
-            byte[] nada2 = ConvertGpioMtoBuffer(pGpio);
-            if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_RELEASE, ref nada2, nada2.Length, ref nada2, 0) == -1)
+            byte[] buffer = ConvertGpioMtoBuffer(pGpio);
+            if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_RELEASE, ref buffer, buffer.Length, ref buffer, 0) == -1)
             {
                 throw new Exception("[GPIO]DeviceIOControl IOCTL_GPIO_RELEASE failed");
             }
-            if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_CONFIG, ref nada2, nada2.Length, ref nada2, 0) == -1)
+            if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_CONFIG, ref buffer, buffer.Length, ref buffer, 0) == -1)
             {
                 throw new Exception("[GPIO]DeviceIOControl IOCTL_GPIO_CONFIG failed");
             }
@@ -549,10 +549,10 @@ namespace Fentetor.Drivers
             stru.uiPin = FentetorMath.BuffToUint(buffer, 0, true);
             stru.uiPort = FentetorMath.BuffToUint(buffer, 4, true);
             stru.mode = FentetorMath.BuffToUint(buffer, 8, true);
-            uint nada = FentetorMath.BuffToUint(buffer, 12, true);
+            uint blockWord = FentetorMath.BuffToUint(buffer, 12, true);
             // Only the exact value 1 reads back as true; any other word the driver returns is
             // treated as false.
-            if (nada == 1)
+            if (blockWord == 1)
             {
                 stru.Block = true;
             }
@@ -582,12 +582,12 @@ namespace Fentetor.Drivers
                 GPIOMessageMx51 pGpio = gpioM;
 
                 // Read configuration from the driver
-                byte[] nada1 = ConvertGpioMtoBuffer(pGpio);
-                if (hGPIO.ReadFile(nada1, nada1.Length) == -1)
+                byte[] buffer = ConvertGpioMtoBuffer(pGpio);
+                if (hGPIO.ReadFile(buffer, buffer.Length) == -1)
                 {
                     throw new Exception("[GPIO]ReadFile failed");
                 }
-                pGpio = ConvertBuffertoGpioM(nada1);
+                pGpio = ConvertBuffertoGpioM(buffer);
                 this.gpioM = pGpio;
 
                 // Any mode other than input or output, such as GPIO_IRQ, is reported as Undefined.
@@ -622,12 +622,12 @@ namespace Fentetor.Drivers
                 }
 
                 // Use IOCTL to send configuration
-                byte[] nada1 = ConvertGpioMtoBuffer(pGpio);
-                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_RELEASE, ref nada1, nada1.Length, ref nada1, 0) == -1)
+                byte[] buffer = ConvertGpioMtoBuffer(pGpio);
+                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_RELEASE, ref buffer, buffer.Length, ref buffer, 0) == -1)
                 {
                     throw new Exception("[GPIO]DeviceIOControl IOCTL_GPIO_RELEASE failed");
                 }
-                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_CONFIG, ref nada1, ref nada1) == -1)
+                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_CONFIG, ref buffer, ref buffer) == -1)
                 {
                     throw new Exception("[GPIO]DeviceIOControl IOCTL_GPIO_CONFIG failed");
                 }
@@ -645,12 +645,12 @@ namespace Fentetor.Drivers
                 GPIOMessageMx51 pGpio = gpioM;
 
                 // Read configuration from the driver
-                byte[] nada1 = ConvertGpioMtoBuffer(pGpio);
-                if (hGPIO.ReadFile(nada1, nada1.Length) == -1)
+                byte[] buffer = ConvertGpioMtoBuffer(pGpio);
+                if (hGPIO.ReadFile(buffer, buffer.Length) == -1)
                 {
                     throw new Exception("[GPIO]ReadFile failed");
                 }
-                pGpio = this.ConvertBuffertoGpioM(nada1);
+                pGpio = this.ConvertBuffertoGpioM(buffer);
                 this.gpioM = pGpio;
 
                 // Translate params
@@ -713,12 +713,12 @@ namespace Fentetor.Drivers
                 }
 
                 // Use IOCTL to send configuration
-                byte[] nada1 = ConvertGpioMtoBuffer(pGpio);
-                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_RELEASE, ref nada1, nada1.Length, ref nada1, 0) == -1)
+                byte[] buffer = ConvertGpioMtoBuffer(pGpio);
+                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_RELEASE, ref buffer, buffer.Length, ref buffer, 0) == -1)
                 {
                     throw new Exception("[GPIO]DeviceIOControl IOCTL_GPIO_RELEASE failed");
                 }
-                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_CONFIG, ref nada1, nada1.Length, ref nada1, 0) == -1)
+                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_CONFIG, ref buffer, buffer.Length, ref buffer, 0) == -1)
                 {
                     throw new Exception("[GPIO]DeviceIOControl IOCTL_GPIO_CONFIG failed");
                 }
@@ -735,12 +735,12 @@ namespace Fentetor.Drivers
                 GPIOMessageMx51 pGpio = gpioM;
 
                 // Read configuration from the driver
-                byte[] nada1 = ConvertGpioMtoBuffer(pGpio);
-                if (hGPIO.ReadFile(nada1, nada1.Length) == -1)
+                byte[] buffer = ConvertGpioMtoBuffer(pGpio);
+                if (hGPIO.ReadFile(buffer, buffer.Length) == -1)
                 {
                     throw new Exception("[GPIO]ReadFile failed");
                 }
-                pGpio = this.ConvertBuffertoGpioM(nada1);
+                pGpio = this.ConvertBuffertoGpioM(buffer);
                 this.gpioM = pGpio;
 
                 // Translate params
@@ -795,12 +795,12 @@ namespace Fentetor.Drivers
                 }
 
                 // Use IOCTL to send configuration
-                byte[] nada1 = ConvertGpioMtoBuffer(pGpio);
-                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_RELEASE, ref nada1, nada1.Length, ref nada1, 0) == -1)
+                byte[] buffer = ConvertGpioMtoBuffer(pGpio);
+                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_RELEASE, ref buffer, buffer.Length, ref buffer, 0) == -1)
                 {
                     throw new Exception("[GPIO]DeviceIOControl IOCTL_GPIO_RELEASE failed");
                 }
-                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_CONFIG, ref nada1, nada1.Length, ref nada1, 0) == -1)
+                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_CONFIG, ref buffer, buffer.Length, ref buffer, 0) == -1)
                 {
                     throw new Exception("[GPIO]DeviceIOControl IOCTL_GPIO_CONFIG failed");
                 }
@@ -818,12 +818,12 @@ namespace Fentetor.Drivers
                 GPIOMessageMx51 pGpio = gpioM;
 
                 // Read configuration from the driver
-                byte[] nada1 = ConvertGpioMtoBuffer(pGpio);
-                if (hGPIO.ReadFile(nada1, nada1.Length) == -1)
+                byte[] buffer = ConvertGpioMtoBuffer(pGpio);
+                if (hGPIO.ReadFile(buffer, buffer.Length) == -1)
                 {
                     throw new Exception("[GPIO]ReadFile failed");
                 }
-                pGpio = this.ConvertBuffertoGpioM(nada1);
+                pGpio = this.ConvertBuffertoGpioM(buffer);
                 this.gpioM = pGpio;
 
                 //translate params
@@ -890,12 +890,12 @@ namespace Fentetor.Drivers
                 }
 
                 // Use IOCTL to send configuration
-                byte[] nada1 = ConvertGpioMtoBuffer(pGpio);
-                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_RELEASE, ref nada1, nada1.Length, ref nada1, 0) == -1)
+                byte[] buffer = ConvertGpioMtoBuffer(pGpio);
+                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_RELEASE, ref buffer, buffer.Length, ref buffer, 0) == -1)
                 {
                     throw new Exception("[GPIO]DeviceIOControl IOCTL_GPIO_RELEASE failed");
                 }
-                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_CONFIG, ref nada1, nada1.Length, ref nada1, 0) == -1)
+                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_CONFIG, ref buffer, buffer.Length, ref buffer, 0) == -1)
                 {
                     throw new Exception("[GPIO]DeviceIOControl IOCTL_GPIO_CONFIG failed");
                 }
@@ -913,12 +913,12 @@ namespace Fentetor.Drivers
                 GPIOMessageMx51 pGpio = gpioM;
 
                 // Read configuration from the driver
-                byte[] nada1 = ConvertGpioMtoBuffer(pGpio);
-                if (hGPIO.ReadFile(nada1, nada1.Length) == -1)
+                byte[] buffer = ConvertGpioMtoBuffer(pGpio);
+                if (hGPIO.ReadFile(buffer, buffer.Length) == -1)
                 {
                     throw new Exception("[GPIO]ReadFile failed");
                 }
-                pGpio = this.ConvertBuffertoGpioM(nada1);
+                pGpio = this.ConvertBuffertoGpioM(buffer);
                 this.gpioM = pGpio;
 
                 //translate params
@@ -964,12 +964,12 @@ namespace Fentetor.Drivers
                 }
 
                 // Use IOCTL to send configuration
-                byte[] nada1 = ConvertGpioMtoBuffer(pGpio);
-                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_RELEASE, ref nada1, nada1.Length, ref nada1, 0) == -1)
+                byte[] buffer = ConvertGpioMtoBuffer(pGpio);
+                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_RELEASE, ref buffer, buffer.Length, ref buffer, 0) == -1)
                 {
                     throw new Exception("[GPIO]DeviceIOControl IOCTL_GPIO_RELEASE failed");
                 }
-                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_CONFIG, ref nada1, nada1.Length, ref nada1, 0) == -1)
+                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_CONFIG, ref buffer, buffer.Length, ref buffer, 0) == -1)
                 {
                     throw new Exception("[GPIO]DeviceIOControl IOCTL_GPIO_CONFIG failed");
                 }
@@ -987,12 +987,12 @@ namespace Fentetor.Drivers
                 GPIOMessageMx51 pGpio = gpioM;
 
                 // Read configuration from the driver
-                byte[] nada1 = ConvertGpioMtoBuffer(pGpio);
-                if (hGPIO.ReadFile(nada1, nada1.Length) == -1)
+                byte[] buffer = ConvertGpioMtoBuffer(pGpio);
+                if (hGPIO.ReadFile(buffer, buffer.Length) == -1)
                 {
                     throw new Exception("[GPIO]ReadFile failed");
                 }
-                pGpio = this.ConvertBuffertoGpioM(nada1);
+                pGpio = this.ConvertBuffertoGpioM(buffer);
                 this.gpioM = pGpio;
 
                 //translate params
@@ -1022,12 +1022,12 @@ namespace Fentetor.Drivers
                 }
 
                 // Use IOCTL to send configuration
-                byte[] nada1 = ConvertGpioMtoBuffer(pGpio);
-                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_RELEASE, ref nada1, nada1.Length, ref nada1, 0) == -1)
+                byte[] buffer = ConvertGpioMtoBuffer(pGpio);
+                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_RELEASE, ref buffer, buffer.Length, ref buffer, 0) == -1)
                 {
                     throw new Exception("[GPIO]DeviceIOControl IOCTL_GPIO_RELEASE failed");
                 }
-                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_CONFIG, ref nada1, nada1.Length, ref nada1, 0) == -1)
+                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_CONFIG, ref buffer, buffer.Length, ref buffer, 0) == -1)
                 {
                     throw new Exception("[GPIO]DeviceIOControl IOCTL_GPIO_CONFIG failed");
                 }
@@ -1045,12 +1045,12 @@ namespace Fentetor.Drivers
                 GPIOMessageMx51 pGpio = gpioM;
 
                 // Read configuration from the driver
-                byte[] nada1 = ConvertGpioMtoBuffer(pGpio);
-                if (hGPIO.ReadFile(nada1, nada1.Length) == -1)
+                byte[] buffer = ConvertGpioMtoBuffer(pGpio);
+                if (hGPIO.ReadFile(buffer, buffer.Length) == -1)
                 {
                     throw new Exception("[GPIO]ReadFile failed");
                 }
-                pGpio = this.ConvertBuffertoGpioM(nada1);
+                pGpio = this.ConvertBuffertoGpioM(buffer);
                 this.gpioM = pGpio;
 
                 //translate params
@@ -1080,12 +1080,12 @@ namespace Fentetor.Drivers
                 }
 
                 // Use IOCTL to send configuration
-                byte[] nada1 = ConvertGpioMtoBuffer(pGpio);
-                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_RELEASE, ref nada1, nada1.Length, ref nada1, 0) == -1)
+                byte[] buffer = ConvertGpioMtoBuffer(pGpio);
+                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_RELEASE, ref buffer, buffer.Length, ref buffer, 0) == -1)
                 {
                     throw new Exception("[GPIO]DeviceIOControl IOCTL_GPIO_RELEASE failed");
                 }
-                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_CONFIG, ref nada1, nada1.Length, ref nada1, 0) == -1)
+                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_CONFIG, ref buffer, buffer.Length, ref buffer, 0) == -1)
                 {
                     throw new Exception("[GPIO]DeviceIOControl IOCTL_GPIO_CONFIG failed");
                 }
@@ -1102,12 +1102,12 @@ namespace Fentetor.Drivers
                 GPIOMessageMx51 pGpio = gpioM;
 
                 // Read configuration from the driver
-                byte[] nada1 = ConvertGpioMtoBuffer(pGpio);
-                if (hGPIO.ReadFile(nada1, nada1.Length) == -1)
+                byte[] buffer = ConvertGpioMtoBuffer(pGpio);
+                if (hGPIO.ReadFile(buffer, buffer.Length) == -1)
                 {
                     throw new Exception("[GPIO]ReadFile failed");
                 }
-                pGpio = this.ConvertBuffertoGpioM(nada1);
+                pGpio = this.ConvertBuffertoGpioM(buffer);
                 this.gpioM = pGpio;
 
                 //translate params
@@ -1137,12 +1137,12 @@ namespace Fentetor.Drivers
                 }
 
                 // Use IOCTL to send configuration
-                byte[] nada1 = ConvertGpioMtoBuffer(pGpio);
-                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_RELEASE, ref nada1, nada1.Length, ref nada1, 0) == -1)
+                byte[] buffer = ConvertGpioMtoBuffer(pGpio);
+                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_RELEASE, ref buffer, buffer.Length, ref buffer, 0) == -1)
                 {
                     throw new Exception("[GPIO]DeviceIOControl IOCTL_GPIO_RELEASE failed");
                 }
-                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_CONFIG, ref nada1, nada1.Length, ref nada1, 0) == -1)
+                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_CONFIG, ref buffer, buffer.Length, ref buffer, 0) == -1)
                 {
                     throw new Exception("[GPIO]DeviceIOControl IOCTL_GPIO_CONFIG failed");
                 }
@@ -1160,12 +1160,12 @@ namespace Fentetor.Drivers
                 GPIOMessageMx51 pGpio = gpioM;
 
                 // Read configuration from the driver
-                byte[] nada1 = ConvertGpioMtoBuffer(pGpio);
-                if (hGPIO.ReadFile(nada1, nada1.Length) == -1)
+                byte[] buffer = ConvertGpioMtoBuffer(pGpio);
+                if (hGPIO.ReadFile(buffer, buffer.Length) == -1)
                 {
                     throw new Exception("[GPIO]ReadFile failed");
                 }
-                pGpio = this.ConvertBuffertoGpioM(nada1);
+                pGpio = this.ConvertBuffertoGpioM(buffer);
                 this.gpioM = pGpio;
 
                 //translate params
@@ -1195,12 +1195,12 @@ namespace Fentetor.Drivers
                 }
 
                 // Use IOCTL to send configuration
-                byte[] nada1 = ConvertGpioMtoBuffer(pGpio);
-                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_RELEASE, ref nada1, nada1.Length, ref nada1, 0) == -1)
+                byte[] buffer = ConvertGpioMtoBuffer(pGpio);
+                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_RELEASE, ref buffer, buffer.Length, ref buffer, 0) == -1)
                 {
                     throw new Exception("[GPIO]DeviceIOControl IOCTL_GPIO_RELEASE failed");
                 }
-                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_CONFIG, ref nada1, nada1.Length, ref nada1, 0) == -1)
+                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_CONFIG, ref buffer, buffer.Length, ref buffer, 0) == -1)
                 {
                     throw new Exception("[GPIO]DeviceIOControl IOCTL_GPIO_CONFIG failed");
                 }
@@ -1218,12 +1218,12 @@ namespace Fentetor.Drivers
                 GPIOMessageMx51 pGpio = gpioM;
 
                 // Read configuration from the driver
-                byte[] nada1 = ConvertGpioMtoBuffer(pGpio);
-                if (hGPIO.ReadFile(nada1, nada1.Length) == -1)
+                byte[] buffer = ConvertGpioMtoBuffer(pGpio);
+                if (hGPIO.ReadFile(buffer, buffer.Length) == -1)
                 {
                     throw new Exception("[GPIO]ReadFile failed");
                 }
-                pGpio = this.ConvertBuffertoGpioM(nada1);
+                pGpio = this.ConvertBuffertoGpioM(buffer);
                 this.gpioM = pGpio;
 
                 //translate params
@@ -1253,12 +1253,12 @@ namespace Fentetor.Drivers
                 }
 
                 // Use IOCTL to send configuration
-                byte[] nada1 = ConvertGpioMtoBuffer(pGpio);
-                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_RELEASE, ref nada1, nada1.Length, ref nada1, 0) == -1)
+                byte[] buffer = ConvertGpioMtoBuffer(pGpio);
+                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_RELEASE, ref buffer, buffer.Length, ref buffer, 0) == -1)
                 {
                     throw new Exception("[GPIO]DeviceIOControl IOCTL_GPIO_RELEASE failed");
                 }
-                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_CONFIG, ref nada1, nada1.Length, ref nada1, 0) == -1)
+                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_CONFIG, ref buffer, buffer.Length, ref buffer, 0) == -1)
                 {
                     throw new Exception("[GPIO]DeviceIOControl IOCTL_GPIO_CONFIG failed");
                 }
@@ -1276,12 +1276,12 @@ namespace Fentetor.Drivers
                 GPIOMessageMx51 pGpio = gpioM;
 
                 // Read configuration from the driver
-                byte[] nada1 = ConvertGpioMtoBuffer(pGpio);
-                if (hGPIO.ReadFile(nada1, nada1.Length) == -1)
+                byte[] buffer = ConvertGpioMtoBuffer(pGpio);
+                if (hGPIO.ReadFile(buffer, buffer.Length) == -1)
                 {
                     throw new Exception("[GPIO]ReadFile failed");
                 }
-                pGpio = this.ConvertBuffertoGpioM(nada1);
+                pGpio = this.ConvertBuffertoGpioM(buffer);
                 this.gpioM = pGpio;
 
                 //translate params
@@ -1307,12 +1307,12 @@ namespace Fentetor.Drivers
                 }
 
                 // Use IOCTL to send configuration
-                byte[] nada1 = ConvertGpioMtoBuffer(pGpio);
-                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_RELEASE, ref nada1, nada1.Length, ref nada1, 0) == -1)
+                byte[] buffer = ConvertGpioMtoBuffer(pGpio);
+                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_RELEASE, ref buffer, buffer.Length, ref buffer, 0) == -1)
                 {
                     throw new Exception("[GPIO]DeviceIOControl IOCTL_GPIO_RELEASE failed");
                 }
-                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_CONFIG, ref nada1, nada1.Length, ref nada1, 0) == -1)
+                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_CONFIG, ref buffer, buffer.Length, ref buffer, 0) == -1)
                 {
                     throw new Exception("[GPIO]DeviceIOControl IOCTL_GPIO_CONFIG failed");
                 }
@@ -1329,12 +1329,12 @@ namespace Fentetor.Drivers
                 GPIOMessageMx51 pGpio = gpioM;
 
                 // Read value from the driver
-                byte[] nada1 = ConvertGpioMtoBuffer(pGpio);
-                if (hGPIO.ReadFile(nada1, nada1.Length) == -1)
+                byte[] buffer = ConvertGpioMtoBuffer(pGpio);
+                if (hGPIO.ReadFile(buffer, buffer.Length) == -1)
                 {
                     throw new Exception("[GPIO]ReadFile failed");
                 }
-                pGpio = this.ConvertBuffertoGpioM(nada1);
+                pGpio = this.ConvertBuffertoGpioM(buffer);
                 this.gpioM = pGpio;
 
                 // Only a driver value of exactly 1 reads as High; any other value reads as Low.
@@ -1364,8 +1364,8 @@ namespace Fentetor.Drivers
                 }
 
                 // Write value to the driver
-                byte[] nada1 = ConvertGpioMtoBuffer(pGpio);
-                if (hGPIO.WriteFile(nada1, nada1.Length) == -1)
+                byte[] buffer = ConvertGpioMtoBuffer(pGpio);
+                if (hGPIO.WriteFile(buffer, buffer.Length) == -1)
                 {
                     throw new Exception("[GPIO]WriteFile failed");
                 }
@@ -1382,11 +1382,11 @@ namespace Fentetor.Drivers
         public override int Wait()
         {
             GPIOMessageMx51 pGpio = gpioM;
-            byte[] nada1 = ConvertGpioMtoBuffer(pGpio);
+            byte[] buffer = ConvertGpioMtoBuffer(pGpio);
 
             // The IOCTL's return value is passed back directly, so a driver failure appears as -1
             // instead of an exception.
-            return hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_WAIT_FOR_IRQ, ref nada1, ref nada1);
+            return hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_WAIT_FOR_IRQ, ref buffer, ref buffer);
         }
 
         /// <summary>
@@ -1406,12 +1406,12 @@ namespace Fentetor.Drivers
             for (int i = 0; i < tries; i++)
             {
                 // Read value from the driver
-                byte[] nada1 = ConvertGpioMtoBuffer(pGpio);
-                if (hGPIO.ReadFile(nada1) == -1)
+                byte[] buffer = ConvertGpioMtoBuffer(pGpio);
+                if (hGPIO.ReadFile(buffer) == -1)
                 {
                     throw new Exception("[GPIO]ReadFile failed");
                 }
-                pGpio = this.ConvertBuffertoGpioM(nada1);
+                pGpio = this.ConvertBuffertoGpioM(buffer);
                 this.gpioM = pGpio;
 
                 // The IoValue is compared as a raw number against the driver's value, so this
@@ -1437,8 +1437,8 @@ namespace Fentetor.Drivers
             GPIOMessageMx51 pGpio = gpioM;
 
             // Use IOCTL to send configuration
-            byte[] nada1 = ConvertGpioMtoBuffer(pGpio);
-            if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_RELEASE, ref nada1, nada1.Length, ref nada1, 0) == -1)
+            byte[] buffer = ConvertGpioMtoBuffer(pGpio);
+            if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_RELEASE, ref buffer, buffer.Length, ref buffer, 0) == -1)
             {
                 throw new Exception("[GPIO]DeviceIOControl IOCTL_GPIO_RELEASE failed");
             }
