@@ -501,37 +501,37 @@ namespace Fentetor.Drivers
             // 24, so any field added, removed or reordered in GPIOMessageMx51 must be mirrored
             // here and in ConvertBuffertoGpioM or the driver will read the wrong values.
             StructBuilder stru = new StructBuilder(28); // struct size=28 byte
-            byte[] b1 = new byte[4];
-            byte[] b2 = new byte[4];
-            byte[] b3 = new byte[4];
-            byte[] b4 = new byte[4];
-            byte[] b5 = new byte[4];
-            byte[] b6 = new byte[4];
-            byte[] b7 = new byte[4];
+            byte[] pinBytes = new byte[4];
+            byte[] portBytes = new byte[4];
+            byte[] modeBytes = new byte[4];
+            byte[] blockBytes = new byte[4];
+            byte[] flagsBytes = new byte[4];
+            byte[] valueBytes = new byte[4];
+            byte[] timeoutBytes = new byte[4];
 
-            FentetorMath.UintToBuff(b1, 0, gpioM.uiPin, true);
-            stru.Set(0, b1, 4);
-            FentetorMath.UintToBuff(b2, 0, gpioM.uiPort, true);
-            stru.Set(4, b2, 4);
-            FentetorMath.UintToBuff(b3, 0, gpioM.mode, true);
-            stru.Set(8, b3, 4);
+            FentetorMath.UintToBuff(pinBytes, 0, gpioM.uiPin, true);
+            stru.Set(0, pinBytes, 4);
+            FentetorMath.UintToBuff(portBytes, 0, gpioM.uiPort, true);
+            stru.Set(4, portBytes, 4);
+            FentetorMath.UintToBuff(modeBytes, 0, gpioM.mode, true);
+            stru.Set(8, modeBytes, 4);
             // Block is sent as a full 4-byte word, 0 for false and 1 for true, rather than as a
             // one-byte bool, so the buffer keeps its 28-byte layout.
             if (gpioM.Block == false)
             {
-                FentetorMath.UintToBuff(b4, 0, 0, true);
+                FentetorMath.UintToBuff(blockBytes, 0, 0, true);
             }
             else
             {
-                FentetorMath.UintToBuff(b4, 0, 1, true);
+                FentetorMath.UintToBuff(blockBytes, 0, 1, true);
             }
-            stru.Set(12, b4, 4);
-            FentetorMath.UintToBuff(b5, 0, gpioM.ulFlags, true);
-            stru.Set(16, b5, 4);
-            FentetorMath.UintToBuff(b6, 0, gpioM.unValue, true);
-            stru.Set(20, b6, 4);
-            FentetorMath.UintToBuff(b7, 0, gpioM.uiIrqTimeout, true);
-            stru.Set(24, b7, 4);
+            stru.Set(12, blockBytes, 4);
+            FentetorMath.UintToBuff(flagsBytes, 0, gpioM.ulFlags, true);
+            stru.Set(16, flagsBytes, 4);
+            FentetorMath.UintToBuff(valueBytes, 0, gpioM.unValue, true);
+            stru.Set(20, valueBytes, 4);
+            FentetorMath.UintToBuff(timeoutBytes, 0, gpioM.uiIrqTimeout, true);
+            stru.Set(24, timeoutBytes, 4);
 
             byte[] buf = new byte[stru.GetSize()];
             stru.Get(0, ref buf);
