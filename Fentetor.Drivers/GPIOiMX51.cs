@@ -954,7 +954,7 @@ namespace Fentetor.Drivers
                 {
                     pGpio.ulFlags = (pGpio.ulFlags & (MASK_DRIVESTRENGTH)) | FLAG_DRIVE_MEDIUM;
                 }
-                else if (value == 0)
+                else if (value == DriveStrengthValue.Normal)
                 {
                     pGpio.ulFlags = (pGpio.ulFlags & (MASK_DRIVESTRENGTH)) | FLAG_DRIVE_NORMAL;
                 }
@@ -1008,7 +1008,7 @@ namespace Fentetor.Drivers
                 GPIOMessageMx51 pGpio = gpioM;
 
                 //translate params
-                if (value == 0)
+                if (value == HysteresisValue.Disable)
                 {
                     pGpio.ulFlags = (pGpio.ulFlags & (MASK_HYSTERESIS)) | FLAG_HYSTERESIS_DISABLE;
                 }
@@ -1066,7 +1066,7 @@ namespace Fentetor.Drivers
                 GPIOMessageMx51 pGpio = gpioM;
 
                 //translate params
-                if (value == 0)
+                if (value == OpenDrainValue.Disable)
                 {
                     pGpio.ulFlags = (pGpio.ulFlags & (MASK_OPENDRAIN)) | FLAG_OPENDRAIN_DISABLE;
                 }
@@ -1127,7 +1127,7 @@ namespace Fentetor.Drivers
                 {
                     pGpio.ulFlags = (pGpio.ulFlags & (MASK_SLEW_RATE)) | FLAG_SLEW_RATE_FAST;
                 }
-                else if (value == 0)
+                else if (value == SlewRateValue.Slow)
                 {
                     pGpio.ulFlags = (pGpio.ulFlags & (MASK_SLEW_RATE)) | FLAG_SLEW_RATE_SLOW;
                 }
@@ -1185,7 +1185,7 @@ namespace Fentetor.Drivers
                 {
                     pGpio.ulFlags = (pGpio.ulFlags & (MASK_OUTVOLT)) | FLAG_OUTVOLT_HIGH;
                 }
-                else if (value == 0)
+                else if (value == OutVoltageValue.Low)
                 {
                     pGpio.ulFlags = (pGpio.ulFlags & (MASK_OUTVOLT)) | FLAG_OUTVOLT_LOW;
                 }
@@ -1239,7 +1239,7 @@ namespace Fentetor.Drivers
                 GPIOMessageMx51 pGpio = gpioM;
 
                 //translate params
-                if (value == 0)
+                if (value == InModeValue.CMOS)
                 {
                     pGpio.ulFlags = (pGpio.ulFlags & (MASK_INMODE)) | FLAG_INMODE_CMOS;
                 }
@@ -1354,7 +1354,7 @@ namespace Fentetor.Drivers
                 {
                     pGpio.unValue = 1;
                 }
-                else if (value == 0)
+                else if (value == IoValue.Low)
                 {
                     pGpio.unValue = 0;
                 }
