@@ -42,10 +42,9 @@ namespace Fentetor.Drivers
         private const int HAL_REBOOT_PARAM = 0;
         private const int FLAGS = 0;
         /// <summary>
-        /// Both branches build the same value, so the handle begins as minus one on 32-bit and
-        /// 64-bit processes alike.
+        /// The handle begins as minus one on 32-bit and 64-bit processes alike.
         /// </summary>
-        private IntPtr hWD = IntPtr.Size == 8 ? new IntPtr(INVALID_HANDLE_VALUE) : new IntPtr(INVALID_HANDLE_VALUE);
+        private IntPtr hWD = new IntPtr(INVALID_HANDLE_VALUE);
         private readonly Fentetor.Imported.WatchDogFunc wdf = new Fentetor.Imported.WatchDogFunc();
 
         /// <summary>
