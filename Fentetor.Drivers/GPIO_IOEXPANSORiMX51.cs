@@ -19,7 +19,7 @@ namespace Fentetor.Drivers
         private const byte I2C_RW_CONFIG = 0x03;
         private const uint CFG_I2C_GPIO_EXP_ADDR_LEN = 1;
 
-        private byte IO_PinNumber;
+        private byte IO_PinMask;
 
         private uint direction;
         /// <summary>
@@ -57,7 +57,7 @@ namespace Fentetor.Drivers
         }
             // Single-bit mask for this pin; for example, pin 5 gives 1 << 5 = 0x20. Every register
             // access below changes or tests only this bit.
-            this.IO_PinNumber = (byte)(1 << (byte)PinNumber);
+            this.IO_PinMask = (byte)(1 << (byte)PinNumber);
 
             I2CFunctions.Addr = CFG_I2C_GPIO_EXP_ADDR;
 
@@ -72,7 +72,7 @@ namespace Fentetor.Drivers
             {
                 // In the config register a set bit makes the pin an input and a cleared bit makes
                 // it an output. The Direction getter decodes it the same way.
-                buffer[0] |= this.IO_PinNumber;
+                buffer[0] |= this.IO_PinMask;
                 // A two-byte write sends the register index in buffer[0] and the data in
                 // buffer[1], so the changed byte is moved into the data slot before the index
                 // overwrites slot 0.
@@ -86,7 +86,7 @@ namespace Fentetor.Drivers
             }
             else if (PinDirection == (uint)DirectionValue.Output)
             {
-                buffer[0] &= (byte)~IO_PinNumber;
+                buffer[0] &= (byte)~IO_PinMask;
                 buffer[1] = buffer[0];
                 buffer[0] = I2C_RW_CONFIG;
                 if (!I2CFunctions.Write(ref buffer, 2))
@@ -109,11 +109,11 @@ namespace Fentetor.Drivers
                 // pin takes no level here, and an unknown level throws.
                 if (PinValue == (uint)IoValue.Low)
                 {
-                    buffer[0] &= (byte)~IO_PinNumber;
+                    buffer[0] &= (byte)~IO_PinMask;
                 }
                 else if (PinValue == (uint)IoValue.High)
                 {
-                    buffer[0] |= this.IO_PinNumber;
+                    buffer[0] |= this.IO_PinMask;
                 }
                 else
                 {
@@ -153,7 +153,7 @@ namespace Fentetor.Drivers
                     throw (new Exception("[GPIO_I2CiMX51]Read failed"));
                 }
                 // A set config bit means input, matching how ConfigIO and the setter write it.
-                if ((buffer[0] & IO_PinNumber) == IO_PinNumber)
+                if ((buffer[0] & IO_PinMask) == IO_PinMask)
                 {
                     return DirectionValue.Input;
                 }
@@ -177,11 +177,11 @@ namespace Fentetor.Drivers
 
                 if (direction == (uint)DirectionValue.Input)
                 {
-                    buffer[0] |= this.IO_PinNumber;
+                    buffer[0] |= this.IO_PinMask;
                 }
                 else if (direction == (uint)DirectionValue.Output)
                 {
-                    buffer[0] &= (byte)~IO_PinNumber;
+                    buffer[0] &= (byte)~IO_PinMask;
                 }
                 else
                 {
@@ -244,7 +244,7 @@ namespace Fentetor.Drivers
                     throw(new Exception("[GPIO_I2CiMX51]Read failed"));
                 }
                 // High when this pin's bit in the input register is set, otherwise Low.
-                if ((buffer[0] & IO_PinNumber) == IO_PinNumber)
+                if ((buffer[0] & IO_PinMask) == IO_PinMask)
                 {
                     return IoValue.High;
                 }
@@ -270,11 +270,11 @@ namespace Fentetor.Drivers
 
                 if ((uint)value == (uint)IoValue.Low)
                 {
-                    buffer[0] &= (byte)~IO_PinNumber;
+                    buffer[0] &= (byte)~IO_PinMask;
                 }
                 else if (value == IoValue.High)
                 {
-                    buffer[0] |= this.IO_PinNumber;
+                    buffer[0] |= this.IO_PinMask;
                 }
                 else
                 {
@@ -309,11 +309,11 @@ namespace Fentetor.Drivers
 
                 if (value == true)
                 {
-                    buffer[0] |= this.IO_PinNumber;
+                    buffer[0] |= this.IO_PinMask;
                 }
                 else
                 {
-                    buffer[0] &= (byte)~IO_PinNumber;
+                    buffer[0] &= (byte)~IO_PinMask;
                 }
                 buffer[1] = buffer[0];
                 buffer[0] = I2C_RW_POL_INVERT;
@@ -336,7 +336,7 @@ namespace Fentetor.Drivers
                     throw(new Exception("[GPIO_I2CiMX51]Read failed"));
                 }
                 // True only when this pin's polarity bit is set.
-                if ((buffer[0] & IO_PinNumber) == IO_PinNumber)
+                if ((buffer[0] & IO_PinMask) == IO_PinMask)
                 {
                     return true;
                 }
@@ -373,7 +373,7 @@ namespace Fentetor.Drivers
 
                 // A set bit counts only toward High and a clear bit only toward Low, so a mismatch
                 // falls through to the sleep.
-                if ((buffer[0] & IO_PinNumber) == IO_PinNumber)
+                if ((buffer[0] & IO_PinMask) == IO_PinMask)
                 {
                     if (value == IoValue.High)
                     {
