@@ -268,7 +268,7 @@ namespace Fentetor.Drivers
 
                 I2CFunctions.Read(ref buffer, 1);
 
-                if ((uint)value == (uint)IoValue.Low)
+                if (value == IoValue.Low)
                 {
                     buffer[0] &= (byte)~IO_PinMask;
                 }
@@ -380,7 +380,7 @@ namespace Fentetor.Drivers
                         return true;
                     }
                 }
-                else if ((uint)value == (uint)IoValue.Low)
+                else if (value == IoValue.Low)
                 {
                     return true;
                 }                    
