@@ -385,14 +385,14 @@ namespace Fentetor.Drivers
             }
 
             // Use IOCTL to send configuration
-            byte[] nada1 = ConvertGpioMtoBuffer(pGpio);
+            byte[] buffer = ConvertGpioMtoBuffer(pGpio);
             // The pin is released before it is configured again, so a pin that is already set up
             // can be reconfigured. The same release-then-config order is used in every setter.
-            if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_RELEASE, ref nada1, nada1.Length, ref nada1, 0) == -1)
+            if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_RELEASE, ref buffer, buffer.Length, ref buffer, 0) == -1)
             {
                 throw new Exception("[GPIO]DeviceIOControl IOCTL_GPIO_RELEASE failed");
             }
-            if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_CONFIG, ref nada1, nada1.Length, ref nada1, 0) == -1)
+            if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_CONFIG, ref buffer, buffer.Length, ref buffer, 0) == -1)
             {
                 throw new Exception("[GPIO]DeviceIOControl IOCTL_GPIO_CONFIG failed");
             }
@@ -479,12 +479,12 @@ namespace Fentetor.Drivers
             }
 
             // Use IOCTL to send configuration
-            byte[] nada2 = ConvertGpioMtoBuffer(pGpio);
-            if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_RELEASE, ref nada2, nada2.Length, ref nada2, 0) == -1)
+            byte[] buffer = ConvertGpioMtoBuffer(pGpio);
+            if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_RELEASE, ref buffer, buffer.Length, ref buffer, 0) == -1)
             {
                 throw new Exception("[GPIO]DeviceIOControl IOCTL_GPIO_RELEASE failed");
             }
-            if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_CONFIG, ref nada2, nada2.Length, ref nada2, 0) == -1)
+            if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_CONFIG, ref buffer, buffer.Length, ref buffer, 0) == -1)
             {
                 throw new Exception("[GPIO]DeviceIOControl IOCTL_GPIO_CONFIG failed");
             }
@@ -501,37 +501,37 @@ namespace Fentetor.Drivers
             // 24, so any field added, removed or reordered in GPIOMessageMx51 must be mirrored
             // here and in ConvertBuffertoGpioM or the driver will read the wrong values.
             StructBuilder stru = new StructBuilder(28); // struct size=28 byte
-            byte[] b1 = new byte[4];
-            byte[] b2 = new byte[4];
-            byte[] b3 = new byte[4];
-            byte[] b4 = new byte[4];
-            byte[] b5 = new byte[4];
-            byte[] b6 = new byte[4];
-            byte[] b7 = new byte[4];
+            byte[] pinBytes = new byte[4];
+            byte[] portBytes = new byte[4];
+            byte[] modeBytes = new byte[4];
+            byte[] blockBytes = new byte[4];
+            byte[] flagsBytes = new byte[4];
+            byte[] valueBytes = new byte[4];
+            byte[] timeoutBytes = new byte[4];
 
-            FentetorMath.UintToBuff(b1, 0, gpioM.uiPin, true);
-            stru.Set(0, b1, 4);
-            FentetorMath.UintToBuff(b2, 0, gpioM.uiPort, true);
-            stru.Set(4, b2, 4);
-            FentetorMath.UintToBuff(b3, 0, gpioM.mode, true);
-            stru.Set(8, b3, 4);
+            FentetorMath.UintToBuff(pinBytes, 0, gpioM.uiPin, true);
+            stru.Set(0, pinBytes, 4);
+            FentetorMath.UintToBuff(portBytes, 0, gpioM.uiPort, true);
+            stru.Set(4, portBytes, 4);
+            FentetorMath.UintToBuff(modeBytes, 0, gpioM.mode, true);
+            stru.Set(8, modeBytes, 4);
             // Block is sent as a full 4-byte word, 0 for false and 1 for true, rather than as a
             // one-byte bool, so the buffer keeps its 28-byte layout.
             if (gpioM.Block == false)
             {
-                FentetorMath.UintToBuff(b4, 0, 0, true);
+                FentetorMath.UintToBuff(blockBytes, 0, 0, true);
             }
             else
             {
-                FentetorMath.UintToBuff(b4, 0, 1, true);
+                FentetorMath.UintToBuff(blockBytes, 0, 1, true);
             }
-            stru.Set(12, b4, 4);
-            FentetorMath.UintToBuff(b5, 0, gpioM.ulFlags, true);
-            stru.Set(16, b5, 4);
-            FentetorMath.UintToBuff(b6, 0, gpioM.unValue, true);
-            stru.Set(20, b6, 4);
-            FentetorMath.UintToBuff(b7, 0, gpioM.uiIrqTimeout, true);
-            stru.Set(24, b7, 4);
+            stru.Set(12, blockBytes, 4);
+            FentetorMath.UintToBuff(flagsBytes, 0, gpioM.ulFlags, true);
+            stru.Set(16, flagsBytes, 4);
+            FentetorMath.UintToBuff(valueBytes, 0, gpioM.unValue, true);
+            stru.Set(20, valueBytes, 4);
+            FentetorMath.UintToBuff(timeoutBytes, 0, gpioM.uiIrqTimeout, true);
+            stru.Set(24, timeoutBytes, 4);
 
             byte[] buf = new byte[stru.GetSize()];
             stru.Get(0, ref buf);
@@ -549,10 +549,10 @@ namespace Fentetor.Drivers
             stru.uiPin = FentetorMath.BuffToUint(buffer, 0, true);
             stru.uiPort = FentetorMath.BuffToUint(buffer, 4, true);
             stru.mode = FentetorMath.BuffToUint(buffer, 8, true);
-            uint nada = FentetorMath.BuffToUint(buffer, 12, true);
+            uint blockWord = FentetorMath.BuffToUint(buffer, 12, true);
             // Only the exact value 1 reads back as true; any other word the driver returns is
             // treated as false.
-            if (nada == 1)
+            if (blockWord == 1)
             {
                 stru.Block = true;
             }
@@ -582,12 +582,12 @@ namespace Fentetor.Drivers
                 GPIOMessageMx51 pGpio = gpioM;
 
                 // Read configuration from the driver
-                byte[] nada1 = ConvertGpioMtoBuffer(pGpio);
-                if (hGPIO.ReadFile(nada1, nada1.Length) == -1)
+                byte[] buffer = ConvertGpioMtoBuffer(pGpio);
+                if (hGPIO.ReadFile(buffer, buffer.Length) == -1)
                 {
                     throw new Exception("[GPIO]ReadFile failed");
                 }
-                pGpio = ConvertBuffertoGpioM(nada1);
+                pGpio = ConvertBuffertoGpioM(buffer);
                 this.gpioM = pGpio;
 
                 // Any mode other than input or output, such as GPIO_IRQ, is reported as Undefined.
@@ -622,12 +622,12 @@ namespace Fentetor.Drivers
                 }
 
                 // Use IOCTL to send configuration
-                byte[] nada1 = ConvertGpioMtoBuffer(pGpio);
-                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_RELEASE, ref nada1, nada1.Length, ref nada1, 0) == -1)
+                byte[] buffer = ConvertGpioMtoBuffer(pGpio);
+                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_RELEASE, ref buffer, buffer.Length, ref buffer, 0) == -1)
                 {
                     throw new Exception("[GPIO]DeviceIOControl IOCTL_GPIO_RELEASE failed");
                 }
-                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_CONFIG, ref nada1, ref nada1) == -1)
+                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_CONFIG, ref buffer, ref buffer) == -1)
                 {
                     throw new Exception("[GPIO]DeviceIOControl IOCTL_GPIO_CONFIG failed");
                 }
@@ -645,12 +645,12 @@ namespace Fentetor.Drivers
                 GPIOMessageMx51 pGpio = gpioM;
 
                 // Read configuration from the driver
-                byte[] nada1 = ConvertGpioMtoBuffer(pGpio);
-                if (hGPIO.ReadFile(nada1, nada1.Length) == -1)
+                byte[] buffer = ConvertGpioMtoBuffer(pGpio);
+                if (hGPIO.ReadFile(buffer, buffer.Length) == -1)
                 {
                     throw new Exception("[GPIO]ReadFile failed");
                 }
-                pGpio = this.ConvertBuffertoGpioM(nada1);
+                pGpio = this.ConvertBuffertoGpioM(buffer);
                 this.gpioM = pGpio;
 
                 // Translate params
@@ -713,12 +713,12 @@ namespace Fentetor.Drivers
                 }
 
                 // Use IOCTL to send configuration
-                byte[] nada1 = ConvertGpioMtoBuffer(pGpio);
-                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_RELEASE, ref nada1, nada1.Length, ref nada1, 0) == -1)
+                byte[] buffer = ConvertGpioMtoBuffer(pGpio);
+                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_RELEASE, ref buffer, buffer.Length, ref buffer, 0) == -1)
                 {
                     throw new Exception("[GPIO]DeviceIOControl IOCTL_GPIO_RELEASE failed");
                 }
-                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_CONFIG, ref nada1, nada1.Length, ref nada1, 0) == -1)
+                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_CONFIG, ref buffer, buffer.Length, ref buffer, 0) == -1)
                 {
                     throw new Exception("[GPIO]DeviceIOControl IOCTL_GPIO_CONFIG failed");
                 }
@@ -735,12 +735,12 @@ namespace Fentetor.Drivers
                 GPIOMessageMx51 pGpio = gpioM;
 
                 // Read configuration from the driver
-                byte[] nada1 = ConvertGpioMtoBuffer(pGpio);
-                if (hGPIO.ReadFile(nada1, nada1.Length) == -1)
+                byte[] buffer = ConvertGpioMtoBuffer(pGpio);
+                if (hGPIO.ReadFile(buffer, buffer.Length) == -1)
                 {
                     throw new Exception("[GPIO]ReadFile failed");
                 }
-                pGpio = this.ConvertBuffertoGpioM(nada1);
+                pGpio = this.ConvertBuffertoGpioM(buffer);
                 this.gpioM = pGpio;
 
                 // Translate params
@@ -795,12 +795,12 @@ namespace Fentetor.Drivers
                 }
 
                 // Use IOCTL to send configuration
-                byte[] nada1 = ConvertGpioMtoBuffer(pGpio);
-                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_RELEASE, ref nada1, nada1.Length, ref nada1, 0) == -1)
+                byte[] buffer = ConvertGpioMtoBuffer(pGpio);
+                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_RELEASE, ref buffer, buffer.Length, ref buffer, 0) == -1)
                 {
                     throw new Exception("[GPIO]DeviceIOControl IOCTL_GPIO_RELEASE failed");
                 }
-                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_CONFIG, ref nada1, nada1.Length, ref nada1, 0) == -1)
+                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_CONFIG, ref buffer, buffer.Length, ref buffer, 0) == -1)
                 {
                     throw new Exception("[GPIO]DeviceIOControl IOCTL_GPIO_CONFIG failed");
                 }
@@ -818,12 +818,12 @@ namespace Fentetor.Drivers
                 GPIOMessageMx51 pGpio = gpioM;
 
                 // Read configuration from the driver
-                byte[] nada1 = ConvertGpioMtoBuffer(pGpio);
-                if (hGPIO.ReadFile(nada1, nada1.Length) == -1)
+                byte[] buffer = ConvertGpioMtoBuffer(pGpio);
+                if (hGPIO.ReadFile(buffer, buffer.Length) == -1)
                 {
                     throw new Exception("[GPIO]ReadFile failed");
                 }
-                pGpio = this.ConvertBuffertoGpioM(nada1);
+                pGpio = this.ConvertBuffertoGpioM(buffer);
                 this.gpioM = pGpio;
 
                 //translate params
@@ -890,12 +890,12 @@ namespace Fentetor.Drivers
                 }
 
                 // Use IOCTL to send configuration
-                byte[] nada1 = ConvertGpioMtoBuffer(pGpio);
-                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_RELEASE, ref nada1, nada1.Length, ref nada1, 0) == -1)
+                byte[] buffer = ConvertGpioMtoBuffer(pGpio);
+                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_RELEASE, ref buffer, buffer.Length, ref buffer, 0) == -1)
                 {
                     throw new Exception("[GPIO]DeviceIOControl IOCTL_GPIO_RELEASE failed");
                 }
-                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_CONFIG, ref nada1, nada1.Length, ref nada1, 0) == -1)
+                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_CONFIG, ref buffer, buffer.Length, ref buffer, 0) == -1)
                 {
                     throw new Exception("[GPIO]DeviceIOControl IOCTL_GPIO_CONFIG failed");
                 }
@@ -913,12 +913,12 @@ namespace Fentetor.Drivers
                 GPIOMessageMx51 pGpio = gpioM;
 
                 // Read configuration from the driver
-                byte[] nada1 = ConvertGpioMtoBuffer(pGpio);
-                if (hGPIO.ReadFile(nada1, nada1.Length) == -1)
+                byte[] buffer = ConvertGpioMtoBuffer(pGpio);
+                if (hGPIO.ReadFile(buffer, buffer.Length) == -1)
                 {
                     throw new Exception("[GPIO]ReadFile failed");
                 }
-                pGpio = this.ConvertBuffertoGpioM(nada1);
+                pGpio = this.ConvertBuffertoGpioM(buffer);
                 this.gpioM = pGpio;
 
                 //translate params
@@ -954,7 +954,7 @@ namespace Fentetor.Drivers
                 {
                     pGpio.ulFlags = (pGpio.ulFlags & (MASK_DRIVESTRENGTH)) | FLAG_DRIVE_MEDIUM;
                 }
-                else if (value == 0)
+                else if (value == DriveStrengthValue.Normal)
                 {
                     pGpio.ulFlags = (pGpio.ulFlags & (MASK_DRIVESTRENGTH)) | FLAG_DRIVE_NORMAL;
                 }
@@ -964,12 +964,12 @@ namespace Fentetor.Drivers
                 }
 
                 // Use IOCTL to send configuration
-                byte[] nada1 = ConvertGpioMtoBuffer(pGpio);
-                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_RELEASE, ref nada1, nada1.Length, ref nada1, 0) == -1)
+                byte[] buffer = ConvertGpioMtoBuffer(pGpio);
+                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_RELEASE, ref buffer, buffer.Length, ref buffer, 0) == -1)
                 {
                     throw new Exception("[GPIO]DeviceIOControl IOCTL_GPIO_RELEASE failed");
                 }
-                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_CONFIG, ref nada1, nada1.Length, ref nada1, 0) == -1)
+                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_CONFIG, ref buffer, buffer.Length, ref buffer, 0) == -1)
                 {
                     throw new Exception("[GPIO]DeviceIOControl IOCTL_GPIO_CONFIG failed");
                 }
@@ -987,12 +987,12 @@ namespace Fentetor.Drivers
                 GPIOMessageMx51 pGpio = gpioM;
 
                 // Read configuration from the driver
-                byte[] nada1 = ConvertGpioMtoBuffer(pGpio);
-                if (hGPIO.ReadFile(nada1, nada1.Length) == -1)
+                byte[] buffer = ConvertGpioMtoBuffer(pGpio);
+                if (hGPIO.ReadFile(buffer, buffer.Length) == -1)
                 {
                     throw new Exception("[GPIO]ReadFile failed");
                 }
-                pGpio = this.ConvertBuffertoGpioM(nada1);
+                pGpio = this.ConvertBuffertoGpioM(buffer);
                 this.gpioM = pGpio;
 
                 //translate params
@@ -1008,7 +1008,7 @@ namespace Fentetor.Drivers
                 GPIOMessageMx51 pGpio = gpioM;
 
                 //translate params
-                if (value == 0)
+                if (value == HysteresisValue.Disable)
                 {
                     pGpio.ulFlags = (pGpio.ulFlags & (MASK_HYSTERESIS)) | FLAG_HYSTERESIS_DISABLE;
                 }
@@ -1022,12 +1022,12 @@ namespace Fentetor.Drivers
                 }
 
                 // Use IOCTL to send configuration
-                byte[] nada1 = ConvertGpioMtoBuffer(pGpio);
-                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_RELEASE, ref nada1, nada1.Length, ref nada1, 0) == -1)
+                byte[] buffer = ConvertGpioMtoBuffer(pGpio);
+                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_RELEASE, ref buffer, buffer.Length, ref buffer, 0) == -1)
                 {
                     throw new Exception("[GPIO]DeviceIOControl IOCTL_GPIO_RELEASE failed");
                 }
-                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_CONFIG, ref nada1, nada1.Length, ref nada1, 0) == -1)
+                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_CONFIG, ref buffer, buffer.Length, ref buffer, 0) == -1)
                 {
                     throw new Exception("[GPIO]DeviceIOControl IOCTL_GPIO_CONFIG failed");
                 }
@@ -1045,12 +1045,12 @@ namespace Fentetor.Drivers
                 GPIOMessageMx51 pGpio = gpioM;
 
                 // Read configuration from the driver
-                byte[] nada1 = ConvertGpioMtoBuffer(pGpio);
-                if (hGPIO.ReadFile(nada1, nada1.Length) == -1)
+                byte[] buffer = ConvertGpioMtoBuffer(pGpio);
+                if (hGPIO.ReadFile(buffer, buffer.Length) == -1)
                 {
                     throw new Exception("[GPIO]ReadFile failed");
                 }
-                pGpio = this.ConvertBuffertoGpioM(nada1);
+                pGpio = this.ConvertBuffertoGpioM(buffer);
                 this.gpioM = pGpio;
 
                 //translate params
@@ -1066,7 +1066,7 @@ namespace Fentetor.Drivers
                 GPIOMessageMx51 pGpio = gpioM;
 
                 //translate params
-                if (value == 0)
+                if (value == OpenDrainValue.Disable)
                 {
                     pGpio.ulFlags = (pGpio.ulFlags & (MASK_OPENDRAIN)) | FLAG_OPENDRAIN_DISABLE;
                 }
@@ -1080,12 +1080,12 @@ namespace Fentetor.Drivers
                 }
 
                 // Use IOCTL to send configuration
-                byte[] nada1 = ConvertGpioMtoBuffer(pGpio);
-                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_RELEASE, ref nada1, nada1.Length, ref nada1, 0) == -1)
+                byte[] buffer = ConvertGpioMtoBuffer(pGpio);
+                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_RELEASE, ref buffer, buffer.Length, ref buffer, 0) == -1)
                 {
                     throw new Exception("[GPIO]DeviceIOControl IOCTL_GPIO_RELEASE failed");
                 }
-                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_CONFIG, ref nada1, nada1.Length, ref nada1, 0) == -1)
+                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_CONFIG, ref buffer, buffer.Length, ref buffer, 0) == -1)
                 {
                     throw new Exception("[GPIO]DeviceIOControl IOCTL_GPIO_CONFIG failed");
                 }
@@ -1102,12 +1102,12 @@ namespace Fentetor.Drivers
                 GPIOMessageMx51 pGpio = gpioM;
 
                 // Read configuration from the driver
-                byte[] nada1 = ConvertGpioMtoBuffer(pGpio);
-                if (hGPIO.ReadFile(nada1, nada1.Length) == -1)
+                byte[] buffer = ConvertGpioMtoBuffer(pGpio);
+                if (hGPIO.ReadFile(buffer, buffer.Length) == -1)
                 {
                     throw new Exception("[GPIO]ReadFile failed");
                 }
-                pGpio = this.ConvertBuffertoGpioM(nada1);
+                pGpio = this.ConvertBuffertoGpioM(buffer);
                 this.gpioM = pGpio;
 
                 //translate params
@@ -1127,7 +1127,7 @@ namespace Fentetor.Drivers
                 {
                     pGpio.ulFlags = (pGpio.ulFlags & (MASK_SLEW_RATE)) | FLAG_SLEW_RATE_FAST;
                 }
-                else if (value == 0)
+                else if (value == SlewRateValue.Slow)
                 {
                     pGpio.ulFlags = (pGpio.ulFlags & (MASK_SLEW_RATE)) | FLAG_SLEW_RATE_SLOW;
                 }
@@ -1137,12 +1137,12 @@ namespace Fentetor.Drivers
                 }
 
                 // Use IOCTL to send configuration
-                byte[] nada1 = ConvertGpioMtoBuffer(pGpio);
-                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_RELEASE, ref nada1, nada1.Length, ref nada1, 0) == -1)
+                byte[] buffer = ConvertGpioMtoBuffer(pGpio);
+                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_RELEASE, ref buffer, buffer.Length, ref buffer, 0) == -1)
                 {
                     throw new Exception("[GPIO]DeviceIOControl IOCTL_GPIO_RELEASE failed");
                 }
-                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_CONFIG, ref nada1, nada1.Length, ref nada1, 0) == -1)
+                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_CONFIG, ref buffer, buffer.Length, ref buffer, 0) == -1)
                 {
                     throw new Exception("[GPIO]DeviceIOControl IOCTL_GPIO_CONFIG failed");
                 }
@@ -1160,12 +1160,12 @@ namespace Fentetor.Drivers
                 GPIOMessageMx51 pGpio = gpioM;
 
                 // Read configuration from the driver
-                byte[] nada1 = ConvertGpioMtoBuffer(pGpio);
-                if (hGPIO.ReadFile(nada1, nada1.Length) == -1)
+                byte[] buffer = ConvertGpioMtoBuffer(pGpio);
+                if (hGPIO.ReadFile(buffer, buffer.Length) == -1)
                 {
                     throw new Exception("[GPIO]ReadFile failed");
                 }
-                pGpio = this.ConvertBuffertoGpioM(nada1);
+                pGpio = this.ConvertBuffertoGpioM(buffer);
                 this.gpioM = pGpio;
 
                 //translate params
@@ -1185,7 +1185,7 @@ namespace Fentetor.Drivers
                 {
                     pGpio.ulFlags = (pGpio.ulFlags & (MASK_OUTVOLT)) | FLAG_OUTVOLT_HIGH;
                 }
-                else if (value == 0)
+                else if (value == OutVoltageValue.Low)
                 {
                     pGpio.ulFlags = (pGpio.ulFlags & (MASK_OUTVOLT)) | FLAG_OUTVOLT_LOW;
                 }
@@ -1195,12 +1195,12 @@ namespace Fentetor.Drivers
                 }
 
                 // Use IOCTL to send configuration
-                byte[] nada1 = ConvertGpioMtoBuffer(pGpio);
-                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_RELEASE, ref nada1, nada1.Length, ref nada1, 0) == -1)
+                byte[] buffer = ConvertGpioMtoBuffer(pGpio);
+                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_RELEASE, ref buffer, buffer.Length, ref buffer, 0) == -1)
                 {
                     throw new Exception("[GPIO]DeviceIOControl IOCTL_GPIO_RELEASE failed");
                 }
-                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_CONFIG, ref nada1, nada1.Length, ref nada1, 0) == -1)
+                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_CONFIG, ref buffer, buffer.Length, ref buffer, 0) == -1)
                 {
                     throw new Exception("[GPIO]DeviceIOControl IOCTL_GPIO_CONFIG failed");
                 }
@@ -1218,12 +1218,12 @@ namespace Fentetor.Drivers
                 GPIOMessageMx51 pGpio = gpioM;
 
                 // Read configuration from the driver
-                byte[] nada1 = ConvertGpioMtoBuffer(pGpio);
-                if (hGPIO.ReadFile(nada1, nada1.Length) == -1)
+                byte[] buffer = ConvertGpioMtoBuffer(pGpio);
+                if (hGPIO.ReadFile(buffer, buffer.Length) == -1)
                 {
                     throw new Exception("[GPIO]ReadFile failed");
                 }
-                pGpio = this.ConvertBuffertoGpioM(nada1);
+                pGpio = this.ConvertBuffertoGpioM(buffer);
                 this.gpioM = pGpio;
 
                 //translate params
@@ -1239,7 +1239,7 @@ namespace Fentetor.Drivers
                 GPIOMessageMx51 pGpio = gpioM;
 
                 //translate params
-                if (value == 0)
+                if (value == InModeValue.CMOS)
                 {
                     pGpio.ulFlags = (pGpio.ulFlags & (MASK_INMODE)) | FLAG_INMODE_CMOS;
                 }
@@ -1253,12 +1253,12 @@ namespace Fentetor.Drivers
                 }
 
                 // Use IOCTL to send configuration
-                byte[] nada1 = ConvertGpioMtoBuffer(pGpio);
-                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_RELEASE, ref nada1, nada1.Length, ref nada1, 0) == -1)
+                byte[] buffer = ConvertGpioMtoBuffer(pGpio);
+                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_RELEASE, ref buffer, buffer.Length, ref buffer, 0) == -1)
                 {
                     throw new Exception("[GPIO]DeviceIOControl IOCTL_GPIO_RELEASE failed");
                 }
-                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_CONFIG, ref nada1, nada1.Length, ref nada1, 0) == -1)
+                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_CONFIG, ref buffer, buffer.Length, ref buffer, 0) == -1)
                 {
                     throw new Exception("[GPIO]DeviceIOControl IOCTL_GPIO_CONFIG failed");
                 }
@@ -1276,12 +1276,12 @@ namespace Fentetor.Drivers
                 GPIOMessageMx51 pGpio = gpioM;
 
                 // Read configuration from the driver
-                byte[] nada1 = ConvertGpioMtoBuffer(pGpio);
-                if (hGPIO.ReadFile(nada1, nada1.Length) == -1)
+                byte[] buffer = ConvertGpioMtoBuffer(pGpio);
+                if (hGPIO.ReadFile(buffer, buffer.Length) == -1)
                 {
                     throw new Exception("[GPIO]ReadFile failed");
                 }
-                pGpio = this.ConvertBuffertoGpioM(nada1);
+                pGpio = this.ConvertBuffertoGpioM(buffer);
                 this.gpioM = pGpio;
 
                 //translate params
@@ -1307,12 +1307,12 @@ namespace Fentetor.Drivers
                 }
 
                 // Use IOCTL to send configuration
-                byte[] nada1 = ConvertGpioMtoBuffer(pGpio);
-                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_RELEASE, ref nada1, nada1.Length, ref nada1, 0) == -1)
+                byte[] buffer = ConvertGpioMtoBuffer(pGpio);
+                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_RELEASE, ref buffer, buffer.Length, ref buffer, 0) == -1)
                 {
                     throw new Exception("[GPIO]DeviceIOControl IOCTL_GPIO_RELEASE failed");
                 }
-                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_CONFIG, ref nada1, nada1.Length, ref nada1, 0) == -1)
+                if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_CONFIG, ref buffer, buffer.Length, ref buffer, 0) == -1)
                 {
                     throw new Exception("[GPIO]DeviceIOControl IOCTL_GPIO_CONFIG failed");
                 }
@@ -1329,12 +1329,12 @@ namespace Fentetor.Drivers
                 GPIOMessageMx51 pGpio = gpioM;
 
                 // Read value from the driver
-                byte[] nada1 = ConvertGpioMtoBuffer(pGpio);
-                if (hGPIO.ReadFile(nada1, nada1.Length) == -1)
+                byte[] buffer = ConvertGpioMtoBuffer(pGpio);
+                if (hGPIO.ReadFile(buffer, buffer.Length) == -1)
                 {
                     throw new Exception("[GPIO]ReadFile failed");
                 }
-                pGpio = this.ConvertBuffertoGpioM(nada1);
+                pGpio = this.ConvertBuffertoGpioM(buffer);
                 this.gpioM = pGpio;
 
                 // Only a driver value of exactly 1 reads as High; any other value reads as Low.
@@ -1354,7 +1354,7 @@ namespace Fentetor.Drivers
                 {
                     pGpio.unValue = 1;
                 }
-                else if (value == 0)
+                else if (value == IoValue.Low)
                 {
                     pGpio.unValue = 0;
                 }
@@ -1364,8 +1364,8 @@ namespace Fentetor.Drivers
                 }
 
                 // Write value to the driver
-                byte[] nada1 = ConvertGpioMtoBuffer(pGpio);
-                if (hGPIO.WriteFile(nada1, nada1.Length) == -1)
+                byte[] buffer = ConvertGpioMtoBuffer(pGpio);
+                if (hGPIO.WriteFile(buffer, buffer.Length) == -1)
                 {
                     throw new Exception("[GPIO]WriteFile failed");
                 }
@@ -1382,11 +1382,11 @@ namespace Fentetor.Drivers
         public override int Wait()
         {
             GPIOMessageMx51 pGpio = gpioM;
-            byte[] nada1 = ConvertGpioMtoBuffer(pGpio);
+            byte[] buffer = ConvertGpioMtoBuffer(pGpio);
 
             // The IOCTL's return value is passed back directly, so a driver failure appears as -1
             // instead of an exception.
-            return hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_WAIT_FOR_IRQ, ref nada1, ref nada1);
+            return hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_WAIT_FOR_IRQ, ref buffer, ref buffer);
         }
 
         /// <summary>
@@ -1406,12 +1406,12 @@ namespace Fentetor.Drivers
             for (int i = 0; i < tries; i++)
             {
                 // Read value from the driver
-                byte[] nada1 = ConvertGpioMtoBuffer(pGpio);
-                if (hGPIO.ReadFile(nada1) == -1)
+                byte[] buffer = ConvertGpioMtoBuffer(pGpio);
+                if (hGPIO.ReadFile(buffer) == -1)
                 {
                     throw new Exception("[GPIO]ReadFile failed");
                 }
-                pGpio = this.ConvertBuffertoGpioM(nada1);
+                pGpio = this.ConvertBuffertoGpioM(buffer);
                 this.gpioM = pGpio;
 
                 // The IoValue is compared as a raw number against the driver's value, so this
@@ -1437,8 +1437,8 @@ namespace Fentetor.Drivers
             GPIOMessageMx51 pGpio = gpioM;
 
             // Use IOCTL to send configuration
-            byte[] nada1 = ConvertGpioMtoBuffer(pGpio);
-            if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_RELEASE, ref nada1, nada1.Length, ref nada1, 0) == -1)
+            byte[] buffer = ConvertGpioMtoBuffer(pGpio);
+            if (hGPIO.DeviceIOControl_BytesRead(IOCTL_GPIO_RELEASE, ref buffer, buffer.Length, ref buffer, 0) == -1)
             {
                 throw new Exception("[GPIO]DeviceIOControl IOCTL_GPIO_RELEASE failed");
             }
