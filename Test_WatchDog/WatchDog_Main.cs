@@ -43,8 +43,7 @@ namespace Test_WatchDog
             cb_DfltAction.Enabled = false;
             cb_Priority.Enabled = false;
             b_test.Enabled = false;
-            ThreadStart load_Thread = new ThreadStart(WatchDog_Refresh_Thread);
-            Thread Eng_thread = new Thread(load_Thread);
+            Thread Eng_thread = new Thread(new ThreadStart(WatchDog_Refresh_Thread));
             switch(cb_Priority.SelectedIndex)
             {
                 case 0:
