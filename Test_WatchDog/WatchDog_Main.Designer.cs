@@ -173,8 +173,8 @@ namespace Test_WatchDog
             this.MaximizeBox = false;
             this.Name = "WatchDog_Main";
             this.Text = "Test WatchDog";
-            this.Closing += new System.ComponentModel.CancelEventHandler(this.Form1_Closing);
-            this.Load += new System.EventHandler(this.Form1_Load);
+            this.Closing += new System.ComponentModel.CancelEventHandler(this.WatchDog_Main_Closing);
+            this.Load += new System.EventHandler(this.WatchDog_Main_Load);
             this.ResumeLayout(false);
         }
 

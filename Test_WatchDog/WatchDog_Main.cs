@@ -16,7 +16,7 @@ namespace Test_WatchDog
         {
             InitializeComponent();
         }
-        private void Form1_Load(object sender, EventArgs e )
+        private void WatchDog_Main_Load(object sender, EventArgs e )
         {
             cb_DfltAction.SelectedIndex= 0;
             cb_Priority.SelectedIndex = 2;
@@ -96,7 +96,7 @@ namespace Test_WatchDog
             bRefresh = !bRefresh; 
         }
 
-        private void Form1_Closing(object sender, System.ComponentModel.CancelEventArgs e)
+        private void WatchDog_Main_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
             // The refresh loop sees this after its current sleep and stops the watchdog.
             bClosed = true;

@@ -22,7 +22,7 @@ public class WatchDogTests
     static Form NewForm(int watchdogMs, int refreshMs)
     {
         Form f = new Test_WatchDog.WatchDog_Main();
-        Call(f, "Form1_Load");
+        Call(f, "WatchDog_Main_Load");
         ((NumericUpDown)Field(f, "nud_WDPeriod")).Value = watchdogMs;
         ((NumericUpDown)Field(f, "nud_RefPeriod")).Value = refreshMs;
         return f;
@@ -55,7 +55,7 @@ public class WatchDogTests
     {
         Form f = NewForm(500, 250);
         IntPtr h = TestStarted(f);
-        Call(f, "Form1_Closing", f, new CancelEventArgs());
+        Call(f, "WatchDog_Main_Closing", f, new CancelEventArgs());
         Assert.Equal(0x102u, new EventHandling().WaitForSingleObject(h, 1200));   // does not expire after the close
         f.Dispose();
     }

@@ -15,7 +15,7 @@ static class WatchDogChild
     static void Main(string[] args)
     {
         Form form = new Test_WatchDog.WatchDog_Main();
-        form.GetType().GetMethod("Form1_Load", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { form, EventArgs.Empty });
+        form.GetType().GetMethod("WatchDog_Main_Load", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { form, EventArgs.Empty });
         ((ComboBox)Field(form, "cb_DfltAction")).SelectedIndex = int.Parse(args[0]);
         form.GetType().GetMethod("b_test_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { form, EventArgs.Empty });
         Thread.Sleep(1000);
