@@ -29,15 +29,15 @@ namespace Test_WatchDog
         private void InitializeComponent()
         {
             this.cb_Priority = new System.Windows.Forms.ComboBox();
-            this.label4 = new System.Windows.Forms.Label();
+            this.lbl_Priority = new System.Windows.Forms.Label();
             this.b_test = new System.Windows.Forms.Button();
             this.cb_EnRefresh = new System.Windows.Forms.CheckBox();
             this.cb_DfltAction = new System.Windows.Forms.ComboBox();
-            this.label3 = new System.Windows.Forms.Label();
+            this.lbl_DfltAction = new System.Windows.Forms.Label();
             this.nud_RefPeriod = new System.Windows.Forms.NumericUpDown();
             this.nud_WDPeriod = new System.Windows.Forms.NumericUpDown();
-            this.label2 = new System.Windows.Forms.Label();
-            this.label1 = new System.Windows.Forms.Label();
+            this.lbl_RefPeriod = new System.Windows.Forms.Label();
+            this.lbl_WDPeriod = new System.Windows.Forms.Label();
             this.SuspendLayout();
             // 
             // cb_Priority
@@ -52,12 +52,12 @@ namespace Test_WatchDog
             this.cb_Priority.Size = new System.Drawing.Size(127, 23);
             this.cb_Priority.TabIndex = 24;
             // 
-            // label4
+            // lbl_Priority
             // 
-            this.label4.Location = new System.Drawing.Point(5, 41);
-            this.label4.Name = "label4";
-            this.label4.Size = new System.Drawing.Size(102, 20);
-            this.label4.Text = "Thread Priority";
+            this.lbl_Priority.Location = new System.Drawing.Point(5, 41);
+            this.lbl_Priority.Name = "lbl_Priority";
+            this.lbl_Priority.Size = new System.Drawing.Size(102, 20);
+            this.lbl_Priority.Text = "Thread Priority";
             // 
             // b_test
             // 
@@ -89,12 +89,12 @@ namespace Test_WatchDog
             this.cb_DfltAction.Size = new System.Drawing.Size(127, 23);
             this.cb_DfltAction.TabIndex = 21;
             // 
-            // label3
+            // lbl_DfltAction
             // 
-            this.label3.Location = new System.Drawing.Point(13, 13);
-            this.label3.Name = "label3";
-            this.label3.Size = new System.Drawing.Size(94, 19);
-            this.label3.Text = "Default Action";
+            this.lbl_DfltAction.Location = new System.Drawing.Point(13, 13);
+            this.lbl_DfltAction.Name = "lbl_DfltAction";
+            this.lbl_DfltAction.Size = new System.Drawing.Size(94, 19);
+            this.lbl_DfltAction.Text = "Default Action";
             // 
             // nud_RefPeriod
             // 
@@ -140,19 +140,19 @@ namespace Test_WatchDog
             0,
             0});
             // 
-            // label2
+            // lbl_RefPeriod
             // 
-            this.label2.Location = new System.Drawing.Point(13, 108);
-            this.label2.Name = "label2";
-            this.label2.Size = new System.Drawing.Size(198, 19);
-            this.label2.Text = "Refresh Period (ms)";
+            this.lbl_RefPeriod.Location = new System.Drawing.Point(13, 108);
+            this.lbl_RefPeriod.Name = "lbl_RefPeriod";
+            this.lbl_RefPeriod.Size = new System.Drawing.Size(198, 19);
+            this.lbl_RefPeriod.Text = "Refresh Period (ms)";
             // 
-            // label1
+            // lbl_WDPeriod
             // 
-            this.label1.Location = new System.Drawing.Point(13, 75);
-            this.label1.Name = "label1";
-            this.label1.Size = new System.Drawing.Size(198, 19);
-            this.label1.Text = "WatchDog Period (ms)";
+            this.lbl_WDPeriod.Location = new System.Drawing.Point(13, 75);
+            this.lbl_WDPeriod.Name = "lbl_WDPeriod";
+            this.lbl_WDPeriod.Size = new System.Drawing.Size(198, 19);
+            this.lbl_WDPeriod.Text = "WatchDog Period (ms)";
             // 
             // WatchDog_Main
             // 
@@ -161,15 +161,15 @@ namespace Test_WatchDog
             this.AutoScroll = true;
             this.ClientSize = new System.Drawing.Size(237, 193);
             this.Controls.Add(this.cb_Priority);
-            this.Controls.Add(this.label4);
+            this.Controls.Add(this.lbl_Priority);
             this.Controls.Add(this.b_test);
             this.Controls.Add(this.cb_EnRefresh);
             this.Controls.Add(this.cb_DfltAction);
-            this.Controls.Add(this.label3);
+            this.Controls.Add(this.lbl_DfltAction);
             this.Controls.Add(this.nud_RefPeriod);
             this.Controls.Add(this.nud_WDPeriod);
-            this.Controls.Add(this.label2);
-            this.Controls.Add(this.label1);
+            this.Controls.Add(this.lbl_RefPeriod);
+            this.Controls.Add(this.lbl_WDPeriod);
             this.MaximizeBox = false;
             this.Name = "WatchDog_Main";
             this.Text = "Test WatchDog";
@@ -181,14 +181,14 @@ namespace Test_WatchDog
         #endregion
 
         private System.Windows.Forms.ComboBox cb_Priority;
-        private System.Windows.Forms.Label label4;
+        private System.Windows.Forms.Label lbl_Priority;
         private System.Windows.Forms.Button b_test;
         private System.Windows.Forms.CheckBox cb_EnRefresh;
         private System.Windows.Forms.ComboBox cb_DfltAction;
-        private System.Windows.Forms.Label label3;
+        private System.Windows.Forms.Label lbl_DfltAction;
         private System.Windows.Forms.NumericUpDown nud_RefPeriod;
         private System.Windows.Forms.NumericUpDown nud_WDPeriod;
-        private System.Windows.Forms.Label label2;
-        private System.Windows.Forms.Label label1;
+        private System.Windows.Forms.Label lbl_RefPeriod;
+        private System.Windows.Forms.Label lbl_WDPeriod;
     }
 }
