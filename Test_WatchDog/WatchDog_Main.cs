@@ -16,7 +16,7 @@ namespace Test_WatchDog
         {
             InitializeComponent();
         }
-        private void Form1_Load(object sender, EventArgs e )
+        private void WatchDog_Main_Load(object sender, EventArgs e )
         {
             cb_DfltAction.SelectedIndex= 0;
             cb_Priority.SelectedIndex = 2;
@@ -43,8 +43,7 @@ namespace Test_WatchDog
             cb_DfltAction.Enabled = false;
             cb_Priority.Enabled = false;
             b_test.Enabled = false;
-            ThreadStart load_Thread = new ThreadStart(WatchDog_Refresh_Thread);
-            Thread Eng_thread = new Thread(load_Thread);
+            Thread Eng_thread = new Thread(new ThreadStart(WatchDog_Refresh_Thread));
             switch(cb_Priority.SelectedIndex)
             {
                 case 0:
@@ -97,7 +96,7 @@ namespace Test_WatchDog
             bRefresh = !bRefresh; 
         }
 
-        private void Form1_Closing(object sender, System.ComponentModel.CancelEventArgs e)
+        private void WatchDog_Main_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
             // The refresh loop sees this after its current sleep and stops the watchdog.
             bClosed = true;
