@@ -1097,8 +1097,8 @@ namespace Fentetor.ZigBee
         }
 
         /// <summary>
-        /// Runs a discovery by identifier with this node as the remote target. The Node created
-        /// before the try is replaced by the manager's result whenever the call returns.
+        /// Runs a discovery by identifier with this node as the remote target and returns the
+        /// manager's result.
         /// </summary>
         public Node NodeDiscover(string Identifier)
         {
@@ -1108,12 +1108,9 @@ namespace Fentetor.ZigBee
             XDXBeeDeviceManager.XDMDestAddr = XDIEEEAddress;
             XDXBeeDeviceManager.RemoteATCmdEnable = true;
 
-            Node mNode = new Node();
-
             try
             {
-                mNode = XDXBeeDeviceManager.NodeDiscover(Identifier);
-                return mNode;
+                return XDXBeeDeviceManager.NodeDiscover(Identifier);
             }
 
             catch (NotSupportedException NSe)
@@ -3556,8 +3553,7 @@ namespace Fentetor.ZigBee
         /// </summary>
         public TransmitStatus Transmit(byte RFData)
         {
-            byte[] temp = new byte[] { RFData };
-            return Transmit(temp);
+            return Transmit(new byte[] { RFData });
         }
 
         /// <summary>
