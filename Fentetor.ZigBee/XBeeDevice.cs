@@ -2293,7 +2293,7 @@ namespace Fentetor.ZigBee
 
             try
             {
-                return XDXBeeDeviceManager.AD0DIO0Configuration(); ;
+                return XDXBeeDeviceManager.AD0DIO0Configuration();
             }
 
             catch (NotSupportedException NSe)
@@ -2349,7 +2349,7 @@ namespace Fentetor.ZigBee
 
             try
             {
-                return XDXBeeDeviceManager.AD1DIO1Configuration(); ;
+                return XDXBeeDeviceManager.AD1DIO1Configuration();
             }
 
             catch (NotSupportedException NSe)
@@ -2377,7 +2377,7 @@ namespace Fentetor.ZigBee
 
             try
             {
-                return XDXBeeDeviceManager.AD1DIO1Configuration(Options); ;
+                return XDXBeeDeviceManager.AD1DIO1Configuration(Options);
             }
 
             catch (NotSupportedException NSe)
@@ -2405,7 +2405,7 @@ namespace Fentetor.ZigBee
 
             try
             {
-                return XDXBeeDeviceManager.AD2DIO2Configuration(); ;
+                return XDXBeeDeviceManager.AD2DIO2Configuration();
             }
 
             catch (NotSupportedException NSe)
@@ -2433,7 +2433,7 @@ namespace Fentetor.ZigBee
 
             try
             {
-                return XDXBeeDeviceManager.AD2DIO2Configuration(Options); ;
+                return XDXBeeDeviceManager.AD2DIO2Configuration(Options);
             }
 
             catch (NotSupportedException NSe)
@@ -2461,7 +2461,7 @@ namespace Fentetor.ZigBee
 
             try
             {
-                return XDXBeeDeviceManager.AD3DIO3Configuration(); ;
+                return XDXBeeDeviceManager.AD3DIO3Configuration();
             }
 
             catch (NotSupportedException NSe)
@@ -2489,7 +2489,7 @@ namespace Fentetor.ZigBee
 
             try
             {
-                return XDXBeeDeviceManager.AD3DIO3Configuration(Options); ;
+                return XDXBeeDeviceManager.AD3DIO3Configuration(Options);
             }
 
             catch (NotSupportedException NSe)
