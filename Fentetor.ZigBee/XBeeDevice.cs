@@ -1097,8 +1097,8 @@ namespace Fentetor.ZigBee
         }
 
         /// <summary>
-        /// Runs a discovery by identifier with this node as the remote target. The Node created
-        /// before the try is replaced by the manager's result whenever the call returns.
+        /// Runs a discovery by identifier with this node as the remote target and returns the
+        /// manager's result.
         /// </summary>
         public Node NodeDiscover(string Identifier)
         {
@@ -1108,12 +1108,9 @@ namespace Fentetor.ZigBee
             XDXBeeDeviceManager.XDMDestAddr = XDIEEEAddress;
             XDXBeeDeviceManager.RemoteATCmdEnable = true;
 
-            Node mNode = new Node();
-
             try
             {
-                mNode = XDXBeeDeviceManager.NodeDiscover(Identifier);
-                return mNode;
+                return XDXBeeDeviceManager.NodeDiscover(Identifier);
             }
 
             catch (NotSupportedException NSe)
@@ -2296,7 +2293,7 @@ namespace Fentetor.ZigBee
 
             try
             {
-                return XDXBeeDeviceManager.AD0DIO0Configuration(); ;
+                return XDXBeeDeviceManager.AD0DIO0Configuration();
             }
 
             catch (NotSupportedException NSe)
@@ -2352,7 +2349,7 @@ namespace Fentetor.ZigBee
 
             try
             {
-                return XDXBeeDeviceManager.AD1DIO1Configuration(); ;
+                return XDXBeeDeviceManager.AD1DIO1Configuration();
             }
 
             catch (NotSupportedException NSe)
@@ -2380,7 +2377,7 @@ namespace Fentetor.ZigBee
 
             try
             {
-                return XDXBeeDeviceManager.AD1DIO1Configuration(Options); ;
+                return XDXBeeDeviceManager.AD1DIO1Configuration(Options);
             }
 
             catch (NotSupportedException NSe)
@@ -2408,7 +2405,7 @@ namespace Fentetor.ZigBee
 
             try
             {
-                return XDXBeeDeviceManager.AD2DIO2Configuration(); ;
+                return XDXBeeDeviceManager.AD2DIO2Configuration();
             }
 
             catch (NotSupportedException NSe)
@@ -2436,7 +2433,7 @@ namespace Fentetor.ZigBee
 
             try
             {
-                return XDXBeeDeviceManager.AD2DIO2Configuration(Options); ;
+                return XDXBeeDeviceManager.AD2DIO2Configuration(Options);
             }
 
             catch (NotSupportedException NSe)
@@ -2464,7 +2461,7 @@ namespace Fentetor.ZigBee
 
             try
             {
-                return XDXBeeDeviceManager.AD3DIO3Configuration(); ;
+                return XDXBeeDeviceManager.AD3DIO3Configuration();
             }
 
             catch (NotSupportedException NSe)
@@ -2492,7 +2489,7 @@ namespace Fentetor.ZigBee
 
             try
             {
-                return XDXBeeDeviceManager.AD3DIO3Configuration(Options); ;
+                return XDXBeeDeviceManager.AD3DIO3Configuration(Options);
             }
 
             catch (NotSupportedException NSe)
@@ -3556,8 +3553,7 @@ namespace Fentetor.ZigBee
         /// </summary>
         public TransmitStatus Transmit(byte RFData)
         {
-            byte[] temp = new byte[] { RFData };
-            return Transmit(temp);
+            return Transmit(new byte[] { RFData });
         }
 
         /// <summary>
