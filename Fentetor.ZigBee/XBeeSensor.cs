@@ -153,13 +153,13 @@ namespace Fentetor.ZigBee
 					// humidity, 0x0E without. The upper 28 bits are kept as read from the module.
 					DTI = (DTI & 0xFFFFFFF0) | 0x0D; // Humidity present
 					this.DeviceTypeIdentifier(DTI);
-					this.AD3DIO3Configuration((AD3DIO3Enum) AD3DIO3Enum.Analog_Input);
+					this.AD3DIO3Configuration(AD3DIO3Enum.Analog_Input);
 				}
 				else
 				{
 					DTI = (DTI & 0xFFFFFFF0) | 0x0E; // Humidity not present
 					this.DeviceTypeIdentifier(DTI);
-					this.AD3DIO3Configuration((AD3DIO3Enum) AD3DIO3Enum.Disabled);
+					this.AD3DIO3Configuration(AD3DIO3Enum.Disabled);
 				}
 				
 				// The local flag changes only after both remote settings were queued, so a failure
@@ -209,13 +209,13 @@ namespace Fentetor.ZigBee
 				}
 
 				// Configure inputs
-				this.AD1DIO1Configuration((AD1DIO1Enum) AD1DIO1Enum.Analog_Input); // Light
-				this.AD2DIO2Configuration((AD2DIO2Enum) AD2DIO2Enum.Analog_Input); // Temperature
+				this.AD1DIO1Configuration(AD1DIO1Enum.Analog_Input); // Light
+				this.AD2DIO2Configuration(AD2DIO2Enum.Analog_Input); // Temperature
 				if (this.XSHumidityPresent == true)
 				{
-					this.AD3DIO3Configuration((AD3DIO3Enum) AD3DIO3Enum.Analog_Input); // Humidity
+					this.AD3DIO3Configuration(AD3DIO3Enum.Analog_Input); // Humidity
 				}					
-				this.DIO11Configuration((DIO11Enum) DIO11Enum.Digital_Input_Monitored); // Battery
+				this.DIO11Configuration(DIO11Enum.Digital_Input_Monitored); // Battery
 
 				// Configure Sampling
 				this.IODigitalChangeDetection(2048);

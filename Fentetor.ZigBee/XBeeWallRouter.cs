@@ -93,8 +93,8 @@ namespace Fentetor.ZigBee
 				this.DestinationAddress(SerialNumber);
 
 				// Configure inputs
-				this.AD1DIO1Configuration((AD1DIO1Enum) AD1DIO1Enum.Analog_Input); // Light
-				this.AD2DIO2Configuration((AD2DIO2Enum) AD2DIO2Enum.Analog_Input); // Temperature
+				this.AD1DIO1Configuration(AD1DIO1Enum.Analog_Input); // Light
+				this.AD2DIO2Configuration(AD2DIO2Enum.Analog_Input); // Temperature
 
 				// Configure Sampling
 				this.IOSampleRate(this.XWRIOSampleRate);
