@@ -2120,7 +2120,7 @@ namespace Fentetor.ZigBee
 		/// </summary>
 		private void DrawText(Bitmap Bmp, Point P0, bool Transparent, ColorEnum Color)
 		{
-			Bitmap bmp;
+			Bitmap monoBmp;
 			BitmapInfo bmi = new BitmapInfo();
 
 			// 40 is the size of the BITMAPINFOHEADER part. The palette has 2 entries, index 0
@@ -2138,29 +2138,29 @@ namespace Fentetor.ZigBee
 
 			IntPtr hb = Bmp.GetHbitmap();
 
-			IntPtr ip1 = GetDC(IntPtr.Zero);
-			IntPtr ip1Ptr = CreateCompatibleDC(ip1);
-			SelectObject(ip1Ptr, hb);
+			IntPtr screenDC = GetDC(IntPtr.Zero);
+			IntPtr sourceDC = CreateCompatibleDC(screenDC);
+			SelectObject(sourceDC, hb);
 
 			IntPtr bitsPtr;
-			IntPtr ptr2 = CreateDIBSection(IntPtr.Zero, ref bmi, 0, out bitsPtr, IntPtr.Zero, 0);
+			IntPtr dib = CreateDIBSection(IntPtr.Zero, ref bmi, 0, out bitsPtr, IntPtr.Zero, 0);
 
-			IntPtr ip2 = CreateCompatibleDC(ip1);
-			SelectObject(ip2, ptr2);
+			IntPtr dibDC = CreateCompatibleDC(screenDC);
+			SelectObject(dibDC, dib);
 
 			// 0x00CC0020 is SRCCOPY. Blitting into the 1-bit DIB makes GDI map each source pixel
 			// to the nearest palette colour.
-			BitBlt(ip2, 0, 0, Bmp.Width, Bmp.Height, ip1Ptr, 0, 0, 0x00CC0020);
+			BitBlt(dibDC, 0, 0, Bmp.Width, Bmp.Height, sourceDC, 0, 0, 0x00CC0020);
 
-			bmp = Image.FromHbitmap(ptr2);
+			monoBmp = Image.FromHbitmap(dib);
 
 			// The DCs and both GDI bitmaps are released only after Image.FromHbitmap has made its
 			// managed copy.
-			DeleteDC(ip1Ptr);
-			DeleteDC(ip2);
-			ReleaseDC(IntPtr.Zero, ip1);
+			DeleteDC(sourceDC);
+			DeleteDC(dibDC);
+			ReleaseDC(IntPtr.Zero, screenDC);
 			DeleteObject(hb);
-			DeleteObject(ptr2);
+			DeleteObject(dib);
 
 			ImageAttributes ia = new ImageAttributes();
 			// The transparent colour key drops the background colour chosen by the caller, so only
@@ -2175,10 +2175,10 @@ namespace Fentetor.ZigBee
 			Rectangle r0 = new Rectangle(P0.X, P0.Y, Bmp.Width, Bmp.Height);
 			Graphics g0 = Graphics.FromImage(FrameBuffer);
 
-			g0.DrawImage(bmp, r0, 0, 0, Bmp.Width, Bmp.Height, GraphicsUnit.Pixel, ia);
+			g0.DrawImage(monoBmp, r0, 0, 0, Bmp.Width, Bmp.Height, GraphicsUnit.Pixel, ia);
 
 			g0.Dispose();
-			bmp.Dispose();
+			monoBmp.Dispose();
 			ia.Dispose();
 			Bmp.Dispose();
 			RefreshDisplay();
@@ -2192,7 +2192,7 @@ namespace Fentetor.ZigBee
 		/// <param name="Transparent">[true]: Delete the white color. [false]: Sell the white color.</param>
 		public void DrawBitmap(Bitmap Bmp, Point P0, bool Transparent)
 		{
-			Bitmap bmp;
+			Bitmap monoBmp;
 			BitmapInfo bmi = new BitmapInfo();
 
 			bmi.Size = 40;
@@ -2209,25 +2209,25 @@ namespace Fentetor.ZigBee
 
 			IntPtr hb = Bmp.GetHbitmap();
 
-			IntPtr ip1 = GetDC(IntPtr.Zero);
-			IntPtr ip1Ptr = CreateCompatibleDC(ip1);
-			SelectObject(ip1Ptr, hb);
+			IntPtr screenDC = GetDC(IntPtr.Zero);
+			IntPtr sourceDC = CreateCompatibleDC(screenDC);
+			SelectObject(sourceDC, hb);
 
 			IntPtr bitsPtr;
-			IntPtr ptr2 = CreateDIBSection(IntPtr.Zero, ref bmi, 0, out bitsPtr, IntPtr.Zero, 0);
+			IntPtr dib = CreateDIBSection(IntPtr.Zero, ref bmi, 0, out bitsPtr, IntPtr.Zero, 0);
 
-			IntPtr ip2 = CreateCompatibleDC(ip1);
-			SelectObject(ip2, ptr2);
+			IntPtr dibDC = CreateCompatibleDC(screenDC);
+			SelectObject(dibDC, dib);
 
-			BitBlt(ip2, 0, 0, Bmp.Width, Bmp.Height, ip1Ptr, 0, 0, 0x00CC0020);
+			BitBlt(dibDC, 0, 0, Bmp.Width, Bmp.Height, sourceDC, 0, 0, 0x00CC0020);
 
-			bmp = Image.FromHbitmap(ptr2);
+			monoBmp = Image.FromHbitmap(dib);
 
-			DeleteDC(ip1Ptr);
-			DeleteDC(ip2);
-			ReleaseDC(IntPtr.Zero, ip1);
+			DeleteDC(sourceDC);
+			DeleteDC(dibDC);
+			ReleaseDC(IntPtr.Zero, screenDC);
 			DeleteObject(hb);
-			DeleteObject(ptr2);
+			DeleteObject(dib);
 
 			ImageAttributes ia = new ImageAttributes();
 			// Only white is keyed out, whatever the drawing colour.
@@ -2236,10 +2236,10 @@ namespace Fentetor.ZigBee
 			Rectangle r0 = new Rectangle(P0.X, P0.Y, Bmp.Width, Bmp.Height);
 			Graphics g0 = Graphics.FromImage(FrameBuffer);
 
-			g0.DrawImage(bmp, r0, 0, 0, Bmp.Width, Bmp.Height, GraphicsUnit.Pixel, ia);
+			g0.DrawImage(monoBmp, r0, 0, 0, Bmp.Width, Bmp.Height, GraphicsUnit.Pixel, ia);
 
 			g0.Dispose();
-			bmp.Dispose();
+			monoBmp.Dispose();
 			ia.Dispose();
 			RefreshDisplay();
 		}
