@@ -2001,20 +2001,20 @@ namespace Fentetor.ZigBee
 			// edge is clipped. P0 must lie inside the screen, or the size is zero or negative.
 			Bitmap bmp = new Bitmap(LargeWidth - P0.X, LargeHeight - P0.Y);
 			// Required size
-			Graphics MyMesure = Graphics.FromImage(bmp);
+			Graphics g = Graphics.FromImage(bmp);
 			if (Color == ColorEnum.Black)
 			{
 				// The background is painted in the opposite colour so the helper below can key it
 				// out when transparency is wanted.
-				MyMesure.Clear(System.Drawing.Color.White);
-				MyMesure.DrawString(Text, TextFont, Brushes.Black, new RectangleF(0, 0, bmp.Width, bmp.Height));
+				g.Clear(System.Drawing.Color.White);
+				g.DrawString(Text, TextFont, Brushes.Black, new RectangleF(0, 0, bmp.Width, bmp.Height));
 			}
 			else
 			{
-				MyMesure.Clear(System.Drawing.Color.Black);
-				MyMesure.DrawString(Text, TextFont, Brushes.White, new RectangleF(0, 0, bmp.Width, bmp.Height));
+				g.Clear(System.Drawing.Color.Black);
+				g.DrawString(Text, TextFont, Brushes.White, new RectangleF(0, 0, bmp.Width, bmp.Height));
 			}
-			MyMesure.Dispose();
+			g.Dispose();
 			DrawText(bmp, P0, true, Color);
 		}
 
@@ -2031,18 +2031,18 @@ namespace Fentetor.ZigBee
 		{
 			Bitmap bmp = new Bitmap(Width, Height);
 			// Required size
-			Graphics MyMesure = Graphics.FromImage(bmp);
+			Graphics g = Graphics.FromImage(bmp);
 			if (Color == ColorEnum.Black)
 			{
-				MyMesure.Clear(System.Drawing.Color.White);
-				MyMesure.DrawString(Text, TextFont, Brushes.Black, new Rectangle(0, 0, Width, Height));
+				g.Clear(System.Drawing.Color.White);
+				g.DrawString(Text, TextFont, Brushes.Black, new Rectangle(0, 0, Width, Height));
 			}
 			else
 			{
-				MyMesure.Clear(System.Drawing.Color.Black);
-				MyMesure.DrawString(Text, TextFont, Brushes.White, new Rectangle(0, 0, Width, Height));
+				g.Clear(System.Drawing.Color.Black);
+				g.DrawString(Text, TextFont, Brushes.White, new Rectangle(0, 0, Width, Height));
 			}
-			MyMesure.Dispose();
+			g.Dispose();
 			DrawText(bmp, P0, Transparent, Color);
 		}
 
@@ -2063,18 +2063,18 @@ namespace Fentetor.ZigBee
 			Format.Alignment = HorizontalAlignment;
 			Bitmap bmp = new Bitmap(Width, Height);
 			// Required size
-			Graphics MyMesure = Graphics.FromImage(bmp);
+			Graphics g = Graphics.FromImage(bmp);
 			if (Color == ColorEnum.Black)
 			{
-				MyMesure.Clear(System.Drawing.Color.White);
-				MyMesure.DrawString(Text, TextFont, Brushes.Black, new Rectangle(0, 0, Width, Height), Format);
+				g.Clear(System.Drawing.Color.White);
+				g.DrawString(Text, TextFont, Brushes.Black, new Rectangle(0, 0, Width, Height), Format);
 			}
 			else
 			{
-				MyMesure.Clear(System.Drawing.Color.Black);
-				MyMesure.DrawString(Text, TextFont, Brushes.White, new Rectangle(0, 0, Width, Height), Format);
+				g.Clear(System.Drawing.Color.Black);
+				g.DrawString(Text, TextFont, Brushes.White, new Rectangle(0, 0, Width, Height), Format);
 			}
-			MyMesure.Dispose();
+			g.Dispose();
 			DrawText(bmp, P0, Transparent, Color);
 		}
 
@@ -2099,18 +2099,18 @@ namespace Fentetor.ZigBee
 			Format.LineAlignment = VerticalAlignment;
 			Bitmap bmp = new Bitmap(Width, Height);
 			// Required size
-			Graphics MyMesure = Graphics.FromImage(bmp);
+			Graphics g = Graphics.FromImage(bmp);
 			if (Color == ColorEnum.Black)
 			{
-				MyMesure.Clear(System.Drawing.Color.White);
-				MyMesure.DrawString(Text, TextFont, Brushes.Black, new Rectangle(0, 0, Width, Height), Format);
+				g.Clear(System.Drawing.Color.White);
+				g.DrawString(Text, TextFont, Brushes.Black, new Rectangle(0, 0, Width, Height), Format);
 			}
 			else
 			{
-				MyMesure.Clear(System.Drawing.Color.Black);
-				MyMesure.DrawString(Text, TextFont, Brushes.White, new Rectangle(0, 0, Width, Height), Format);
+				g.Clear(System.Drawing.Color.Black);
+				g.DrawString(Text, TextFont, Brushes.White, new Rectangle(0, 0, Width, Height), Format);
 			}
-			MyMesure.Dispose();
+			g.Dispose();
 			DrawText(bmp, P0, Transparent, Color);
 		}
 
