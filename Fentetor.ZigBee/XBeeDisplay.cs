@@ -2416,7 +2416,7 @@ namespace Fentetor.ZigBee
 		/// <param name="Height">High in pixels vertically</param>
 		public void InvertArea(Point P0, int Width, int Height)
 		{
-			int Xmax = P0.X, Ymax = P0.Y;
+			int X = P0.X, Y = P0.Y;
 			for (int j = 0; j < Height; j++)
 			{
 				for (int i = 0; i < Width; i++)
@@ -2424,22 +2424,22 @@ namespace Fentetor.ZigBee
 					// Pixels past the right or bottom edge are skipped, so areas that reach off
 					// screen are clipped. Any non-black pixel, transparent included, becomes
 					// black.
-					if (Xmax < LargeWidth && Ymax < LargeHeight)
+					if (X < LargeWidth && Y < LargeHeight)
 					{
-						Color Pixel = FrameBuffer.GetPixel(Xmax, Ymax);
+						Color Pixel = FrameBuffer.GetPixel(X, Y);
 						if (Pixel.ToArgb() == Color.Black.ToArgb())
 						{
-							PrivateClearPixel(new Point(Xmax, Ymax), 0);
+							PrivateClearPixel(new Point(X, Y), 0);
 						}
 						else
 						{
-							PrivateSetPixel(new Point(Xmax, Ymax), 0);
+							PrivateSetPixel(new Point(X, Y), 0);
 						}
 					}
-					Xmax++;
+					X++;
 				}
-				Xmax = P0.X;
-				Ymax++;
+				X = P0.X;
+				Y++;
 			}
 			RefreshDisplay();
 		}
@@ -2450,69 +2450,69 @@ namespace Fentetor.ZigBee
 		/// <param name="Area">Predefined area to invert.</param>
 		public void InvertArea(AreaEnum Area)
 		{
-			Point P0cache = new Point();
+			Point P0 = new Point();
 			int Width = 0;
 			int Height = 0;
 			switch (Area)
 			{
 				case AreaEnum.Half_Left:
-					P0cache.X = 0;
-					P0cache.Y = 0;
+					P0.X = 0;
+					P0.Y = 0;
 					// LargeHeight (64) is half of LargeWidth, so halves and quarters are 64 pixels
 					// wide. Example: Half_Right starts at x=64.
 					Width = LargeHeight;
 					Height = LargeHeight;
 					break;
 				case AreaEnum.Half_Right:
-					P0cache.X = LargeHeight;
-					P0cache.Y = 0;
+					P0.X = LargeHeight;
+					P0.Y = 0;
 					Width = LargeHeight;
 					Height = LargeHeight;
 					break;
 				case AreaEnum.Half_Up:
-					P0cache.X = 0;
-					P0cache.Y = 0;
+					P0.X = 0;
+					P0.Y = 0;
 					Width = LargeWidth;
 					Height = 32;
 					break;
 				case AreaEnum.Half_Bottom:
-					P0cache.X = 0;
-					P0cache.Y = 32;
+					P0.X = 0;
+					P0.Y = 32;
 					Width = LargeWidth;
 					Height = 32;
 					break;
 				case AreaEnum.Top_Left:
-					P0cache.X = 0;
-					P0cache.Y = 0;
+					P0.X = 0;
+					P0.Y = 0;
 					Width = LargeHeight;
 					Height = 32;
 					break;
 				case AreaEnum.Top_Right:
-					P0cache.X = LargeHeight;
-					P0cache.Y = 0;
+					P0.X = LargeHeight;
+					P0.Y = 0;
 					Width = LargeHeight;
 					Height = 32;
 					break;
 				case AreaEnum.Bottom_Left:
-					P0cache.X = 0;
-					P0cache.Y = 32;
+					P0.X = 0;
+					P0.Y = 32;
 					Width = LargeHeight;
 					Height = 32;
 					break;
 				case AreaEnum.Bottom_Right:
-					P0cache.X = LargeHeight;
-					P0cache.Y = 32;
+					P0.X = LargeHeight;
+					P0.Y = 32;
 					Width = LargeHeight;
 					Height = 32;
 					break;
 				case AreaEnum.All:
-					P0cache.X = 0;
-					P0cache.Y = 0;
+					P0.X = 0;
+					P0.Y = 0;
 					Width = LargeWidth;
 					Height = LargeHeight;
 					break;
 			}
-			InvertArea(P0cache, Width, Height);
+			InvertArea(P0, Width, Height);
 			// InvertArea already refreshed, so this call sends nothing new.
 			RefreshDisplay();
 		}
