@@ -235,8 +235,7 @@ namespace Fentetor.ZigBee
 			{
 				// Returns a copy, so callers cannot change the buffer behind RefreshDisplay's
 				// back.
-				Bitmap bmp = new Bitmap(FrameBuffer);
-				return bmp;
+				return new Bitmap(FrameBuffer);
 			}
 		}
 
@@ -954,11 +953,11 @@ namespace Fentetor.ZigBee
 				// requested or awaited for value 3. The flag that is checked below is this local
 				// copy, not the property.
 				StatusReqEnum TempXDStatusReq = XDStatusReq;
-				byte PowerMode = (byte)0;
-				if (PowerControl) PowerMode = (byte)1;
+				byte PowerMode = 0;
+				if (PowerControl) PowerMode = 1;
 				// Bit 0 is power control and bit 1 is sleep. Example: PowerControl=true and
 				// Sleep=true give 0x03.
-				if (Sleep) PowerMode = (byte)((PowerMode | 0x02) & (0xFF));
+				if (Sleep) PowerMode = (byte)(PowerMode | 0x02);
 				if (PowerMode == 0x03) TempXDStatusReq = StatusReqEnum.No_Status_Rsp_Req;
 				byte[] XDData = APIDisplay(TempXDStatusReq, FrameTypeEnum.Power_Mode, new byte[1] { PowerMode });
 				DisplayResponse Status = new DisplayResponse();
@@ -1188,21 +1187,21 @@ namespace Fentetor.ZigBee
 				}
 				else
 				{
-					// Tiles.Length / 32 is integer division before the cast, so this is the count
+					// Tiles.Length / 32 is integer division, so this is the count
 					// of full 32-byte frames. Any remainder goes out in the block below. Example:
 					// 40 bytes makes one frame of 32 and then one of 8.
-					int NumberOfFrames = (int)Math.Ceiling((double)(Tiles.Length / 32));
+					int NumberOfFrames = Tiles.Length / 32;
 					byte[] part = new byte[32];
 					DisplayResponse Status = new DisplayResponse();
 					for (int i = 0; i < NumberOfFrames; i++)
 					{
-						Array.Copy((Array)Tiles, i * 32, (Array)part, 0, 32);
+						Array.Copy(Tiles, i * 32, part, 0, 32);
 						Status = WriteTilesPrivate(part);
 					}
 					if (Tiles.Length > (NumberOfFrames * 32))
 					{
 						part=new byte[Tiles.Length - (NumberOfFrames * 32)];
-						Array.Copy((Array)Tiles, NumberOfFrames * 32, (Array)part, 0, part.Length);
+						Array.Copy(Tiles, NumberOfFrames * 32, part, 0, part.Length);
 						Status = WriteTilesPrivate(part);
 					}
 					return Status;
@@ -1232,7 +1231,7 @@ namespace Fentetor.ZigBee
 				XY[0] = (byte)x; // Display X
 				XY[1] = (byte)row; // Display Y
 				// Copy Tiles in array datas
-				Array.Copy((Array)Tiles, 0, (Array)XY, 2, Tiles.Length);
+				Array.Copy(Tiles, 0, XY, 2, Tiles.Length);
 				byte[] XDData = APIDisplay(XDStatusReq, FrameTypeEnum.Wriye_Tile_XY, XY);
 				DisplayResponse Status = new DisplayResponse();
 				if (XDStatusReq == StatusReqEnum.Status_Rsp_Req)
@@ -1289,10 +1288,10 @@ namespace Fentetor.ZigBee
 				{
 					// As in the other overload, this counts full 32-byte frames only. The
 					// remainder is sent after the loop.
-					int NumberOfFrames = (int)(Math.Ceiling((double)(Tiles.Length / 32)));
+					int NumberOfFrames = Tiles.Length / 32;
 					byte[] part = new byte[32];
 					DisplayResponse Status = new DisplayResponse();
-					Array.Copy((Array)Tiles, (Array)part, 32);
+					Array.Copy(Tiles, part, 32);
 					Status = WriteTilesPrivate(x, row, part);
 					int Xindex = x;
 					int Yindex = row;
@@ -1310,7 +1309,7 @@ namespace Fentetor.ZigBee
 							Yindex++;
 						}
 						if (Yindex > 7) Yindex = 0;
-						Array.Copy((Array)Tiles, (i * 32), (Array)part, 0, 32);
+						Array.Copy(Tiles, (i * 32), part, 0, 32);
 						Status = WriteTilesPrivate(Xindex, Yindex, part);
 					}
 					if (Tiles.Length > (NumberOfFrames * 32))
@@ -1323,7 +1322,7 @@ namespace Fentetor.ZigBee
 						}
 						if (Yindex > 7) Yindex = 0;
 						part = new byte[Tiles.Length - (NumberOfFrames * 32)];
-						Array.Copy((Array)Tiles, NumberOfFrames * 32, part, 0, part.Length);
+						Array.Copy(Tiles, NumberOfFrames * 32, part, 0, part.Length);
 						Status = WriteTilesPrivate(Xindex, Yindex, part);
 					}
 					return Status;
@@ -1389,7 +1388,7 @@ namespace Fentetor.ZigBee
 							// x*8+7 in bit 0. Example: tile x=2, row j=3 with only pixel (16,3)
 							// black gives byte 0x80 at index 2*8+3 = 19.
 							Color pixel = bmp.GetPixel((x * 8) + 7 - i, (y * 8) + j);
-							if (pixel.ToArgb() == Color.Black.ToArgb()) Tiles[index] += (byte)Math.Pow(2d, (double)i);
+							if (pixel.ToArgb() == Color.Black.ToArgb()) Tiles[index] += (byte)Math.Pow(2d, i);
 						}
 						index++;
 					}
@@ -1826,7 +1825,7 @@ namespace Fentetor.ZigBee
 			{
 				// Half-height of the ellipse at horizontal offset k. Example: a=10, b=5, k=6 gives
 				// 5*sqrt(1-0.36) = 4.
-				int hold = (int)(Math.Round((double)b * Math.Sqrt(1 - Math.Pow((double)((float)k / (float)a), 2d)), 1));
+				int hold = (int)Math.Round(b * Math.Sqrt(1 - Math.Pow((float)k / (float)a, 2d)), 1);
 				// While the height still equals b, the top point is plotted one pixel inward,
 				// giving a flat cap rather than a single peak.
 				if (hold != b)
@@ -2253,9 +2252,8 @@ namespace Fentetor.ZigBee
 		/// <param name="Transparent">Enable/Disable color white from LCD transparent image.</param>
 		public void DrawBitmap(Bitmap Bmp, AlingmentEnum Align, bool Transparent)
 		{
-			Size museres = Bmp.Size;
 			Point punto0 = new Point();
-			int width = museres.Width, height = museres.Height;
+			int width = Bmp.Size.Width, height = Bmp.Size.Height;
 
 			switch (Align)
 			{
