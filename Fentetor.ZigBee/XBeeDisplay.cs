@@ -235,8 +235,7 @@ namespace Fentetor.ZigBee
 			{
 				// Returns a copy, so callers cannot change the buffer behind RefreshDisplay's
 				// back.
-				Bitmap bmp = new Bitmap(FrameBuffer);
-				return bmp;
+				return new Bitmap(FrameBuffer);
 			}
 		}
 
@@ -954,11 +953,11 @@ namespace Fentetor.ZigBee
 				// requested or awaited for value 3. The flag that is checked below is this local
 				// copy, not the property.
 				StatusReqEnum TempXDStatusReq = XDStatusReq;
-				byte PowerMode = (byte)0;
-				if (PowerControl) PowerMode = (byte)1;
+				byte PowerMode = 0;
+				if (PowerControl) PowerMode = 1;
 				// Bit 0 is power control and bit 1 is sleep. Example: PowerControl=true and
 				// Sleep=true give 0x03.
-				if (Sleep) PowerMode = (byte)((PowerMode | 0x02) & (0xFF));
+				if (Sleep) PowerMode = (byte)(PowerMode | 0x02);
 				if (PowerMode == 0x03) TempXDStatusReq = StatusReqEnum.No_Status_Rsp_Req;
 				byte[] XDData = APIDisplay(TempXDStatusReq, FrameTypeEnum.Power_Mode, new byte[1] { PowerMode });
 				DisplayResponse Status = new DisplayResponse();
@@ -1188,21 +1187,21 @@ namespace Fentetor.ZigBee
 				}
 				else
 				{
-					// Tiles.Length / 32 is integer division before the cast, so this is the count
+					// Tiles.Length / 32 is integer division, so this is the count
 					// of full 32-byte frames. Any remainder goes out in the block below. Example:
 					// 40 bytes makes one frame of 32 and then one of 8.
-					int NumberOfFrames = (int)Math.Ceiling((double)(Tiles.Length / 32));
+					int NumberOfFrames = Tiles.Length / 32;
 					byte[] part = new byte[32];
 					DisplayResponse Status = new DisplayResponse();
 					for (int i = 0; i < NumberOfFrames; i++)
 					{
-						Array.Copy((Array)Tiles, i * 32, (Array)part, 0, 32);
+						Array.Copy(Tiles, i * 32, part, 0, 32);
 						Status = WriteTilesPrivate(part);
 					}
 					if (Tiles.Length > (NumberOfFrames * 32))
 					{
 						part=new byte[Tiles.Length - (NumberOfFrames * 32)];
-						Array.Copy((Array)Tiles, NumberOfFrames * 32, (Array)part, 0, part.Length);
+						Array.Copy(Tiles, NumberOfFrames * 32, part, 0, part.Length);
 						Status = WriteTilesPrivate(part);
 					}
 					return Status;
@@ -1232,7 +1231,7 @@ namespace Fentetor.ZigBee
 				XY[0] = (byte)x; // Display X
 				XY[1] = (byte)row; // Display Y
 				// Copy Tiles in array datas
-				Array.Copy((Array)Tiles, 0, (Array)XY, 2, Tiles.Length);
+				Array.Copy(Tiles, 0, XY, 2, Tiles.Length);
 				byte[] XDData = APIDisplay(XDStatusReq, FrameTypeEnum.Wriye_Tile_XY, XY);
 				DisplayResponse Status = new DisplayResponse();
 				if (XDStatusReq == StatusReqEnum.Status_Rsp_Req)
@@ -1289,10 +1288,10 @@ namespace Fentetor.ZigBee
 				{
 					// As in the other overload, this counts full 32-byte frames only. The
 					// remainder is sent after the loop.
-					int NumberOfFrames = (int)(Math.Ceiling((double)(Tiles.Length / 32)));
+					int NumberOfFrames = Tiles.Length / 32;
 					byte[] part = new byte[32];
 					DisplayResponse Status = new DisplayResponse();
-					Array.Copy((Array)Tiles, (Array)part, 32);
+					Array.Copy(Tiles, part, 32);
 					Status = WriteTilesPrivate(x, row, part);
 					int Xindex = x;
 					int Yindex = row;
@@ -1310,7 +1309,7 @@ namespace Fentetor.ZigBee
 							Yindex++;
 						}
 						if (Yindex > 7) Yindex = 0;
-						Array.Copy((Array)Tiles, (i * 32), (Array)part, 0, 32);
+						Array.Copy(Tiles, (i * 32), part, 0, 32);
 						Status = WriteTilesPrivate(Xindex, Yindex, part);
 					}
 					if (Tiles.Length > (NumberOfFrames * 32))
@@ -1323,7 +1322,7 @@ namespace Fentetor.ZigBee
 						}
 						if (Yindex > 7) Yindex = 0;
 						part = new byte[Tiles.Length - (NumberOfFrames * 32)];
-						Array.Copy((Array)Tiles, NumberOfFrames * 32, part, 0, part.Length);
+						Array.Copy(Tiles, NumberOfFrames * 32, part, 0, part.Length);
 						Status = WriteTilesPrivate(Xindex, Yindex, part);
 					}
 					return Status;
@@ -1389,7 +1388,7 @@ namespace Fentetor.ZigBee
 							// x*8+7 in bit 0. Example: tile x=2, row j=3 with only pixel (16,3)
 							// black gives byte 0x80 at index 2*8+3 = 19.
 							Color pixel = bmp.GetPixel((x * 8) + 7 - i, (y * 8) + j);
-							if (pixel.ToArgb() == Color.Black.ToArgb()) Tiles[index] += (byte)Math.Pow(2d, (double)i);
+							if (pixel.ToArgb() == Color.Black.ToArgb()) Tiles[index] += (byte)Math.Pow(2d, i);
 						}
 						index++;
 					}
@@ -1826,7 +1825,7 @@ namespace Fentetor.ZigBee
 			{
 				// Half-height of the ellipse at horizontal offset k. Example: a=10, b=5, k=6 gives
 				// 5*sqrt(1-0.36) = 4.
-				int hold = (int)(Math.Round((double)b * Math.Sqrt(1 - Math.Pow((double)((float)k / (float)a), 2d)), 1));
+				int hold = (int)Math.Round(b * Math.Sqrt(1 - Math.Pow((float)k / (float)a, 2d)), 1);
 				// While the height still equals b, the top point is plotted one pixel inward,
 				// giving a flat cap rather than a single peak.
 				if (hold != b)
@@ -2001,20 +2000,20 @@ namespace Fentetor.ZigBee
 			// edge is clipped. P0 must lie inside the screen, or the size is zero or negative.
 			Bitmap bmp = new Bitmap(LargeWidth - P0.X, LargeHeight - P0.Y);
 			// Required size
-			Graphics MyMesure = Graphics.FromImage(bmp);
+			Graphics g = Graphics.FromImage(bmp);
 			if (Color == ColorEnum.Black)
 			{
 				// The background is painted in the opposite colour so the helper below can key it
 				// out when transparency is wanted.
-				MyMesure.Clear(System.Drawing.Color.White);
-				MyMesure.DrawString(Text, TextFont, Brushes.Black, new RectangleF(0, 0, bmp.Width, bmp.Height));
+				g.Clear(System.Drawing.Color.White);
+				g.DrawString(Text, TextFont, Brushes.Black, new RectangleF(0, 0, bmp.Width, bmp.Height));
 			}
 			else
 			{
-				MyMesure.Clear(System.Drawing.Color.Black);
-				MyMesure.DrawString(Text, TextFont, Brushes.White, new RectangleF(0, 0, bmp.Width, bmp.Height));
+				g.Clear(System.Drawing.Color.Black);
+				g.DrawString(Text, TextFont, Brushes.White, new RectangleF(0, 0, bmp.Width, bmp.Height));
 			}
-			MyMesure.Dispose();
+			g.Dispose();
 			DrawText(bmp, P0, true, Color);
 		}
 
@@ -2031,18 +2030,18 @@ namespace Fentetor.ZigBee
 		{
 			Bitmap bmp = new Bitmap(Width, Height);
 			// Required size
-			Graphics MyMesure = Graphics.FromImage(bmp);
+			Graphics g = Graphics.FromImage(bmp);
 			if (Color == ColorEnum.Black)
 			{
-				MyMesure.Clear(System.Drawing.Color.White);
-				MyMesure.DrawString(Text, TextFont, Brushes.Black, new Rectangle(0, 0, Width, Height));
+				g.Clear(System.Drawing.Color.White);
+				g.DrawString(Text, TextFont, Brushes.Black, new Rectangle(0, 0, Width, Height));
 			}
 			else
 			{
-				MyMesure.Clear(System.Drawing.Color.Black);
-				MyMesure.DrawString(Text, TextFont, Brushes.White, new Rectangle(0, 0, Width, Height));
+				g.Clear(System.Drawing.Color.Black);
+				g.DrawString(Text, TextFont, Brushes.White, new Rectangle(0, 0, Width, Height));
 			}
-			MyMesure.Dispose();
+			g.Dispose();
 			DrawText(bmp, P0, Transparent, Color);
 		}
 
@@ -2063,18 +2062,18 @@ namespace Fentetor.ZigBee
 			Format.Alignment = HorizontalAlignment;
 			Bitmap bmp = new Bitmap(Width, Height);
 			// Required size
-			Graphics MyMesure = Graphics.FromImage(bmp);
+			Graphics g = Graphics.FromImage(bmp);
 			if (Color == ColorEnum.Black)
 			{
-				MyMesure.Clear(System.Drawing.Color.White);
-				MyMesure.DrawString(Text, TextFont, Brushes.Black, new Rectangle(0, 0, Width, Height), Format);
+				g.Clear(System.Drawing.Color.White);
+				g.DrawString(Text, TextFont, Brushes.Black, new Rectangle(0, 0, Width, Height), Format);
 			}
 			else
 			{
-				MyMesure.Clear(System.Drawing.Color.Black);
-				MyMesure.DrawString(Text, TextFont, Brushes.White, new Rectangle(0, 0, Width, Height), Format);
+				g.Clear(System.Drawing.Color.Black);
+				g.DrawString(Text, TextFont, Brushes.White, new Rectangle(0, 0, Width, Height), Format);
 			}
-			MyMesure.Dispose();
+			g.Dispose();
 			DrawText(bmp, P0, Transparent, Color);
 		}
 
@@ -2099,18 +2098,18 @@ namespace Fentetor.ZigBee
 			Format.LineAlignment = VerticalAlignment;
 			Bitmap bmp = new Bitmap(Width, Height);
 			// Required size
-			Graphics MyMesure = Graphics.FromImage(bmp);
+			Graphics g = Graphics.FromImage(bmp);
 			if (Color == ColorEnum.Black)
 			{
-				MyMesure.Clear(System.Drawing.Color.White);
-				MyMesure.DrawString(Text, TextFont, Brushes.Black, new Rectangle(0, 0, Width, Height), Format);
+				g.Clear(System.Drawing.Color.White);
+				g.DrawString(Text, TextFont, Brushes.Black, new Rectangle(0, 0, Width, Height), Format);
 			}
 			else
 			{
-				MyMesure.Clear(System.Drawing.Color.Black);
-				MyMesure.DrawString(Text, TextFont, Brushes.White, new Rectangle(0, 0, Width, Height), Format);
+				g.Clear(System.Drawing.Color.Black);
+				g.DrawString(Text, TextFont, Brushes.White, new Rectangle(0, 0, Width, Height), Format);
 			}
-			MyMesure.Dispose();
+			g.Dispose();
 			DrawText(bmp, P0, Transparent, Color);
 		}
 
@@ -2120,7 +2119,7 @@ namespace Fentetor.ZigBee
 		/// </summary>
 		private void DrawText(Bitmap Bmp, Point P0, bool Transparent, ColorEnum Color)
 		{
-			Bitmap bmp;
+			Bitmap monoBmp;
 			BitmapInfo bmi = new BitmapInfo();
 
 			// 40 is the size of the BITMAPINFOHEADER part. The palette has 2 entries, index 0
@@ -2138,29 +2137,29 @@ namespace Fentetor.ZigBee
 
 			IntPtr hb = Bmp.GetHbitmap();
 
-			IntPtr ip1 = GetDC(IntPtr.Zero);
-			IntPtr ip1Ptr = CreateCompatibleDC(ip1);
-			SelectObject(ip1Ptr, hb);
+			IntPtr screenDC = GetDC(IntPtr.Zero);
+			IntPtr sourceDC = CreateCompatibleDC(screenDC);
+			SelectObject(sourceDC, hb);
 
 			IntPtr bitsPtr;
-			IntPtr ptr2 = CreateDIBSection(IntPtr.Zero, ref bmi, 0, out bitsPtr, IntPtr.Zero, 0);
+			IntPtr dib = CreateDIBSection(IntPtr.Zero, ref bmi, 0, out bitsPtr, IntPtr.Zero, 0);
 
-			IntPtr ip2 = CreateCompatibleDC(ip1);
-			SelectObject(ip2, ptr2);
+			IntPtr dibDC = CreateCompatibleDC(screenDC);
+			SelectObject(dibDC, dib);
 
 			// 0x00CC0020 is SRCCOPY. Blitting into the 1-bit DIB makes GDI map each source pixel
 			// to the nearest palette colour.
-			BitBlt(ip2, 0, 0, Bmp.Width, Bmp.Height, ip1Ptr, 0, 0, 0x00CC0020);
+			BitBlt(dibDC, 0, 0, Bmp.Width, Bmp.Height, sourceDC, 0, 0, 0x00CC0020);
 
-			bmp = Image.FromHbitmap(ptr2);
+			monoBmp = Image.FromHbitmap(dib);
 
 			// The DCs and both GDI bitmaps are released only after Image.FromHbitmap has made its
 			// managed copy.
-			DeleteDC(ip1Ptr);
-			DeleteDC(ip2);
-			ReleaseDC(IntPtr.Zero, ip1);
+			DeleteDC(sourceDC);
+			DeleteDC(dibDC);
+			ReleaseDC(IntPtr.Zero, screenDC);
 			DeleteObject(hb);
-			DeleteObject(ptr2);
+			DeleteObject(dib);
 
 			ImageAttributes ia = new ImageAttributes();
 			// The transparent colour key drops the background colour chosen by the caller, so only
@@ -2175,10 +2174,10 @@ namespace Fentetor.ZigBee
 			Rectangle r0 = new Rectangle(P0.X, P0.Y, Bmp.Width, Bmp.Height);
 			Graphics g0 = Graphics.FromImage(FrameBuffer);
 
-			g0.DrawImage(bmp, r0, 0, 0, Bmp.Width, Bmp.Height, GraphicsUnit.Pixel, ia);
+			g0.DrawImage(monoBmp, r0, 0, 0, Bmp.Width, Bmp.Height, GraphicsUnit.Pixel, ia);
 
 			g0.Dispose();
-			bmp.Dispose();
+			monoBmp.Dispose();
 			ia.Dispose();
 			Bmp.Dispose();
 			RefreshDisplay();
@@ -2192,7 +2191,7 @@ namespace Fentetor.ZigBee
 		/// <param name="Transparent">[true]: Delete the white color. [false]: Sell the white color.</param>
 		public void DrawBitmap(Bitmap Bmp, Point P0, bool Transparent)
 		{
-			Bitmap bmp;
+			Bitmap monoBmp;
 			BitmapInfo bmi = new BitmapInfo();
 
 			bmi.Size = 40;
@@ -2209,25 +2208,25 @@ namespace Fentetor.ZigBee
 
 			IntPtr hb = Bmp.GetHbitmap();
 
-			IntPtr ip1 = GetDC(IntPtr.Zero);
-			IntPtr ip1Ptr = CreateCompatibleDC(ip1);
-			SelectObject(ip1Ptr, hb);
+			IntPtr screenDC = GetDC(IntPtr.Zero);
+			IntPtr sourceDC = CreateCompatibleDC(screenDC);
+			SelectObject(sourceDC, hb);
 
 			IntPtr bitsPtr;
-			IntPtr ptr2 = CreateDIBSection(IntPtr.Zero, ref bmi, 0, out bitsPtr, IntPtr.Zero, 0);
+			IntPtr dib = CreateDIBSection(IntPtr.Zero, ref bmi, 0, out bitsPtr, IntPtr.Zero, 0);
 
-			IntPtr ip2 = CreateCompatibleDC(ip1);
-			SelectObject(ip2, ptr2);
+			IntPtr dibDC = CreateCompatibleDC(screenDC);
+			SelectObject(dibDC, dib);
 
-			BitBlt(ip2, 0, 0, Bmp.Width, Bmp.Height, ip1Ptr, 0, 0, 0x00CC0020);
+			BitBlt(dibDC, 0, 0, Bmp.Width, Bmp.Height, sourceDC, 0, 0, 0x00CC0020);
 
-			bmp = Image.FromHbitmap(ptr2);
+			monoBmp = Image.FromHbitmap(dib);
 
-			DeleteDC(ip1Ptr);
-			DeleteDC(ip2);
-			ReleaseDC(IntPtr.Zero, ip1);
+			DeleteDC(sourceDC);
+			DeleteDC(dibDC);
+			ReleaseDC(IntPtr.Zero, screenDC);
 			DeleteObject(hb);
-			DeleteObject(ptr2);
+			DeleteObject(dib);
 
 			ImageAttributes ia = new ImageAttributes();
 			// Only white is keyed out, whatever the drawing colour.
@@ -2236,10 +2235,10 @@ namespace Fentetor.ZigBee
 			Rectangle r0 = new Rectangle(P0.X, P0.Y, Bmp.Width, Bmp.Height);
 			Graphics g0 = Graphics.FromImage(FrameBuffer);
 
-			g0.DrawImage(bmp, r0, 0, 0, Bmp.Width, Bmp.Height, GraphicsUnit.Pixel, ia);
+			g0.DrawImage(monoBmp, r0, 0, 0, Bmp.Width, Bmp.Height, GraphicsUnit.Pixel, ia);
 
 			g0.Dispose();
-			bmp.Dispose();
+			monoBmp.Dispose();
 			ia.Dispose();
 			RefreshDisplay();
 		}
@@ -2253,9 +2252,8 @@ namespace Fentetor.ZigBee
 		/// <param name="Transparent">Enable/Disable color white from LCD transparent image.</param>
 		public void DrawBitmap(Bitmap Bmp, AlingmentEnum Align, bool Transparent)
 		{
-			Size museres = Bmp.Size;
 			Point punto0 = new Point();
-			int width = museres.Width, height = museres.Height;
+			int width = Bmp.Size.Width, height = Bmp.Size.Height;
 
 			switch (Align)
 			{
@@ -2416,7 +2414,7 @@ namespace Fentetor.ZigBee
 		/// <param name="Height">High in pixels vertically</param>
 		public void InvertArea(Point P0, int Width, int Height)
 		{
-			int Xmax = P0.X, Ymax = P0.Y;
+			int X = P0.X, Y = P0.Y;
 			for (int j = 0; j < Height; j++)
 			{
 				for (int i = 0; i < Width; i++)
@@ -2424,22 +2422,22 @@ namespace Fentetor.ZigBee
 					// Pixels past the right or bottom edge are skipped, so areas that reach off
 					// screen are clipped. Any non-black pixel, transparent included, becomes
 					// black.
-					if (Xmax < LargeWidth && Ymax < LargeHeight)
+					if (X < LargeWidth && Y < LargeHeight)
 					{
-						Color Pixel = FrameBuffer.GetPixel(Xmax, Ymax);
+						Color Pixel = FrameBuffer.GetPixel(X, Y);
 						if (Pixel.ToArgb() == Color.Black.ToArgb())
 						{
-							PrivateClearPixel(new Point(Xmax, Ymax), 0);
+							PrivateClearPixel(new Point(X, Y), 0);
 						}
 						else
 						{
-							PrivateSetPixel(new Point(Xmax, Ymax), 0);
+							PrivateSetPixel(new Point(X, Y), 0);
 						}
 					}
-					Xmax++;
+					X++;
 				}
-				Xmax = P0.X;
-				Ymax++;
+				X = P0.X;
+				Y++;
 			}
 			RefreshDisplay();
 		}
@@ -2450,69 +2448,69 @@ namespace Fentetor.ZigBee
 		/// <param name="Area">Predefined area to invert.</param>
 		public void InvertArea(AreaEnum Area)
 		{
-			Point P0cache = new Point();
+			Point P0 = new Point();
 			int Width = 0;
 			int Height = 0;
 			switch (Area)
 			{
 				case AreaEnum.Half_Left:
-					P0cache.X = 0;
-					P0cache.Y = 0;
+					P0.X = 0;
+					P0.Y = 0;
 					// LargeHeight (64) is half of LargeWidth, so halves and quarters are 64 pixels
 					// wide. Example: Half_Right starts at x=64.
 					Width = LargeHeight;
 					Height = LargeHeight;
 					break;
 				case AreaEnum.Half_Right:
-					P0cache.X = LargeHeight;
-					P0cache.Y = 0;
+					P0.X = LargeHeight;
+					P0.Y = 0;
 					Width = LargeHeight;
 					Height = LargeHeight;
 					break;
 				case AreaEnum.Half_Up:
-					P0cache.X = 0;
-					P0cache.Y = 0;
+					P0.X = 0;
+					P0.Y = 0;
 					Width = LargeWidth;
 					Height = 32;
 					break;
 				case AreaEnum.Half_Bottom:
-					P0cache.X = 0;
-					P0cache.Y = 32;
+					P0.X = 0;
+					P0.Y = 32;
 					Width = LargeWidth;
 					Height = 32;
 					break;
 				case AreaEnum.Top_Left:
-					P0cache.X = 0;
-					P0cache.Y = 0;
+					P0.X = 0;
+					P0.Y = 0;
 					Width = LargeHeight;
 					Height = 32;
 					break;
 				case AreaEnum.Top_Right:
-					P0cache.X = LargeHeight;
-					P0cache.Y = 0;
+					P0.X = LargeHeight;
+					P0.Y = 0;
 					Width = LargeHeight;
 					Height = 32;
 					break;
 				case AreaEnum.Bottom_Left:
-					P0cache.X = 0;
-					P0cache.Y = 32;
+					P0.X = 0;
+					P0.Y = 32;
 					Width = LargeHeight;
 					Height = 32;
 					break;
 				case AreaEnum.Bottom_Right:
-					P0cache.X = LargeHeight;
-					P0cache.Y = 32;
+					P0.X = LargeHeight;
+					P0.Y = 32;
 					Width = LargeHeight;
 					Height = 32;
 					break;
 				case AreaEnum.All:
-					P0cache.X = 0;
-					P0cache.Y = 0;
+					P0.X = 0;
+					P0.Y = 0;
 					Width = LargeWidth;
 					Height = LargeHeight;
 					break;
 			}
-			InvertArea(P0cache, Width, Height);
+			InvertArea(P0, Width, Height);
 			// InvertArea already refreshed, so this call sends nothing new.
 			RefreshDisplay();
 		}
