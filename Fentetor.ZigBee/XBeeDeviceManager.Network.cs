@@ -41,7 +41,7 @@ namespace Fentetor.ZigBee
                 byte[] NDSend;
                 MemoryStream NDResponses = new MemoryStream();
                 int NumberNodes = 0;
-                DateTime ProcessID;
+                DateTime Deadline;
                 ushort ResponseTimeout;
                 byte Options;
 
@@ -95,7 +95,7 @@ namespace Fentetor.ZigBee
                 NDSend = GetFrame(ND_Cmd);
 
                 // Check periodically if there is new frames in the ResponsesBuffer or if the maximum time has expired
-                ProcessID = DateTime.Now.AddMilliseconds(ResponseTimeout * 1.2);    // Timeout in ms
+                Deadline = DateTime.Now.AddMilliseconds(ResponseTimeout * 1.2);    // Timeout in ms
                 // The handshake with the receive side: setting WaitXBeeRsp to true asks for the
                 // next frame, and the receive side clears it once XBeeRspFrame holds a new one. It
                 // is set before the transmit so the first reply cannot be missed.
@@ -105,7 +105,7 @@ namespace Fentetor.ZigBee
                 // The loop always runs for the full window, whether or not any reply comes in. The
                 // number of replies is not known ahead of time, so only the timeout ends the
                 // discovery.
-                while (DateTime.Now < ProcessID)
+                while (DateTime.Now < Deadline)
                 {
                     if (WaitXBeeRsp == false)
                     {
@@ -266,7 +266,7 @@ namespace Fentetor.ZigBee
                     byte[] ND_Cmd = new byte[5];
                     byte[] NDResponses;
                     int NumberNodes = 0;                           // Number of Nodes Discovered
-                    DateTime ProcessID;
+                    DateTime Deadline;
 
                     // AT Command
                     System.Array.Copy(Encoding.ASCII.GetBytes("ATND"), ND_Cmd, 4);
@@ -293,11 +293,11 @@ namespace Fentetor.ZigBee
                     MemoryStream tm = new MemoryStream();
                     // The window is the same as in the remote branch: the discovery timeout plus
                     // 20 %.
-                    ProcessID = DateTime.Now.AddMilliseconds(ResponseTimeout * 1.2);
+                    Deadline = DateTime.Now.AddMilliseconds(ResponseTimeout * 1.2);
                     WaitXBeeRsp = true;                                             // Ask for the XBeeRspFrame update
                     XBeeSerialPortTx(ND_Cmd);                                 // Write the AT Command frame
 
-                    while (DateTime.Now < ProcessID)
+                    while (DateTime.Now < Deadline)
                     {
                         if (WaitXBeeRsp == false)
                         {
@@ -441,15 +441,15 @@ namespace Fentetor.ZigBee
                     // A ushort limits the count to 65535 frames, far beyond any window length in
                     // practice. Each frame again counts as one node.
                     ushort NumberNodes = 0;                                 // Number of Nodes Discovered
-                    DateTime ProcessID;
+                    DateTime Deadline;
 
                     // Check periodically if there is new frames in the ResponsesBuffer or if the maximum time has expired
-                    ProcessID = DateTime.Now.AddMilliseconds(ResponseTimeout * 1.2);    // Timeout in ms
+                    Deadline = DateTime.Now.AddMilliseconds(ResponseTimeout * 1.2);    // Timeout in ms
                     WaitXBeeRsp = true;                                     // Ask for the XBeeRspFrame update
                     XBeeSerialPortTx(NDSend);               // Write the AT Command frame
 
                     // Collection runs until the window closes, exactly as in the remote branch.
-                    while (DateTime.Now < ProcessID)
+                    while (DateTime.Now < Deadline)
                     {
                         if (WaitXBeeRsp == false)
                         {
