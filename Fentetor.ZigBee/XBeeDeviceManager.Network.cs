@@ -264,7 +264,7 @@ namespace Fentetor.ZigBee
                 if (OperationMode == OperationModeEnum.Transparent)
                 {
                     byte[] ND_Cmd = new byte[5];
-                    byte[] NDResponses;
+                    byte[] NwkAddr;
                     int NumberNodes = 0;                           // Number of Nodes Discovered
                     DateTime Deadline;
 
@@ -290,7 +290,7 @@ namespace Fentetor.ZigBee
                     }
 
                     // Check periodically if there is new frames in the ResponsesBuffer or if the maximum time has expired
-                    MemoryStream tm = new MemoryStream();
+                    MemoryStream NDResponses = new MemoryStream();
                     // The window is the same as in the remote branch: the discovery timeout plus
                     // 20 %.
                     Deadline = DateTime.Now.AddMilliseconds(ResponseTimeout * 1.2);
@@ -301,7 +301,7 @@ namespace Fentetor.ZigBee
                     {
                         if (WaitXBeeRsp == false)
                         {
-                            tm.Write(XBeeRspFrame, 0, XBeeRspFrame.Length);
+                            NDResponses.Write(XBeeRspFrame, 0, XBeeRspFrame.Length);
                             WaitXBeeRsp = true;                                 // Ask for the XBeeRspFrame update
                             // The whole reply is collected, but only received units whose first
                             // byte is <CR> add to the count. The node count is derived from those
@@ -330,79 +330,79 @@ namespace Fentetor.ZigBee
                         byte[] Address = new byte[17];
                         NodesDiscovered = new Node[NumberNodes];
 
-                        tm.Position = 0;
+                        NDResponses.Position = 0;
 
                         // For each Node discovered sets the appropriate parameters (Nodes are separated by <CR>)
                         for (NodeCounter = 0; NodeCounter < NumberNodes; NodeCounter++)
                         {
                             // Network Address
-                            NDResponses = new byte[5];
+                            NwkAddr = new byte[5];
                             // Each numeric field is its hex text plus a trailing <CR>: 4
                             // characters + CR makes 5 bytes. AsciiToByte turns the text into the
                             // raw bytes.
-                            tm.Read(NDResponses, 0, 5);
-                            NodesDiscovered[NodeCounter].NetworkAddress = XDMHelperMethods.ByteToUshort(AsciiToByte(NDResponses));
+                            NDResponses.Read(NwkAddr, 0, 5);
+                            NodesDiscovered[NodeCounter].NetworkAddress = XDMHelperMethods.ByteToUshort(AsciiToByte(NwkAddr));
                             
                             // IEEE Address
                             Address = new byte[17];
                             // The first 8 hex characters go to offsets 0..7, the single ReadByte
                             // skips the separator, and the remaining 8 characters plus <CR> go to
                             // offsets 8..16.
-                            tm.Read(Address, 0, 8); tm.ReadByte(); tm.Read(Address, 8, 9);
+                            NDResponses.Read(Address, 0, 8); NDResponses.ReadByte(); NDResponses.Read(Address, 8, 9);
                             NodesDiscovered[NodeCounter].IEEEAddress = XDMHelperMethods.ByteToUlong(AsciiToByte(Address));
 
                             // Node Identifier = The last char received is 0x0D
                             MemoryStream idt = new MemoryStream();
-                            int idbyte = tm.ReadByte();
+                            int idbyte = NDResponses.ReadByte();
                             // The identifier runs up to the next <CR>. An empty identifier is a
                             // bare <CR> and gives an empty string. A reply cut short ends it at the
                             // end of the stream (-1).
                             while (idbyte != CR && idbyte != -1)
-                            { idt.WriteByte((byte)idbyte); idbyte = tm.ReadByte(); };
+                            { idt.WriteByte((byte)idbyte); idbyte = NDResponses.ReadByte(); };
                             NodesDiscovered[NodeCounter].Identifier = XDMEncoding.GetString(idt.ToArray(), 0, (int)idt.Length);
                             
                             // Parent Network Address
-                            NDResponses = new byte[5];
-                            tm.Read(NDResponses, 0, 5);
-                            NodesDiscovered[NodeCounter].ParentNetworkAddress = XDMHelperMethods.ByteToUshort(AsciiToByte(NDResponses));
+                            NwkAddr = new byte[5];
+                            NDResponses.Read(NwkAddr, 0, 5);
+                            NodesDiscovered[NodeCounter].ParentNetworkAddress = XDMHelperMethods.ByteToUshort(AsciiToByte(NwkAddr));
                             
                             // Node Type
                             byte[] nt = new byte[3];
                             // The node type is 2 hex characters plus <CR>. Only the first decoded
                             // byte is used.
-                            tm.Read(nt, 0, 3);
+                            NDResponses.Read(nt, 0, 3);
                             NodesDiscovered[NodeCounter].NodeType = (NodeTypeEnum)AsciiToByte(nt)[0];
 
                             // Status (?)
                             byte[] stat = new byte[3];
                             // The status is read and dropped, only to advance past its 2
                             // characters + CR.
-                            tm.Read(stat, 0, 3);
+                            NDResponses.Read(stat, 0, 3);
 
                             // Profile ID
                             byte[] profile = new byte[5];
-                            tm.Read(profile, 0, 5);
+                            NDResponses.Read(profile, 0, 5);
                             NodesDiscovered[NodeCounter].ProfileId = XDMHelperMethods.ByteToUshort(AsciiToByte(profile));
                             
                             // Manufacturer ID
                             byte[] MId = new byte[5];
-                            tm.Read(MId, 0, 5);
+                            NDResponses.Read(MId, 0, 5);
                             NodesDiscovered[NodeCounter].ManufacturerId = XDMHelperMethods.ByteToUshort(AsciiToByte(MId));
 
                             // Device Type Identifier
-                            byte MIdByte = (byte)tm.ReadByte();       // This status is related with the last field. 
+                            byte MIdByte = (byte)NDResponses.ReadByte();       // This status is related with the last field. 
                             if (MIdByte != CR)
                             {
                                 byte[] DId = new byte[9];
                                 // Stepping back is needed because the byte just read is the first
                                 // character of the device type.
-                                tm.Position = tm.Position - 1;
+                                NDResponses.Position = NDResponses.Position - 1;
                                 // The device type is 8 hex characters + <CR>, which is 9 bytes.
-                                tm.Read(DId, 0, 9);
+                                NDResponses.Read(DId, 0, 9);
                                 NodesDiscovered[NodeCounter].DeviceTypeId = XDMHelperMethods.ByteToUint(AsciiToByte(DId));
                                 // This consumes the <CR> that ends the record, so the next loop
                                 // iteration starts on the next network address.
-                                tm.ReadByte();
+                                NDResponses.ReadByte();
                             }
                         }
 
