@@ -154,10 +154,10 @@ namespace Fentetor.ZigBee
                             }
 
                             // 64-Bit address (of the node Responding) + 16-bit network address
-                            byte[] Null_Bytes = new byte[10];
+                            byte[] SourceAddress = new byte[10];
                             // This is the address of the responding node, not of the discovered
                             // one. It is read only to skip past its 10 bytes.
-                            NDResponses.Read(Null_Bytes, 0, Null_Bytes.Length);
+                            NDResponses.Read(SourceAddress, 0, SourceAddress.Length);
 
                             // Check if the AT Command sent is the same that was received
                             if ((ND_Cmd[13] != NDResponses.ReadByte()) || (ND_Cmd[14] != NDResponses.ReadByte()))
@@ -390,8 +390,8 @@ namespace Fentetor.ZigBee
                             NodesDiscovered[NodeCounter].ManufacturerId = XDMHelperMethods.ByteToUshort(AsciiToByte(MId));
 
                             // Device Type Identifier
-                            byte MIdByte = (byte)NDResponses.ReadByte();       // This status is related with the last field. 
-                            if (MIdByte != CR)
+                            byte NextByte = (byte)NDResponses.ReadByte();       // This status is related with the last field. 
+                            if (NextByte != CR)
                             {
                                 byte[] DId = new byte[9];
                                 // Stepping back is needed because the byte just read is the first
@@ -1355,20 +1355,20 @@ namespace Fentetor.ZigBee
         public bool EncryptionEnable(bool Enable)
         {
             ATCmdRsp ret;
-            byte temp;
+            byte EnableByte;
             // The bool maps to 0x00 or 0x01.
             if (Enable == false)
             {
-                temp = 0x00;
+                EnableByte = 0x00;
             }
             else
             {
-                temp = 0x01;
+                EnableByte = 0x01;
             }
 
             try
             {
-                ret = ATCommand("EE", temp);
+                ret = ATCommand("EE", EnableByte);
             }
             catch (System.TimeoutException e)
             {
@@ -1709,19 +1709,19 @@ namespace Fentetor.ZigBee
         public bool PowerMode(bool Enable)
         {
             ATCmdRsp ret;
-            byte temp;
+            byte EnableByte;
             if (Enable == false)
             {
-                temp = 0x00;
+                EnableByte = 0x00;
             }
             else
             {
-                temp = 0x01;
+                EnableByte = 0x01;
             }
 
             try
             {
-                ret = ATCommand("PM", temp);
+                ret = ATCommand("PM", EnableByte);
             }
             catch (System.TimeoutException e)
             {
