@@ -1752,7 +1752,7 @@ namespace Fentetor.ZigBee
             // multiplied by 10. For example, 0x32 (50) gives 500 ms. The largest byte gives 255 ×
             // 10 = 2550, which fits in a ushort.
             if (AtRsp.CmdStatus == StatusRspEnum.Ok)
-                return (ushort)(((int)AtRsp.CmdData[0]) * 10);
+                return (ushort)(AtRsp.CmdData[0] * 10);
             else
                 throw new Exception("AssociateLEDBlinkTime. Error.");
         }

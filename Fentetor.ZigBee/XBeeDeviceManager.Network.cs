@@ -493,7 +493,7 @@ namespace Fentetor.ZigBee
                                 // Command Status
                                 StatusRspEnum Status_Rsp = (StatusRspEnum)NDResponses.ReadByte();
                                 // Any status other than OK aborts the whole discovery.
-                                if ((byte)Status_Rsp != (byte)StatusRspEnum.Ok)
+                                if (Status_Rsp != StatusRspEnum.Ok)
                                 {
                                     throw new Exception("NodeDiscover. Error.");
                                 }
@@ -1049,11 +1049,11 @@ namespace Fentetor.ZigBee
             // The bool maps to 0x00 or 0x01 only.
             if (Enable == false)
             {
-                EnableByte = (byte)0x00;
+                EnableByte = 0x00;
             }
             else
             {
-                EnableByte = (byte)0x01;
+                EnableByte = 0x01;
             }
 
             try
@@ -1149,11 +1149,11 @@ namespace Fentetor.ZigBee
 
             if (Enable == false)
             {
-                EnableByte = (byte)0x00;
+                EnableByte = 0x00;
             }
             else
             {
-                EnableByte = (byte)0x01;
+                EnableByte = 0x01;
             }
 
             try
