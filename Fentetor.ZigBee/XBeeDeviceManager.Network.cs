@@ -594,11 +594,9 @@ namespace Fentetor.ZigBee
             int BackupTimeout = XDMTimeout;
             try 
             {
-                ushort NodeDiscoveryT;
-                NodeDiscoveryT = NodeDiscoveryTimeout();
                 // The DN wait gets the same 20 % margin as discovery. For example, 6000 gives
                 // 7200.
-                XDMTimeout = (int)(NodeDiscoveryT * 1.2);
+                XDMTimeout = (int)(NodeDiscoveryTimeout() * 1.2);
                 ATCmdRsp ret = ATCommand("DN", Identifier);
                 if (ret.CmdStatus == StatusRspEnum.Ok)
                 {
