@@ -749,7 +749,7 @@ namespace Fentetor.ZigBee
             {
                 Samples XBeeSamples;
                 int Index;
-                int DigitalCorrection;
+                int AnalogOffset;
 
                 XBeeSamples = new Samples();
                 XBeeSamples.NumberOfSamples = AtRsp.CmdData[0];
@@ -760,7 +760,7 @@ namespace Fentetor.ZigBee
                 XBeeSamples.DigitalMask = XDMHelperMethods.ByteToUshort(DigitalMaskBytes);
                 XBeeSamples.AnalogMask = AtRsp.CmdData[3];
                 // The analog data starts at offset 4 unless digital samples are present.
-                DigitalCorrection = 4;
+                AnalogOffset = 4;
 
                 // A zero mask means no digital lines are enabled. It is reported as null, and
                 // DigitalSamples is left unset.
@@ -773,7 +773,7 @@ namespace Fentetor.ZigBee
                     XBeeSamples.DigitalSamples = XDMHelperMethods.ByteToUshort(DigitalSamplesBytes);
                     // Two bytes of digital samples push the analog data start from offset 4 to
                     // offset 6.
-                    DigitalCorrection = 6;
+                    AnalogOffset = 6;
                 }
 
                 // A zero analog mask is reported as null with no AnalogSamples array.
@@ -786,13 +786,13 @@ namespace Fentetor.ZigBee
                     // at offsets 6 and 8, and an 8-byte reply without them gives (8 - 4) / 2 = 2
                     // samples at offsets 4 and 6. An odd leftover byte is dropped by the integer
                     // division.
-                    XBeeSamples.AnalogSamples = new ushort[(AtRsp.CmdData.Length - DigitalCorrection) / 2];
+                    XBeeSamples.AnalogSamples = new ushort[(AtRsp.CmdData.Length - AnalogOffset) / 2];
                     // One two-byte buffer is reused for every sample, since each value is
                     // converted before the next copy overwrites it.
                     byte[] AnalogSamplesBytes = new byte[2];
                     for (Index = 0; Index < XBeeSamples.AnalogSamples.Length; Index++)
                     {
-                        Array.Copy(AtRsp.CmdData, DigitalCorrection + (Index * 2), AnalogSamplesBytes, 0, 2);
+                        Array.Copy(AtRsp.CmdData, AnalogOffset + (Index * 2), AnalogSamplesBytes, 0, 2);
                         XBeeSamples.AnalogSamples[Index] = XDMHelperMethods.ByteToUshort(AnalogSamplesBytes);
                     }
                 }
