@@ -29,11 +29,11 @@ namespace Fentetor.ZigBee
                     // In remote mode, the cache entry for the current destination's 64-bit address
                     // is updated. The entry must already hold a device type identifier, otherwise
                     // it is left unchanged.
-                    for (int cont = 0; cont < NetworkNodes.Length; cont++)
+                    for (int NodeIndex = 0; NodeIndex < NetworkNodes.Length; NodeIndex++)
                     {
-                        if (NetworkNodes[cont].IEEEAddress == XDMDestIEEEAddr && NetworkNodes[cont].DeviceTypeId != null)
+                        if (NetworkNodes[NodeIndex].IEEEAddress == XDMDestIEEEAddr && NetworkNodes[NodeIndex].DeviceTypeId != null)
                         {
-                            NetworkNodes[cont].DeviceTypeId = Identifier;
+                            NetworkNodes[NodeIndex].DeviceTypeId = Identifier;
                             break;
                         }
                     }
@@ -309,12 +309,12 @@ namespace Fentetor.ZigBee
         public bool ZigBeeApplicationLayerAddressing(bool Enable)
         {
             ATCmdRsp ATCommandResponse;
-            byte Group;
+            byte EnableByte;
 
             // ZA takes 0 to disable and 1 to enable.
-            if (Enable == false) { Group = 0; } else { Group = 1; }
+            if (Enable == false) { EnableByte = 0; } else { EnableByte = 1; }
 
-            try { ATCommandResponse = ATCommand("ZA", Group); }
+            try { ATCommandResponse = ATCommand("ZA", EnableByte); }
             catch (TimeoutException Ex) { throw new TimeoutException("ZigBeeApplicationLayerAddressing. " + Ex.Message); }
             catch (Exception Ex) { throw new Exception("ZigBeeApplicationLayerAddressing. " + Ex.Message); }
 
@@ -689,7 +689,7 @@ namespace Fentetor.ZigBee
         public Node NodeDiscover(string Identifier)
         {
             ATCmdRsp ATCommandResponse = new ATCmdRsp();
-            bool Test = false;
+            bool Found = false;
 
             // Discovery only runs for an identifier that is already in NetworkNodes. Any other
             // name throws before anything is sent to the module.
@@ -697,12 +697,12 @@ namespace Fentetor.ZigBee
             {
                 if (NetworkNode.Identifier == Identifier)
                 {
-                    Test = true;
+                    Found = true;
                     break;
                 }
             }
 
-            if (!Test) { throw new Exception("NodeDiscover. Invalid parameter."); }
+            if (!Found) { throw new Exception("NodeDiscover. Invalid parameter."); }
 
             Node Node = new Node();
 
@@ -730,7 +730,7 @@ namespace Fentetor.ZigBee
                     catch (Exception Ex) { throw new Exception("NodeDiscover. " + Ex.Message); }
                 }
 
-                MemoryStream MS = new MemoryStream();
+                MemoryStream NDResponses = new MemoryStream();
 
                 // The deadline is the module's discovery timeout plus 20 percent, so replies that
                 // arrive near the end of the window are still collected. For example, 6000 ms
@@ -749,13 +749,13 @@ namespace Fentetor.ZigBee
                     // the flag again here re-arms the wait for the next one.
                     if (!WaitXBeeRsp)
                     {
-                        MS.Write(XBeeRspFrame, 0, XBeeRspFrame.Length);
+                        NDResponses.Write(XBeeRspFrame, 0, XBeeRspFrame.Length);
                         WaitXBeeRsp = true;
                         Thread.Sleep(10);
                     }
                 }
 
-                ATCommandResponse.CmdData = MS.ToArray();
+                ATCommandResponse.CmdData = NDResponses.ToArray();
 
                 // The ASCII reply has 23 fixed bytes before the name: 5 for the network address
                 // and 18 for the two halves of the 64-bit address. A shorter reply leaves Node
@@ -779,20 +779,20 @@ namespace Fentetor.ZigBee
                     Node.IEEEAddress = XDMHelperMethods.ByteToUlong(AsciiToByte(Address64bit));
 
                     int Index = 23;
-                    bool Flag = false;
+                    bool TerminatorFound = false;
 
                     // The node name starts at byte 23 and ends at the first carriage return. After
                     // this loop, Index points one past that carriage return.
-                    while (Flag == false && Index < ATCommandResponse.CmdData.Length)
+                    while (TerminatorFound == false && Index < ATCommandResponse.CmdData.Length)
                     {
-                        if (ATCommandResponse.CmdData[Index] == 13) { Flag = true; }
+                        if (ATCommandResponse.CmdData[Index] == 13) { TerminatorFound = true; }
                         Index++;
                     }
 
                     // Index + 21 must be a valid position, because the byte there is read directly
                     // further down. If no terminator is found, or the tail is shorter, an empty
                     // Node is returned rather than a partial one.
-                    if (!Flag || ATCommandResponse.CmdData.Length <= (Index + 21)) { return new Node(); }
+                    if (!TerminatorFound || ATCommandResponse.CmdData.Length <= (Index + 21)) { return new Node(); }
 
                     // The name length is Index - 24 so that the carriage return is left out. For
                     // example, with the CR at byte 27, Index is 28 and the name is bytes 23 to 26,
@@ -826,11 +826,11 @@ namespace Fentetor.ZigBee
 
                     // The byte at Index + 21 tells whether a device type identifier follows. A
                     // carriage return there means the reply ends without one.
-                    byte Aux = ATCommandResponse.CmdData[(Index + 21)];
+                    byte NextByte = ATCommandResponse.CmdData[(Index + 21)];
 
                     // The device type identifier is 9 ASCII bytes, so Index + 30 bytes must be
                     // present before it is copied.
-                    if (Aux != 13 && ATCommandResponse.CmdData.Length >= (Index + 30))
+                    if (NextByte != 13 && ATCommandResponse.CmdData.Length >= (Index + 30))
                     {
                         byte[] Deviceid = new byte[9];
                         Array.Copy(ATCommandResponse.CmdData, (Index + 21), Deviceid, 0, 9);
@@ -870,19 +870,19 @@ namespace Fentetor.ZigBee
                 Node.IEEEAddress = XDMHelperMethods.ByteToUlong(Address64bit);
 
                 int Index = 10;
-                bool Flag = false;
+                bool TerminatorFound = false;
 
                 // In API mode the name starts at byte 10 and is null-terminated. After the loop,
                 // Index is one past the null.
-                while (Flag == false && Index < ATCommandResponse.CmdData.Length)
+                while (TerminatorFound == false && Index < ATCommandResponse.CmdData.Length)
                 {
-                    if (ATCommandResponse.CmdData[Index] == 0) { Flag = true; }
+                    if (ATCommandResponse.CmdData[Index] == 0) { TerminatorFound = true; }
                     Index++;
                 }
 
                 // The fixed fields after the name need 8 bytes: 2 for parent, 1 for type, 1 not
                 // decoded, 2 for profile and 2 for manufacturer.
-                if (!Flag || ATCommandResponse.CmdData.Length < (Index + 8)) { throw new Exception("NodeDiscover. Error."); }
+                if (!TerminatorFound || ATCommandResponse.CmdData.Length < (Index + 8)) { throw new Exception("NodeDiscover. Error."); }
 
                 // Index - 11 leaves out the null. For example, with the null at byte 14, Index is
                 // 15 and the name is 4 bytes.
