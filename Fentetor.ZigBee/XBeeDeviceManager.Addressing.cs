@@ -720,7 +720,7 @@ namespace Fentetor.ZigBee
 
                 Array.Copy(Encoding.ASCII.GetBytes("ATND"), PacketData, 4);
                 Array.Copy(Encoding.ASCII.GetBytes(Identifier), 0, PacketData, 4, Identifier.Length);
-                PacketData[PacketData.Length - 1] = 13; // Carriage return.
+                PacketData[PacketData.Length - 1] = CR;
 
                 // Transparent discovery needs AT command mode.
                 if (!ATCommandMode)
@@ -785,7 +785,7 @@ namespace Fentetor.ZigBee
                     // this loop, Index points one past that carriage return.
                     while (TerminatorFound == false && Index < ATCommandResponse.CmdData.Length)
                     {
-                        if (ATCommandResponse.CmdData[Index] == 13) { TerminatorFound = true; }
+                        if (ATCommandResponse.CmdData[Index] == CR) { TerminatorFound = true; }
                         Index++;
                     }
 
@@ -830,7 +830,7 @@ namespace Fentetor.ZigBee
 
                     // The device type identifier is 9 ASCII bytes, so Index + 30 bytes must be
                     // present before it is copied.
-                    if (NextByte != 13 && ATCommandResponse.CmdData.Length >= (Index + 30))
+                    if (NextByte != CR && ATCommandResponse.CmdData.Length >= (Index + 30))
                     {
                         byte[] Deviceid = new byte[9];
                         Array.Copy(ATCommandResponse.CmdData, (Index + 21), Deviceid, 0, 9);
@@ -876,7 +876,7 @@ namespace Fentetor.ZigBee
                 // Index is one past the null.
                 while (TerminatorFound == false && Index < ATCommandResponse.CmdData.Length)
                 {
-                    if (ATCommandResponse.CmdData[Index] == 0) { TerminatorFound = true; }
+                    if (ATCommandResponse.CmdData[Index] == NULL) { TerminatorFound = true; }
                     Index++;
                 }
 
