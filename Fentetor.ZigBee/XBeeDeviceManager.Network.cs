@@ -41,7 +41,7 @@ namespace Fentetor.ZigBee
                 byte[] NDSend;
                 MemoryStream NDResponses = new MemoryStream();
                 int NumberNodes = 0;
-                DateTime ProcessID;
+                DateTime Deadline;
                 ushort ResponseTimeout;
                 byte Options;
 
@@ -95,7 +95,7 @@ namespace Fentetor.ZigBee
                 NDSend = GetFrame(ND_Cmd);
 
                 // Check periodically if there is new frames in the ResponsesBuffer or if the maximum time has expired
-                ProcessID = DateTime.Now.AddMilliseconds(ResponseTimeout * 1.2);    // Timeout in ms
+                Deadline = DateTime.Now.AddMilliseconds(ResponseTimeout * 1.2);    // Timeout in ms
                 // The handshake with the receive side: setting WaitXBeeRsp to true asks for the
                 // next frame, and the receive side clears it once XBeeRspFrame holds a new one. It
                 // is set before the transmit so the first reply cannot be missed.
@@ -105,7 +105,7 @@ namespace Fentetor.ZigBee
                 // The loop always runs for the full window, whether or not any reply comes in. The
                 // number of replies is not known ahead of time, so only the timeout ends the
                 // discovery.
-                while (DateTime.Now < ProcessID)
+                while (DateTime.Now < Deadline)
                 {
                     if (WaitXBeeRsp == false)
                     {
@@ -154,10 +154,10 @@ namespace Fentetor.ZigBee
                             }
 
                             // 64-Bit address (of the node Responding) + 16-bit network address
-                            byte[] Null_Bytes = new byte[10];
+                            byte[] SourceAddress = new byte[10];
                             // This is the address of the responding node, not of the discovered
                             // one. It is read only to skip past its 10 bytes.
-                            NDResponses.Read(Null_Bytes, 0, Null_Bytes.Length);
+                            NDResponses.Read(SourceAddress, 0, SourceAddress.Length);
 
                             // Check if the AT Command sent is the same that was received
                             if ((ND_Cmd[13] != NDResponses.ReadByte()) || (ND_Cmd[14] != NDResponses.ReadByte()))
@@ -264,9 +264,9 @@ namespace Fentetor.ZigBee
                 if (OperationMode == OperationModeEnum.Transparent)
                 {
                     byte[] ND_Cmd = new byte[5];
-                    byte[] NDResponses;
+                    byte[] NwkAddr;
                     int NumberNodes = 0;                           // Number of Nodes Discovered
-                    DateTime ProcessID;
+                    DateTime Deadline;
 
                     // AT Command
                     System.Array.Copy(Encoding.ASCII.GetBytes("ATND"), ND_Cmd, 4);
@@ -290,18 +290,18 @@ namespace Fentetor.ZigBee
                     }
 
                     // Check periodically if there is new frames in the ResponsesBuffer or if the maximum time has expired
-                    MemoryStream tm = new MemoryStream();
+                    MemoryStream NDResponses = new MemoryStream();
                     // The window is the same as in the remote branch: the discovery timeout plus
                     // 20 %.
-                    ProcessID = DateTime.Now.AddMilliseconds(ResponseTimeout * 1.2);
+                    Deadline = DateTime.Now.AddMilliseconds(ResponseTimeout * 1.2);
                     WaitXBeeRsp = true;                                             // Ask for the XBeeRspFrame update
                     XBeeSerialPortTx(ND_Cmd);                                 // Write the AT Command frame
 
-                    while (DateTime.Now < ProcessID)
+                    while (DateTime.Now < Deadline)
                     {
                         if (WaitXBeeRsp == false)
                         {
-                            tm.Write(XBeeRspFrame, 0, XBeeRspFrame.Length);
+                            NDResponses.Write(XBeeRspFrame, 0, XBeeRspFrame.Length);
                             WaitXBeeRsp = true;                                 // Ask for the XBeeRspFrame update
                             // The whole reply is collected, but only received units whose first
                             // byte is <CR> add to the count. The node count is derived from those
@@ -330,79 +330,79 @@ namespace Fentetor.ZigBee
                         byte[] Address = new byte[17];
                         NodesDiscovered = new Node[NumberNodes];
 
-                        tm.Position = 0;
+                        NDResponses.Position = 0;
 
                         // For each Node discovered sets the appropriate parameters (Nodes are separated by <CR>)
                         for (NodeCounter = 0; NodeCounter < NumberNodes; NodeCounter++)
                         {
                             // Network Address
-                            NDResponses = new byte[5];
+                            NwkAddr = new byte[5];
                             // Each numeric field is its hex text plus a trailing <CR>: 4
                             // characters + CR makes 5 bytes. AsciiToByte turns the text into the
                             // raw bytes.
-                            tm.Read(NDResponses, 0, 5);
-                            NodesDiscovered[NodeCounter].NetworkAddress = XDMHelperMethods.ByteToUshort(AsciiToByte(NDResponses));
+                            NDResponses.Read(NwkAddr, 0, 5);
+                            NodesDiscovered[NodeCounter].NetworkAddress = XDMHelperMethods.ByteToUshort(AsciiToByte(NwkAddr));
                             
                             // IEEE Address
                             Address = new byte[17];
                             // The first 8 hex characters go to offsets 0..7, the single ReadByte
                             // skips the separator, and the remaining 8 characters plus <CR> go to
                             // offsets 8..16.
-                            tm.Read(Address, 0, 8); tm.ReadByte(); tm.Read(Address, 8, 9);
+                            NDResponses.Read(Address, 0, 8); NDResponses.ReadByte(); NDResponses.Read(Address, 8, 9);
                             NodesDiscovered[NodeCounter].IEEEAddress = XDMHelperMethods.ByteToUlong(AsciiToByte(Address));
 
                             // Node Identifier = The last char received is 0x0D
                             MemoryStream idt = new MemoryStream();
-                            int idbyte = tm.ReadByte();
+                            int idbyte = NDResponses.ReadByte();
                             // The identifier runs up to the next <CR>. An empty identifier is a
                             // bare <CR> and gives an empty string. A reply cut short ends it at the
                             // end of the stream (-1).
                             while (idbyte != CR && idbyte != -1)
-                            { idt.WriteByte((byte)idbyte); idbyte = tm.ReadByte(); };
+                            { idt.WriteByte((byte)idbyte); idbyte = NDResponses.ReadByte(); };
                             NodesDiscovered[NodeCounter].Identifier = XDMEncoding.GetString(idt.ToArray(), 0, (int)idt.Length);
                             
                             // Parent Network Address
-                            NDResponses = new byte[5];
-                            tm.Read(NDResponses, 0, 5);
-                            NodesDiscovered[NodeCounter].ParentNetworkAddress = XDMHelperMethods.ByteToUshort(AsciiToByte(NDResponses));
+                            NwkAddr = new byte[5];
+                            NDResponses.Read(NwkAddr, 0, 5);
+                            NodesDiscovered[NodeCounter].ParentNetworkAddress = XDMHelperMethods.ByteToUshort(AsciiToByte(NwkAddr));
                             
                             // Node Type
                             byte[] nt = new byte[3];
                             // The node type is 2 hex characters plus <CR>. Only the first decoded
                             // byte is used.
-                            tm.Read(nt, 0, 3);
+                            NDResponses.Read(nt, 0, 3);
                             NodesDiscovered[NodeCounter].NodeType = (NodeTypeEnum)AsciiToByte(nt)[0];
 
                             // Status (?)
                             byte[] stat = new byte[3];
                             // The status is read and dropped, only to advance past its 2
                             // characters + CR.
-                            tm.Read(stat, 0, 3);
+                            NDResponses.Read(stat, 0, 3);
 
                             // Profile ID
                             byte[] profile = new byte[5];
-                            tm.Read(profile, 0, 5);
+                            NDResponses.Read(profile, 0, 5);
                             NodesDiscovered[NodeCounter].ProfileId = XDMHelperMethods.ByteToUshort(AsciiToByte(profile));
                             
                             // Manufacturer ID
                             byte[] MId = new byte[5];
-                            tm.Read(MId, 0, 5);
+                            NDResponses.Read(MId, 0, 5);
                             NodesDiscovered[NodeCounter].ManufacturerId = XDMHelperMethods.ByteToUshort(AsciiToByte(MId));
 
                             // Device Type Identifier
-                            byte MIdByte = (byte)tm.ReadByte();       // This status is related with the last field. 
-                            if (MIdByte != CR)
+                            byte NextByte = (byte)NDResponses.ReadByte();       // This status is related with the last field. 
+                            if (NextByte != CR)
                             {
                                 byte[] DId = new byte[9];
                                 // Stepping back is needed because the byte just read is the first
                                 // character of the device type.
-                                tm.Position = tm.Position - 1;
+                                NDResponses.Position = NDResponses.Position - 1;
                                 // The device type is 8 hex characters + <CR>, which is 9 bytes.
-                                tm.Read(DId, 0, 9);
+                                NDResponses.Read(DId, 0, 9);
                                 NodesDiscovered[NodeCounter].DeviceTypeId = XDMHelperMethods.ByteToUint(AsciiToByte(DId));
                                 // This consumes the <CR> that ends the record, so the next loop
                                 // iteration starts on the next network address.
-                                tm.ReadByte();
+                                NDResponses.ReadByte();
                             }
                         }
 
@@ -441,15 +441,15 @@ namespace Fentetor.ZigBee
                     // A ushort limits the count to 65535 frames, far beyond any window length in
                     // practice. Each frame again counts as one node.
                     ushort NumberNodes = 0;                                 // Number of Nodes Discovered
-                    DateTime ProcessID;
+                    DateTime Deadline;
 
                     // Check periodically if there is new frames in the ResponsesBuffer or if the maximum time has expired
-                    ProcessID = DateTime.Now.AddMilliseconds(ResponseTimeout * 1.2);    // Timeout in ms
+                    Deadline = DateTime.Now.AddMilliseconds(ResponseTimeout * 1.2);    // Timeout in ms
                     WaitXBeeRsp = true;                                     // Ask for the XBeeRspFrame update
                     XBeeSerialPortTx(NDSend);               // Write the AT Command frame
 
                     // Collection runs until the window closes, exactly as in the remote branch.
-                    while (DateTime.Now < ProcessID)
+                    while (DateTime.Now < Deadline)
                     {
                         if (WaitXBeeRsp == false)
                         {
@@ -493,7 +493,7 @@ namespace Fentetor.ZigBee
                                 // Command Status
                                 StatusRspEnum Status_Rsp = (StatusRspEnum)NDResponses.ReadByte();
                                 // Any status other than OK aborts the whole discovery.
-                                if ((byte)Status_Rsp != (byte)StatusRspEnum.Ok)
+                                if (Status_Rsp != StatusRspEnum.Ok)
                                 {
                                     throw new Exception("NodeDiscover. Error.");
                                 }
@@ -594,11 +594,9 @@ namespace Fentetor.ZigBee
             int BackupTimeout = XDMTimeout;
             try 
             {
-                ushort NodeDiscoveryT;
-                NodeDiscoveryT = NodeDiscoveryTimeout();
                 // The DN wait gets the same 20 % margin as discovery. For example, 6000 gives
                 // 7200.
-                XDMTimeout = (int)(NodeDiscoveryT * 1.2);
+                XDMTimeout = (int)(NodeDiscoveryTimeout() * 1.2);
                 ATCmdRsp ret = ATCommand("DN", Identifier);
                 if (ret.CmdStatus == StatusRspEnum.Ok)
                 {
@@ -1049,11 +1047,11 @@ namespace Fentetor.ZigBee
             // The bool maps to 0x00 or 0x01 only.
             if (Enable == false)
             {
-                EnableByte = (byte)0x00;
+                EnableByte = 0x00;
             }
             else
             {
-                EnableByte = (byte)0x01;
+                EnableByte = 0x01;
             }
 
             try
@@ -1149,11 +1147,11 @@ namespace Fentetor.ZigBee
 
             if (Enable == false)
             {
-                EnableByte = (byte)0x00;
+                EnableByte = 0x00;
             }
             else
             {
-                EnableByte = (byte)0x01;
+                EnableByte = 0x01;
             }
 
             try
@@ -1355,20 +1353,20 @@ namespace Fentetor.ZigBee
         public bool EncryptionEnable(bool Enable)
         {
             ATCmdRsp ret;
-            byte temp;
+            byte EnableByte;
             // The bool maps to 0x00 or 0x01.
             if (Enable == false)
             {
-                temp = 0x00;
+                EnableByte = 0x00;
             }
             else
             {
-                temp = 0x01;
+                EnableByte = 0x01;
             }
 
             try
             {
-                ret = ATCommand("EE", temp);
+                ret = ATCommand("EE", EnableByte);
             }
             catch (System.TimeoutException e)
             {
@@ -1709,19 +1707,19 @@ namespace Fentetor.ZigBee
         public bool PowerMode(bool Enable)
         {
             ATCmdRsp ret;
-            byte temp;
+            byte EnableByte;
             if (Enable == false)
             {
-                temp = 0x00;
+                EnableByte = 0x00;
             }
             else
             {
-                temp = 0x01;
+                EnableByte = 0x01;
             }
 
             try
             {
-                ret = ATCommand("PM", temp);
+                ret = ATCommand("PM", EnableByte);
             }
             catch (System.TimeoutException e)
             {
