@@ -647,7 +647,7 @@ namespace Fentetor.ZigBee
                     Thread.Sleep(10);
                     if (WaitXBeeRsp == false)
                     {
-                        if (XBeeRspFrame[XBeeRspFrame.Length - 1] == 0x43)
+                        if (XBeeRspFrame[XBeeRspFrame.Length - 1] == C)
                         {
                             WaitCResponse = true;
                             break;
@@ -679,7 +679,7 @@ namespace Fentetor.ZigBee
                 I = 1;
                 for (; I <= Nblocks; I++)
                 {
-                    Packet[0] = 0x01;
+                    Packet[0] = SOH;
                     Packet[1] = (byte)I;
                     Packet[2] = (byte)~I;
                     FileStream.Read(Packet, 3, 128);
@@ -699,13 +699,13 @@ namespace Fentetor.ZigBee
                 // exact multiple of 128 skips this step.
                 if (FileStream.Length > (Nblocks * 128))
                 {
-                    Packet[0] = 0x01;
+                    Packet[0] = SOH;
                     Packet[1] = (byte)I;
                     Packet[2] = (byte)~I;
                     FileStream.Read(Packet, 3, (int)(FileStream.Length - (Nblocks * 128)));
                     for (int J = (int)(3 + (FileStream.Length - (Nblocks * 128))); J < 131; J++)
                     {
-                        Packet[J] = 0xFF;
+                        Packet[J] = Padding;
                     }
                     ushort crc;
                     crc = CalculateCRC(Packet);
@@ -729,7 +729,7 @@ namespace Fentetor.ZigBee
                 {
                     WaitXBeeRsp = true;
                     Dt = DateTime.Now.AddMilliseconds(1000);
-                    XBeeSerialPortTx(new byte[] { 0x04 });
+                    XBeeSerialPortTx(new byte[] { EOT });
                     do
                     {
                         Thread.Sleep(10);
@@ -740,7 +740,7 @@ namespace Fentetor.ZigBee
                                 RspEOT = true;
                                 break;
                             }
-                            else if (XBeeRspFrame[XBeeRspFrame.Length - 1] == 0x18)
+                            else if (XBeeRspFrame[XBeeRspFrame.Length - 1] == CAN)
                             {
                                 throw new Exception("Failed to update firmware.");
                             }
@@ -819,13 +819,13 @@ namespace Fentetor.ZigBee
         {
             WaitXBeeRsp = true;
             DateTime Dt = DateTime.Now.AddMilliseconds(3000);
-            XBeeSerialPortTx(new byte[] { 0x0D });
+            XBeeSerialPortTx(new byte[] { CR });
             do
             {
                 Thread.Sleep(10);
                 if (WaitXBeeRsp == false)
                 {
-                    if (XBeeRspFrame[XBeeRspFrame.Length - 1] == 0x00)
+                    if (XBeeRspFrame[XBeeRspFrame.Length - 1] == NULL)
                     {
                         return true;
                     }
@@ -854,11 +854,11 @@ namespace Fentetor.ZigBee
                     Thread.Sleep(10);
                     if (WaitXBeeRsp == false)
                     {
-                        if (XBeeRspFrame[XBeeRspFrame.Length - 1] == 0x06)
+                        if (XBeeRspFrame[XBeeRspFrame.Length - 1] == ACK)
                         {
                             return true;
                         }
-                        else if (XBeeRspFrame[XBeeRspFrame.Length - 1] == 0x18)
+                        else if (XBeeRspFrame[XBeeRspFrame.Length - 1] == CAN)
                         {
                             throw new Exception("Failed to update firmware.");
                         }
@@ -1156,7 +1156,7 @@ namespace Fentetor.ZigBee
                         FileStream.Read(Packet, 2, (int)(FileStream.Length - (Nblocks * 64)));
                         for (int J = (int)(2 + (FileStream.Length - (Nblocks * 64))); J < 66; J++)
                         {
-                            Packet[J] = 0xFF;
+                            Packet[J] = Padding;
                         }
 
                         Success = FirmwareUpdatePacket(Packet);
@@ -1168,7 +1168,7 @@ namespace Fentetor.ZigBee
                     }
 
                     // A final packet carrying EOT ends the transfer.
-                    Success = FirmwareUpdatePacket(new byte[] { 0x01, 0x04 });
+                    Success = FirmwareUpdatePacket(new byte[] { 0x01, EOT });
 
                     if (Success == false)
                     {
