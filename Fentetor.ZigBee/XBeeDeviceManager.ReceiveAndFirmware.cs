@@ -25,12 +25,9 @@ namespace Fentetor.ZigBee
             }
             else if (OperationMode == OperationModeEnum.Transparent)
             {
-                bool CommandMode;
-                CommandMode = XBeeSerialPort.ATCommandMode;
-
                 // In command mode the raw reply goes to the waiting command. Otherwise the raw
                 // bytes go to the data handler with all address fields null.
-                if (CommandMode) // Command Mode Operational.
+                if (XBeeSerialPort.ATCommandMode) // Command Mode Operational.
                 {
                     XBeeRspFrame = Frame;
                     WaitXBeeRsp = false;
@@ -57,7 +54,7 @@ namespace Fentetor.ZigBee
                 FrameTypeEnum Ft;
                 Ft = (FrameTypeEnum)eFrame[0];
 
-                switch((FrameTypeEnum)Ft)
+                switch(Ft)
                 {
                     case FrameTypeEnum.AT_Cmd_Rsp:
                         XBeeRspFrame = eFrame;
@@ -71,10 +68,7 @@ namespace Fentetor.ZigBee
                                 break;
                             }
 
-                            ModemStatusEnum Ms;
-                            Ms = (ModemStatusEnum)eFrame[1];
-
-                            i(this, Ms);
+                            i(this, (ModemStatusEnum)eFrame[1]);
                         }
                         break;
                     case FrameTypeEnum.Tx_Status:
@@ -1077,10 +1071,8 @@ namespace Fentetor.ZigBee
                 }
 
                 XDMRemoteATCmdEnable = true;
-                bool BootloaderEnabled;
-                BootloaderEnabled = InvokeBootloader();
 
-                if (BootloaderEnabled == false)
+                if (InvokeBootloader() == false)
                 {
                     throw new Exception("Failed to update firmware.");
                 }
