@@ -190,7 +190,7 @@ namespace Fentetor.ZigBee
                             byte[] DigitalSample;
                             byte? ADInCh;
                             Nullable<ushort> DChInd;
-                            Nullable<ushort> ADI2;
+                            Nullable<ushort> DigitalSamples;
                             ushort[] ADISamples;
                             int I;
 
@@ -201,7 +201,7 @@ namespace Fentetor.ZigBee
                             Array.Copy(eFrame, 13, ChDataIndicador, 0, 2);
                             ADInCh = eFrame[15];
                             DChInd = XDMHelperMethods.ByteToUshort(ChDataIndicador);
-                            ADI2 = null;
+                            DigitalSamples = null;
                             ADISamples = null;
 
                             I = 16;
@@ -220,7 +220,7 @@ namespace Fentetor.ZigBee
 
                                 DigitalSample = new byte[2];
                                 Array.Copy(eFrame, 16, DigitalSample, 0, 2);
-                                ADI2 = XDMHelperMethods.ByteToUshort(DigitalSample);
+                                DigitalSamples = XDMHelperMethods.ByteToUshort(DigitalSample);
                                 I = 18;
                             }
 
@@ -250,7 +250,7 @@ namespace Fentetor.ZigBee
                               NSIndicador,
                               DChInd,
                               ADInCh,
-                              ADI2,
+                              DigitalSamples,
                               ADISamples);
                         }
                         break;
@@ -359,7 +359,7 @@ namespace Fentetor.ZigBee
                         byte[] pId;
                         byte[] mId;
                         byte[] dId;
-                        bool UpdateOrAdd;
+                        bool NodeUpdated;
 
                         if (eFrame.Length < 23)
                         {
@@ -414,7 +414,7 @@ namespace Fentetor.ZigBee
                             dId = null;
                         }
 
-                        UpdateOrAdd = false;
+                        NodeUpdated = false;
 
                         Indice = 0;
                         // Matches on the 64-bit address. A known node is updated in place, and its
@@ -438,12 +438,12 @@ namespace Fentetor.ZigBee
                                     NetworkNodes[Indice].DeviceTypeId = null;
                                 }
 
-                                UpdateOrAdd = true;
+                                NodeUpdated = true;
 
                                 break;
                             }
                         }
-                        if (!UpdateOrAdd)
+                        if (!NodeUpdated)
                         {
                             // A new node grows the array by one and is appended at the end, so
                             // existing entries keep their indexes.
@@ -752,7 +752,7 @@ namespace Fentetor.ZigBee
                     throw new Exception("Failed to update firmware.");
                 }
 
-                bool CharacterZ = false;
+                bool Character2 = false;
                 WaitXBeeRsp = true;
                 // Sends '2' and waits up to 1 s for it to come back as the last byte before the
                 // upload is counted as done.
@@ -765,7 +765,7 @@ namespace Fentetor.ZigBee
                     {
                         if (XBeeRspFrame[XBeeRspFrame.Length - 1] == 0x32)
                         {
-                            CharacterZ = true;
+                            Character2 = true;
                             break;
                         }
                         else
@@ -775,7 +775,7 @@ namespace Fentetor.ZigBee
                     }
                 } while (WaitXBeeRsp && (DateTime.Now < Dt));
 
-                if (CharacterZ == false)
+                if (Character2 == false)
                 {
                     throw new Exception("Failed to update firmware.");
                 }
@@ -927,8 +927,8 @@ namespace Fentetor.ZigBee
             ushort stdProfileId;
             ulong stdDestIEEEAddr;
             ushort stdDestNwkAddr;
-            ulong modAddr;
-            ushort rmAddr;
+            ulong relayIEEEAddr;
+            ushort relayNwkAddr;
             bool stdExplicitAddressingEnable;
             bool stdAPIOptions;
             bool stdApplyChangesEnable;
@@ -951,8 +951,8 @@ namespace Fentetor.ZigBee
             stdProfileId = XDMProfileId;
             stdDestIEEEAddr = XDMDestIEEEAddr;
             stdDestNwkAddr = XDMDestNwkAddr;
-            modAddr = 0L;
-            rmAddr = 0xFFFE;
+            relayIEEEAddr = 0L;
+            relayNwkAddr = 0xFFFE;
             stdExplicitAddressingEnable = XDMExplicitAddressingEnable;
             stdAPIOptions = XDMAPIOptions;
             stdApplyChangesEnable = ApplyChangesEnable;
@@ -1064,8 +1064,8 @@ namespace Fentetor.ZigBee
                 // switched back to the target, so the bootloader request below reaches the target.
                 if (broadTransmission == false)
                 {
-                    modAddr = XDMDestIEEEAddr;
-                    rmAddr = XDMDestNwkAddr;
+                    relayIEEEAddr = XDMDestIEEEAddr;
+                    relayNwkAddr = XDMDestNwkAddr;
                     XDMDestIEEEAddr = stdDestIEEEAddr;
                     XDMDestNwkAddr = stdDestNwkAddr;
                 }
@@ -1085,8 +1085,8 @@ namespace Fentetor.ZigBee
                 }
                 else
                 {
-                    XDMDestIEEEAddr = modAddr;
-                    XDMDestNwkAddr = rmAddr;
+                    XDMDestIEEEAddr = relayIEEEAddr;
+                    XDMDestNwkAddr = relayNwkAddr;
                     XDMRemoteATCmdEnable = true;
                     // Sets the relay's destination to the target, so that data forwarded through
                     // it on cluster 0x71FF ends at the target.
@@ -1186,10 +1186,10 @@ namespace Fentetor.ZigBee
                     FileStream.Close();
                 // Once the relay's destination was pointed at the target, points it back at the
                 // relay's own address before the local settings are restored.
-                if (broadTransmission == false && modAddr != 0L && XDMDestIEEEAddr == modAddr)
+                if (broadTransmission == false && relayIEEEAddr != 0L && XDMDestIEEEAddr == relayIEEEAddr)
                 {
                     XDMRemoteATCmdEnable = true;
-                    DestinationAddress(modAddr);
+                    DestinationAddress(relayIEEEAddr);
                     XDMRemoteATCmdEnable = false;
                 }
 
