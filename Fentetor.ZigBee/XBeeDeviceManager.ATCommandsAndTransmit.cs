@@ -562,7 +562,7 @@ namespace Fentetor.ZigBee
 
                 // The deadline is set before the post-sequence pause, so that second of sleep
                 // counts against XDMTimeout.
-                DateTime CurrentTime = DateTime.Now.AddMilliseconds(XDMTimeout);
+                DateTime TimeoutTime = DateTime.Now.AddMilliseconds(XDMTimeout);
 
                 //Command mode flag to true
                 ATCommandMode = true;
@@ -575,7 +575,7 @@ namespace Fentetor.ZigBee
 
                 // WaitXBeeRsp is cleared outside this method when a reply arrives. The loop polls
                 // every 10 ms until then or until the deadline.
-                while ((WaitXBeeRsp) && (DateTime.Now < CurrentTime))
+                while ((WaitXBeeRsp) && (DateTime.Now < TimeoutTime))
                 {
                     Thread.Sleep(10);
                 }
