@@ -25,12 +25,9 @@ namespace Fentetor.ZigBee
             }
             else if (OperationMode == OperationModeEnum.Transparent)
             {
-                bool CommandMode;
-                CommandMode = XBeeSerialPort.ATCommandMode;
-
                 // In command mode the raw reply goes to the waiting command. Otherwise the raw
                 // bytes go to the data handler with all address fields null.
-                if (CommandMode) // Command Mode Operational.
+                if (XBeeSerialPort.ATCommandMode) // Command Mode Operational.
                 {
                     XBeeRspFrame = Frame;
                     WaitXBeeRsp = false;
@@ -57,7 +54,7 @@ namespace Fentetor.ZigBee
                 FrameTypeEnum Ft;
                 Ft = (FrameTypeEnum)eFrame[0];
 
-                switch((FrameTypeEnum)Ft)
+                switch(Ft)
                 {
                     case FrameTypeEnum.AT_Cmd_Rsp:
                         XBeeRspFrame = eFrame;
@@ -71,10 +68,7 @@ namespace Fentetor.ZigBee
                                 break;
                             }
 
-                            ModemStatusEnum Ms;
-                            Ms = (ModemStatusEnum)eFrame[1];
-
-                            i(this, Ms);
+                            i(this, (ModemStatusEnum)eFrame[1]);
                         }
                         break;
                     case FrameTypeEnum.Tx_Status:
@@ -196,7 +190,7 @@ namespace Fentetor.ZigBee
                             byte[] DigitalSample;
                             byte? ADInCh;
                             Nullable<ushort> DChInd;
-                            Nullable<ushort> ADI2;
+                            Nullable<ushort> DigitalSamples;
                             ushort[] ADISamples;
                             int I;
 
@@ -207,7 +201,7 @@ namespace Fentetor.ZigBee
                             Array.Copy(eFrame, 13, ChDataIndicador, 0, 2);
                             ADInCh = eFrame[15];
                             DChInd = XDMHelperMethods.ByteToUshort(ChDataIndicador);
-                            ADI2 = null;
+                            DigitalSamples = null;
                             ADISamples = null;
 
                             I = 16;
@@ -226,7 +220,7 @@ namespace Fentetor.ZigBee
 
                                 DigitalSample = new byte[2];
                                 Array.Copy(eFrame, 16, DigitalSample, 0, 2);
-                                ADI2 = XDMHelperMethods.ByteToUshort(DigitalSample);
+                                DigitalSamples = XDMHelperMethods.ByteToUshort(DigitalSample);
                                 I = 18;
                             }
 
@@ -256,7 +250,7 @@ namespace Fentetor.ZigBee
                               NSIndicador,
                               DChInd,
                               ADInCh,
-                              ADI2,
+                              DigitalSamples,
                               ADISamples);
                         }
                         break;
@@ -365,7 +359,7 @@ namespace Fentetor.ZigBee
                         byte[] pId;
                         byte[] mId;
                         byte[] dId;
-                        bool UpdateOrAdd;
+                        bool NodeUpdated;
 
                         if (eFrame.Length < 23)
                         {
@@ -420,7 +414,7 @@ namespace Fentetor.ZigBee
                             dId = null;
                         }
 
-                        UpdateOrAdd = false;
+                        NodeUpdated = false;
 
                         Indice = 0;
                         // Matches on the 64-bit address. A known node is updated in place, and its
@@ -444,12 +438,12 @@ namespace Fentetor.ZigBee
                                     NetworkNodes[Indice].DeviceTypeId = null;
                                 }
 
-                                UpdateOrAdd = true;
+                                NodeUpdated = true;
 
                                 break;
                             }
                         }
-                        if (!UpdateOrAdd)
+                        if (!NodeUpdated)
                         {
                             // A new node grows the array by one and is appended at the end, so
                             // existing entries keep their indexes.
@@ -647,7 +641,7 @@ namespace Fentetor.ZigBee
                     Thread.Sleep(10);
                     if (WaitXBeeRsp == false)
                     {
-                        if (XBeeRspFrame[XBeeRspFrame.Length - 1] == 0x43)
+                        if (XBeeRspFrame[XBeeRspFrame.Length - 1] == C)
                         {
                             WaitCResponse = true;
                             break;
@@ -679,7 +673,7 @@ namespace Fentetor.ZigBee
                 I = 1;
                 for (; I <= Nblocks; I++)
                 {
-                    Packet[0] = 0x01;
+                    Packet[0] = SOH;
                     Packet[1] = (byte)I;
                     Packet[2] = (byte)~I;
                     FileStream.Read(Packet, 3, 128);
@@ -699,13 +693,13 @@ namespace Fentetor.ZigBee
                 // exact multiple of 128 skips this step.
                 if (FileStream.Length > (Nblocks * 128))
                 {
-                    Packet[0] = 0x01;
+                    Packet[0] = SOH;
                     Packet[1] = (byte)I;
                     Packet[2] = (byte)~I;
                     FileStream.Read(Packet, 3, (int)(FileStream.Length - (Nblocks * 128)));
                     for (int J = (int)(3 + (FileStream.Length - (Nblocks * 128))); J < 131; J++)
                     {
-                        Packet[J] = 0xFF;
+                        Packet[J] = Padding;
                     }
                     ushort crc;
                     crc = CalculateCRC(Packet);
@@ -729,7 +723,7 @@ namespace Fentetor.ZigBee
                 {
                     WaitXBeeRsp = true;
                     Dt = DateTime.Now.AddMilliseconds(1000);
-                    XBeeSerialPortTx(new byte[] { 0x04 });
+                    XBeeSerialPortTx(new byte[] { EOT });
                     do
                     {
                         Thread.Sleep(10);
@@ -740,7 +734,7 @@ namespace Fentetor.ZigBee
                                 RspEOT = true;
                                 break;
                             }
-                            else if (XBeeRspFrame[XBeeRspFrame.Length - 1] == 0x18)
+                            else if (XBeeRspFrame[XBeeRspFrame.Length - 1] == CAN)
                             {
                                 throw new Exception("Failed to update firmware.");
                             }
@@ -758,7 +752,7 @@ namespace Fentetor.ZigBee
                     throw new Exception("Failed to update firmware.");
                 }
 
-                bool CharacterZ = false;
+                bool Character2 = false;
                 WaitXBeeRsp = true;
                 // Sends '2' and waits up to 1 s for it to come back as the last byte before the
                 // upload is counted as done.
@@ -771,7 +765,7 @@ namespace Fentetor.ZigBee
                     {
                         if (XBeeRspFrame[XBeeRspFrame.Length - 1] == 0x32)
                         {
-                            CharacterZ = true;
+                            Character2 = true;
                             break;
                         }
                         else
@@ -781,7 +775,7 @@ namespace Fentetor.ZigBee
                     }
                 } while (WaitXBeeRsp && (DateTime.Now < Dt));
 
-                if (CharacterZ == false)
+                if (Character2 == false)
                 {
                     throw new Exception("Failed to update firmware.");
                 }
@@ -819,13 +813,13 @@ namespace Fentetor.ZigBee
         {
             WaitXBeeRsp = true;
             DateTime Dt = DateTime.Now.AddMilliseconds(3000);
-            XBeeSerialPortTx(new byte[] { 0x0D });
+            XBeeSerialPortTx(new byte[] { CR });
             do
             {
                 Thread.Sleep(10);
                 if (WaitXBeeRsp == false)
                 {
-                    if (XBeeRspFrame[XBeeRspFrame.Length - 1] == 0x00)
+                    if (XBeeRspFrame[XBeeRspFrame.Length - 1] == NULL)
                     {
                         return true;
                     }
@@ -854,11 +848,11 @@ namespace Fentetor.ZigBee
                     Thread.Sleep(10);
                     if (WaitXBeeRsp == false)
                     {
-                        if (XBeeRspFrame[XBeeRspFrame.Length - 1] == 0x06)
+                        if (XBeeRspFrame[XBeeRspFrame.Length - 1] == ACK)
                         {
                             return true;
                         }
-                        else if (XBeeRspFrame[XBeeRspFrame.Length - 1] == 0x18)
+                        else if (XBeeRspFrame[XBeeRspFrame.Length - 1] == CAN)
                         {
                             throw new Exception("Failed to update firmware.");
                         }
@@ -933,8 +927,8 @@ namespace Fentetor.ZigBee
             ushort stdProfileId;
             ulong stdDestIEEEAddr;
             ushort stdDestNwkAddr;
-            ulong modAddr;
-            ushort rmAddr;
+            ulong relayIEEEAddr;
+            ushort relayNwkAddr;
             bool stdExplicitAddressingEnable;
             bool stdAPIOptions;
             bool stdApplyChangesEnable;
@@ -957,8 +951,8 @@ namespace Fentetor.ZigBee
             stdProfileId = XDMProfileId;
             stdDestIEEEAddr = XDMDestIEEEAddr;
             stdDestNwkAddr = XDMDestNwkAddr;
-            modAddr = 0L;
-            rmAddr = 0xFFFE;
+            relayIEEEAddr = 0L;
+            relayNwkAddr = 0xFFFE;
             stdExplicitAddressingEnable = XDMExplicitAddressingEnable;
             stdAPIOptions = XDMAPIOptions;
             stdApplyChangesEnable = ApplyChangesEnable;
@@ -1070,17 +1064,15 @@ namespace Fentetor.ZigBee
                 // switched back to the target, so the bootloader request below reaches the target.
                 if (broadTransmission == false)
                 {
-                    modAddr = XDMDestIEEEAddr;
-                    rmAddr = XDMDestNwkAddr;
+                    relayIEEEAddr = XDMDestIEEEAddr;
+                    relayNwkAddr = XDMDestNwkAddr;
                     XDMDestIEEEAddr = stdDestIEEEAddr;
                     XDMDestNwkAddr = stdDestNwkAddr;
                 }
 
                 XDMRemoteATCmdEnable = true;
-                bool BootloaderEnabled;
-                BootloaderEnabled = InvokeBootloader();
 
-                if (BootloaderEnabled == false)
+                if (InvokeBootloader() == false)
                 {
                     throw new Exception("Failed to update firmware.");
                 }
@@ -1093,8 +1085,8 @@ namespace Fentetor.ZigBee
                 }
                 else
                 {
-                    XDMDestIEEEAddr = modAddr;
-                    XDMDestNwkAddr = rmAddr;
+                    XDMDestIEEEAddr = relayIEEEAddr;
+                    XDMDestNwkAddr = relayNwkAddr;
                     XDMRemoteATCmdEnable = true;
                     // Sets the relay's destination to the target, so that data forwarded through
                     // it on cluster 0x71FF ends at the target.
@@ -1156,7 +1148,7 @@ namespace Fentetor.ZigBee
                         FileStream.Read(Packet, 2, (int)(FileStream.Length - (Nblocks * 64)));
                         for (int J = (int)(2 + (FileStream.Length - (Nblocks * 64))); J < 66; J++)
                         {
-                            Packet[J] = 0xFF;
+                            Packet[J] = Padding;
                         }
 
                         Success = FirmwareUpdatePacket(Packet);
@@ -1168,7 +1160,7 @@ namespace Fentetor.ZigBee
                     }
 
                     // A final packet carrying EOT ends the transfer.
-                    Success = FirmwareUpdatePacket(new byte[] { 0x01, 0x04 });
+                    Success = FirmwareUpdatePacket(new byte[] { 0x01, EOT });
 
                     if (Success == false)
                     {
@@ -1194,10 +1186,10 @@ namespace Fentetor.ZigBee
                     FileStream.Close();
                 // Once the relay's destination was pointed at the target, points it back at the
                 // relay's own address before the local settings are restored.
-                if (broadTransmission == false && modAddr != 0L && XDMDestIEEEAddr == modAddr)
+                if (broadTransmission == false && relayIEEEAddr != 0L && XDMDestIEEEAddr == relayIEEEAddr)
                 {
                     XDMRemoteATCmdEnable = true;
-                    DestinationAddress(modAddr);
+                    DestinationAddress(relayIEEEAddr);
                     XDMRemoteATCmdEnable = false;
                 }
 
