@@ -734,7 +734,7 @@ namespace Fentetor.ZigBee
 
             Array.Copy(XDMHelperMethods.UshortToByte(XDMDestNwkAddr), 0, FrameData, 10, 2);
 
-            FrameData[12] = (byte)XDMRemoteATCmdOptions;
+            FrameData[12] = XDMRemoteATCmdOptions;
 
             if (Command.Length == 2)
             {
@@ -815,9 +815,9 @@ namespace Fentetor.ZigBee
 
             Array.Copy(XDMHelperMethods.UshortToByte(XDMDestNwkAddr), 0, FrameData, 10, 0x02);
 
-            FrameData[12] = (byte)XDMBroadcastRadius;
+            FrameData[12] = XDMBroadcastRadius;
 
-            FrameData[13] = (byte)XDMTxOptions;
+            FrameData[13] = XDMTxOptions;
 
             Array.Copy(RFData, 0, FrameData, 14, RFData.Length); 
 
@@ -880,17 +880,17 @@ namespace Fentetor.ZigBee
 
             Array.Copy(XDMHelperMethods.UshortToByte(XDMDestNwkAddr), 0, FrameData, 10, 0x02);
 
-            FrameData[12] = (byte)XDMSourceEP;
+            FrameData[12] = XDMSourceEP;
 
-            FrameData[13] = (byte)XDMDestEP;
+            FrameData[13] = XDMDestEP;
 
             Array.Copy(XDMHelperMethods.UshortToByte(XDMClusterId), 0, FrameData, 14, 0x02);
 
             Array.Copy(XDMHelperMethods.UshortToByte(XDMProfileId), 0, FrameData, 16, 0x02);
 
-            FrameData[18] = (byte)XDMBroadcastRadius;
+            FrameData[18] = XDMBroadcastRadius;
 
-            FrameData[19] = (byte)XDMTxOptions;
+            FrameData[19] = XDMTxOptions;
 
             Array.Copy(RFData, 0, FrameData, 20, RFData.Length);
 
@@ -1076,7 +1076,7 @@ namespace Fentetor.ZigBee
             // The caller's settings are saved here and restored in finally, so the test does not
             // leave the manager in loopback or explicit mode.
             bool RemoteConfig = XDMRemoteATCmdEnable;
-            byte BroadcastRadius = (byte)XDMBroadcastRadius;
+            byte BroadcastRadius = XDMBroadcastRadius;
             bool MulticastEnable = MulticastTransmissionEnable;
             bool ExplicitAddEnable = XDMExplicitAddressingEnable;
             FrameIdModeEnum OldFrameIdMode = XDMFrameIdMode;
