@@ -24,7 +24,7 @@ namespace Fentetor.ZigBee
             // 6 = 20 bytes.
             byte[] FrameData = new byte[0x0E + (Addresses.Length * 2)];
 
-            FrameData[0] = 0x21;
+            FrameData[0] = (byte)FrameTypeEnum.Source_Route;
 
             // Frame ID zero: the module sends no response frame, matching the send without a wait
             // below.
@@ -1231,7 +1231,7 @@ namespace Fentetor.ZigBee
 
             Array.Copy(Encoding.ASCII.GetBytes(Parameter2), 0, AtCmdFrame, 4, Parameter2.Length);
 
-            AtCmdFrame[AtCmdFrame.Length - 1] = 0x0D;
+            AtCmdFrame[AtCmdFrame.Length - 1] = CR;
 
             ATCmdRsp TransparentAtResponse = new ATCmdRsp();
 
@@ -1252,7 +1252,7 @@ namespace Fentetor.ZigBee
 
             // A reply that does not end in a carriage return counts as incomplete and is reported
             // as an error status rather than parsed.
-            if (RxFrame[RxFrame.Length - 1] != 0x0D)
+            if (RxFrame[RxFrame.Length - 1] != CR)
             {
                 TransparentAtResponse.CmdStatus = StatusRspEnum.Error;
                 return TransparentAtResponse;
@@ -1304,7 +1304,7 @@ namespace Fentetor.ZigBee
             // character.
             Array.Copy(Encoding.ASCII.GetBytes(Parameter), 0, AtCmdFrame, 4, Parameter.Length);
 
-            AtCmdFrame[AtCmdFrame.Length - 1] = 0x0D;
+            AtCmdFrame[AtCmdFrame.Length - 1] = CR;
 
             ATCmdRsp TransparentAtResponse = new ATCmdRsp();
 
@@ -1336,7 +1336,7 @@ namespace Fentetor.ZigBee
             {
                 // Unlike the byte[] overload, the trailing carriage return is only checked after
                 // OK and ERROR are ruled out.
-                if (RxFrame[RxFrame.Length - 1] != 0x0D)
+                if (RxFrame[RxFrame.Length - 1] != CR)
                 {
                     TransparentAtResponse.CmdStatus = StatusRspEnum.Error;
                     return TransparentAtResponse;
