@@ -1226,10 +1226,10 @@ namespace Fentetor.ZigBee
 
             // Each parameter byte becomes two uppercase hex characters with the dashes removed.
             // For example, { 0x12, 0xAB } becomes "12AB".
-            string Parameter2 = BitConverter.ToString(Parameter);
-            Parameter2 = Parameter2.Replace("-", "");
+            string HexParameter = BitConverter.ToString(Parameter);
+            HexParameter = HexParameter.Replace("-", "");
 
-            Array.Copy(Encoding.ASCII.GetBytes(Parameter2), 0, AtCmdFrame, 4, Parameter2.Length);
+            Array.Copy(Encoding.ASCII.GetBytes(HexParameter), 0, AtCmdFrame, 4, HexParameter.Length);
 
             AtCmdFrame[AtCmdFrame.Length - 1] = CR;
 
