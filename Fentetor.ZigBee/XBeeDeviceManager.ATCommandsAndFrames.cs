@@ -967,8 +967,8 @@ namespace Fentetor.ZigBee
                     FrameTypeEnum FrameType = (FrameTypeEnum)RxFrame[0];
                     if (FrameType == FrameTypeEnum.Firmware_Update_Status)
                     {
-                        BootloaderTypeEnum XFPRsp = (BootloaderTypeEnum)RxFrame[12];
-                        if (XFPRsp == BootloaderTypeEnum.Acknowledged)
+                        BootloaderTypeEnum BootloaderRsp = (BootloaderTypeEnum)RxFrame[12];
+                        if (BootloaderRsp == BootloaderTypeEnum.Acknowledged)
                         {
                             // The acknowledgement must name the same packet number as Packet[1].
                             // Otherwise the packet is sent again.
@@ -981,7 +981,7 @@ namespace Fentetor.ZigBee
                                 TimeoutCounter++;
                             }
                         }
-                        else if ((XFPRsp == BootloaderTypeEnum.No_Acknowledged) || (Packet[1] != RxFrame[13]))
+                        else if ((BootloaderRsp == BootloaderTypeEnum.No_Acknowledged) || (Packet[1] != RxFrame[13]))
                         {
                             TimeoutCounter++;
                         }
@@ -1040,12 +1040,12 @@ namespace Fentetor.ZigBee
                     FrameTypeEnum FrameType = (FrameTypeEnum)RxFrame[0];
                     if (FrameType == FrameTypeEnum.Firmware_Update_Status)
                     {
-                        BootloaderTypeEnum XFPRsp = (BootloaderTypeEnum)RxFrame[12];
-                        if (XFPRsp == BootloaderTypeEnum.Query_Rsp)
+                        BootloaderTypeEnum BootloaderRsp = (BootloaderTypeEnum)RxFrame[12];
+                        if (BootloaderRsp == BootloaderTypeEnum.Query_Rsp)
                         {
                             return true;
                         }
-                        else if (XFPRsp == BootloaderTypeEnum.Query)
+                        else if (BootloaderRsp == BootloaderTypeEnum.Query)
                         {
                             TimeoutCounter++;
                         }
