@@ -303,7 +303,7 @@ namespace Fentetor.ZigBee {
 					throw new NotSupportedException("MulticastTransmissionEnable. This property is only supported in API operation mode.");
 				} else {
 					// Reads as multicast only when the options byte is exactly 0x08.
-					if (XDMTxOptions == 0x08) {
+					if (XDMTxOptions == (byte)TransmitOptionsEnum.Multicast_Packet) {
 						return true;
 					} else {
 						return false;
@@ -315,7 +315,7 @@ namespace Fentetor.ZigBee {
 					throw new NotSupportedException("MulticastTransmissionEnable. This property is only supported in API operation mode.");
 				} else {
 					if (value == true) {
-						XDMTxOptions = 0x08;
+						XDMTxOptions = (byte)TransmitOptionsEnum.Multicast_Packet;
 					} else {
 						XDMTxOptions = 0x00;
 					}
