@@ -560,9 +560,7 @@ namespace Fentetor.ZigBee {
 
 				// Checksum is 0xFF minus the 8-bit sum of frame type and data. Example: data bytes
 				// 0x08, 0x01, 0x4E, 0x49 sum to 0xA0, so the checksum is 0x5F.
-				byte Checksum = (byte)(0xFF - Sum);
-
-				return Checksum;
+				return (byte)(0xFF - Sum);
 			}
 		}
 
