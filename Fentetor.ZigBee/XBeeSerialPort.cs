@@ -138,7 +138,7 @@ namespace Fentetor.ZigBee
                 // before it reaches the port.
                 if (!Enum.IsDefined(typeof(BaudRateEnum), value))
                     throw new ArgumentOutOfRangeException("BaudRate", "Baud Rate is out of legal range.");
-                this.XSPBaudRate = (BaudRateEnum)value;
+                this.XSPBaudRate = value;
                 // This applies to the open port immediately, as well as to later opens.
                 this.XSPSerialPort.BaudRate = (int)this.XSPBaudRate;
             }
@@ -152,7 +152,7 @@ namespace Fentetor.ZigBee
             {
                 if (!Enum.IsDefined(typeof(ParityEnum), value))
                     throw new ArgumentOutOfRangeException("Parity", "Parity is out of legal range.");
-                this.XSPParity = (ParityEnum)value;
+                this.XSPParity = value;
                 this.XSPSerialPort.Parity = (System.IO.Ports.Parity)this.XSPParity;
             }
             get { return this.XSPParity; }
@@ -180,7 +180,7 @@ namespace Fentetor.ZigBee
                     throw new ArgumentOutOfRangeException("Operation Mode", "Operation Mode is out of legal range.");
                 // The mode only changes how later Tx and Rx calls frame data. It is not sent to
                 // the module.
-                this.XSPOperationMode = (OperationModeEnum)value;
+                this.XSPOperationMode = value;
             }
 
             get { return this.XSPOperationMode; }
@@ -288,7 +288,7 @@ namespace Fentetor.ZigBee
                         MS.WriteByte((byte)0x7D);
                         // An escaped byte becomes 0x7D followed by the byte XOR 0x20. For example,
                         // 0x11 is sent as 0x7D 0x31 and 0x7E is sent as 0x7D 0x5E.
-                        MS.WriteByte((byte)((byte)0x20 ^ OutBuffer[i]));
+                        MS.WriteByte((byte)(0x20 ^ OutBuffer[i]));
                     }
                     else
                         MS.WriteByte(OutBuffer[i]);
@@ -333,7 +333,7 @@ namespace Fentetor.ZigBee
                             if (this.Escape)
                             {
                                 this.Escape = false;
-                                XSPMemoryStream.WriteByte((byte)((byte)0x20 ^ lBuffer[i]));
+                                XSPMemoryStream.WriteByte((byte)(0x20 ^ lBuffer[i]));
                             }
                             else if (lBuffer[i] == (byte)0x7D)
                             {
@@ -348,7 +348,7 @@ namespace Fentetor.ZigBee
                                     this.Escape = true;
                                     continue;
                                 }
-                                XSPMemoryStream.WriteByte((byte)((byte)0x20 ^ lBuffer[i]));
+                                XSPMemoryStream.WriteByte((byte)(0x20 ^ lBuffer[i]));
                             }
                             else
                                 XSPMemoryStream.WriteByte(lBuffer[i]);
