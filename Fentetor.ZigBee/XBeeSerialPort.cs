@@ -276,7 +276,7 @@ namespace Fentetor.ZigBee
                 // unescaped 0x7E takes its place. Callers must therefore pass a frame whose byte 0
                 // is the delimiter. Every later byte, including the length and checksum, goes
                 // through escaping.
-                MS.WriteByte((byte)0x7E);
+                MS.WriteByte((byte)EscapeCharactersEnum.FrameDelimiter);
 
                 for (int i = 1; i < OutBuffer.Length; i++)
                 {
@@ -285,7 +285,7 @@ namespace Fentetor.ZigBee
                         OutBuffer[i] == (byte)EscapeCharactersEnum.Escape ||
                         OutBuffer[i] == (byte)EscapeCharactersEnum.FrameDelimiter )
                     {
-                        MS.WriteByte((byte)0x7D);
+                        MS.WriteByte((byte)EscapeCharactersEnum.Escape);
                         // An escaped byte becomes 0x7D followed by the byte XOR 0x20. For example,
                         // 0x11 is sent as 0x7D 0x31 and 0x7E is sent as 0x7D 0x5E.
                         MS.WriteByte((byte)(0x20 ^ OutBuffer[i]));
@@ -335,7 +335,7 @@ namespace Fentetor.ZigBee
                                 this.Escape = false;
                                 XSPMemoryStream.WriteByte((byte)(0x20 ^ lBuffer[i]));
                             }
-                            else if (lBuffer[i] == (byte)0x7D)
+                            else if (lBuffer[i] == (byte)EscapeCharactersEnum.Escape)
                             {
                                 // The escape marker is consumed and the following byte is
                                 // unescaped in its place.
@@ -366,7 +366,7 @@ namespace Fentetor.ZigBee
                         // so every branch below must write back whatever it keeps.
                         XSPMemoryStream.SetLength(0);
 
-                        if (lBuffer[0] == 0x7E)
+                        if (lBuffer[0] == (byte)EscapeCharactersEnum.FrameDelimiter)
                         {
                             // The length is big-endian and counts only the frame data. The whole
                             // frame is delimiter + 2 length bytes + data + checksum. For example,
@@ -402,7 +402,7 @@ namespace Fentetor.ZigBee
                             int i = 0;
                             foreach (byte lByte in lBuffer)
                             {
-                                if (lByte == 0x7E)
+                                if (lByte == (byte)EscapeCharactersEnum.FrameDelimiter)
                                     break;
                                 i++;
                             }
