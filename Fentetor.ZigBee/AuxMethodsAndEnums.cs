@@ -37,7 +37,7 @@ namespace Fentetor.ZigBee
         // 64-bit (ulong) -> byte[]
         public byte[] UlongToByte(ulong UlongData)
         {
-            byte[] UlongToByte = new byte[8];
+            byte[] ReturnByteArray = new byte[8];
 
             if (InternalByteOrder == ByteOrder.Big_Endian)
             {
@@ -45,7 +45,7 @@ namespace Fentetor.ZigBee
                 {
                     // Most significant byte first: i = 0 shifts by 56, so 0x0102030405060708 gives
                     // {01,02,03,04,05,06,07,08}.
-                    UlongToByte[i] = (byte)(UlongData >> (56 - (i * 8)));
+                    ReturnByteArray[i] = (byte)(UlongData >> (56 - (i * 8)));
                 }
 
             }
@@ -55,27 +55,27 @@ namespace Fentetor.ZigBee
                 {
                     // Least significant byte first: the same value gives
                     // {08,07,06,05,04,03,02,01}.
-                    UlongToByte[i] = (byte)(UlongData >> (i * 8));
+                    ReturnByteArray[i] = (byte)(UlongData >> (i * 8));
                 }
             }
 
-            return (UlongToByte);
+            return (ReturnByteArray);
         }
 
         // 64-bit (ulong) -> string representation of byte[]
         public string UlongToByteString(ulong UlongData)
         {
             // 0x0000000040413FF5 -> "0000000040413FF5"
-            StringBuilder UlongToByteString = new StringBuilder(16);
+            StringBuilder ReturnString = new StringBuilder(16);
             for (int i = 0; i < 8; i++)
             {
                 // This always emits big-endian order, whatever ByteOrderMode is. Each byte is
                 // padded to two digits, so 0x05 gives "05" and the result is always 16 characters.
-                UlongToByteString.Append(Convert.ToString((byte)(UlongData >> (56 - (i * 8))), 16).PadLeft(2, '0'));
+                ReturnString.Append(Convert.ToString((byte)(UlongData >> (56 - (i * 8))), 16).PadLeft(2, '0'));
             }
             // Convert.ToString(…, 16) gives lowercase digits, so the result is upper-cased to
             // match the documented form.
-            return (UlongToByteString.ToString().ToUpper());
+            return (ReturnString.ToString().ToUpper());
         }
 
         // byte[] -> 64-bit (ulong)
@@ -109,14 +109,14 @@ namespace Fentetor.ZigBee
         // 32-bit (uint) -> byte[]   
         public byte[] UintToByte(uint UintData)
         {
-            byte[] UintToByte = new byte[4];
+            byte[] ReturnByteArray = new byte[4];
 
             if (InternalByteOrder == ByteOrder.Big_Endian)
             {
                 for (int i = 0; i < 4; i++)
                 {
                     // Big-endian: 0x40413FF5 gives {40,41,3F,F5}.
-                    UintToByte[i] = (byte)(UintData >> (24 - (i * 8)));
+                    ReturnByteArray[i] = (byte)(UintData >> (24 - (i * 8)));
                 }
 
             }
@@ -125,24 +125,24 @@ namespace Fentetor.ZigBee
                 for (int i = 0; i < 4; i++)
                 {
                     // Little-endian: 0x40413FF5 gives {F5,3F,41,40}.
-                    UintToByte[i] = (byte)(UintData >> (i * 8));
+                    ReturnByteArray[i] = (byte)(UintData >> (i * 8));
                 }
             }
 
-            return (UintToByte);
+            return (ReturnByteArray);
         }
 
         // 32-bit (uint) -> string representation of byte[]
         public string UintToByteString(uint UintData)
         {
             // 0x40413FF5 -> "40413FF5"
-            StringBuilder UintToByteString = new StringBuilder(8);
+            StringBuilder ReturnString = new StringBuilder(8);
             for (int i = 0; i < 4; i++)
             {
                 // This is always big-endian, whatever ByteOrderMode is, and always 8 characters.
-                UintToByteString.Append(Convert.ToString((byte)(UintData >> (24 - (i * 8))), 16).PadLeft(2, '0'));
+                ReturnString.Append(Convert.ToString((byte)(UintData >> (24 - (i * 8))), 16).PadLeft(2, '0'));
             }
-            return (UintToByteString.ToString().ToUpper());
+            return (ReturnString.ToString().ToUpper());
         }
 
         // byte[] -> 32-bit (uint)
@@ -171,7 +171,7 @@ namespace Fentetor.ZigBee
         // 16-bit (ushort) -> byte[]
         public byte[] UshortToByte(ushort UshortData)
         {
-            byte[] UshortToByte = new byte[2];
+            byte[] ReturnByteArray = new byte[2];
 
             if (InternalByteOrder == ByteOrder.Big_Endian)
             {
@@ -179,7 +179,7 @@ namespace Fentetor.ZigBee
                 {
                     // Big-endian: 0x3F1F gives {3F,1F}. A ushort promotes to int before the shift,
                     // and the byte cast keeps only the low 8 bits.
-                    UshortToByte[i] = (byte)(UshortData >> (8 - (i * 8)));
+                    ReturnByteArray[i] = (byte)(UshortData >> (8 - (i * 8)));
                 }
 
             }
@@ -187,25 +187,25 @@ namespace Fentetor.ZigBee
             {
                 for (int i = 0; i < 2; i++)
                 {
-                    UshortToByte[i] = (byte)(UshortData >> (i * 8));
+                    ReturnByteArray[i] = (byte)(UshortData >> (i * 8));
                 }
 
             }
 
-            return (UshortToByte);
+            return (ReturnByteArray);
         }
 
         // 16-bit (ushort) -> string representation of byte[]
         public string UshortToByteString(ushort UshortData)
         {
             // 0x3F1F -> "3F1F"
-            StringBuilder UshortToByteString = new StringBuilder(4);
+            StringBuilder ReturnString = new StringBuilder(4);
             for (int i = 0; i < 2; i++)
             {
                 // This is always big-endian, whatever ByteOrderMode is, and always 4 characters.
-                UshortToByteString.Append(Convert.ToString((byte)(UshortData >> (8 - (i * 8))), 16).PadLeft(2, '0'));
+                ReturnString.Append(Convert.ToString((byte)(UshortData >> (8 - (i * 8))), 16).PadLeft(2, '0'));
             }
-            return (UshortToByteString.ToString().ToUpper());
+            return (ReturnString.ToString().ToUpper());
         }
 
         // byte[] -> 16-bit (ushort)
