@@ -227,9 +227,9 @@ namespace Fentetor.ZigBee
             }
 
             if (InternalByteOrder == ByteOrder.Big_Endian)
-                return ((ushort)((ByteArray[1]) | (ushort)(ByteArray[0] << 8)));
+                return ((ushort)((ByteArray[1]) | (ByteArray[0] << 8)));
             else
-                return ((ushort)((ByteArray[0]) | (ushort)(ByteArray[1] << 8)));
+                return ((ushort)((ByteArray[0]) | (ByteArray[1] << 8)));
         }
     }// end of AuxMethods
 
