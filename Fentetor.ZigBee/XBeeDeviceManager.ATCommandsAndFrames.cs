@@ -24,7 +24,7 @@ namespace Fentetor.ZigBee
             // 6 = 20 bytes.
             byte[] FrameData = new byte[0x0E + (Addresses.Length * 2)];
 
-            FrameData[0] = 0x21;
+            FrameData[0] = (byte)FrameTypeEnum.Source_Route;
 
             // Frame ID zero: the module sends no response frame, matching the send without a wait
             // below.
@@ -734,7 +734,7 @@ namespace Fentetor.ZigBee
 
             Array.Copy(XDMHelperMethods.UshortToByte(XDMDestNwkAddr), 0, FrameData, 10, 2);
 
-            FrameData[12] = (byte)XDMRemoteATCmdOptions;
+            FrameData[12] = XDMRemoteATCmdOptions;
 
             if (Command.Length == 2)
             {
@@ -815,9 +815,9 @@ namespace Fentetor.ZigBee
 
             Array.Copy(XDMHelperMethods.UshortToByte(XDMDestNwkAddr), 0, FrameData, 10, 0x02);
 
-            FrameData[12] = (byte)XDMBroadcastRadius;
+            FrameData[12] = XDMBroadcastRadius;
 
-            FrameData[13] = (byte)XDMTxOptions;
+            FrameData[13] = XDMTxOptions;
 
             Array.Copy(RFData, 0, FrameData, 14, RFData.Length); 
 
@@ -880,17 +880,17 @@ namespace Fentetor.ZigBee
 
             Array.Copy(XDMHelperMethods.UshortToByte(XDMDestNwkAddr), 0, FrameData, 10, 0x02);
 
-            FrameData[12] = (byte)XDMSourceEP;
+            FrameData[12] = XDMSourceEP;
 
-            FrameData[13] = (byte)XDMDestEP;
+            FrameData[13] = XDMDestEP;
 
             Array.Copy(XDMHelperMethods.UshortToByte(XDMClusterId), 0, FrameData, 14, 0x02);
 
             Array.Copy(XDMHelperMethods.UshortToByte(XDMProfileId), 0, FrameData, 16, 0x02);
 
-            FrameData[18] = (byte)XDMBroadcastRadius;
+            FrameData[18] = XDMBroadcastRadius;
 
-            FrameData[19] = (byte)XDMTxOptions;
+            FrameData[19] = XDMTxOptions;
 
             Array.Copy(RFData, 0, FrameData, 20, RFData.Length);
 
@@ -967,8 +967,8 @@ namespace Fentetor.ZigBee
                     FrameTypeEnum FrameType = (FrameTypeEnum)RxFrame[0];
                     if (FrameType == FrameTypeEnum.Firmware_Update_Status)
                     {
-                        BootloaderTypeEnum XFPRsp = (BootloaderTypeEnum)RxFrame[12];
-                        if (XFPRsp == BootloaderTypeEnum.Acknowledged)
+                        BootloaderTypeEnum BootloaderRsp = (BootloaderTypeEnum)RxFrame[12];
+                        if (BootloaderRsp == BootloaderTypeEnum.Acknowledged)
                         {
                             // The acknowledgement must name the same packet number as Packet[1].
                             // Otherwise the packet is sent again.
@@ -981,7 +981,7 @@ namespace Fentetor.ZigBee
                                 TimeoutCounter++;
                             }
                         }
-                        else if ((XFPRsp == BootloaderTypeEnum.No_Acknowledged) || (Packet[1] != RxFrame[13]))
+                        else if ((BootloaderRsp == BootloaderTypeEnum.No_Acknowledged) || (Packet[1] != RxFrame[13]))
                         {
                             TimeoutCounter++;
                         }
@@ -1040,12 +1040,12 @@ namespace Fentetor.ZigBee
                     FrameTypeEnum FrameType = (FrameTypeEnum)RxFrame[0];
                     if (FrameType == FrameTypeEnum.Firmware_Update_Status)
                     {
-                        BootloaderTypeEnum XFPRsp = (BootloaderTypeEnum)RxFrame[12];
-                        if (XFPRsp == BootloaderTypeEnum.Query_Rsp)
+                        BootloaderTypeEnum BootloaderRsp = (BootloaderTypeEnum)RxFrame[12];
+                        if (BootloaderRsp == BootloaderTypeEnum.Query_Rsp)
                         {
                             return true;
                         }
-                        else if (XFPRsp == BootloaderTypeEnum.Query)
+                        else if (BootloaderRsp == BootloaderTypeEnum.Query)
                         {
                             TimeoutCounter++;
                         }
@@ -1076,7 +1076,7 @@ namespace Fentetor.ZigBee
             // The caller's settings are saved here and restored in finally, so the test does not
             // leave the manager in loopback or explicit mode.
             bool RemoteConfig = XDMRemoteATCmdEnable;
-            byte BroadcastRadius = (byte)XDMBroadcastRadius;
+            byte BroadcastRadius = XDMBroadcastRadius;
             bool MulticastEnable = MulticastTransmissionEnable;
             bool ExplicitAddEnable = XDMExplicitAddressingEnable;
             FrameIdModeEnum OldFrameIdMode = XDMFrameIdMode;
@@ -1226,12 +1226,12 @@ namespace Fentetor.ZigBee
 
             // Each parameter byte becomes two uppercase hex characters with the dashes removed.
             // For example, { 0x12, 0xAB } becomes "12AB".
-            string Parameter2 = BitConverter.ToString(Parameter);
-            Parameter2 = Parameter2.Replace("-", "");
+            string HexParameter = BitConverter.ToString(Parameter);
+            HexParameter = HexParameter.Replace("-", "");
 
-            Array.Copy(Encoding.ASCII.GetBytes(Parameter2), 0, AtCmdFrame, 4, Parameter2.Length);
+            Array.Copy(Encoding.ASCII.GetBytes(HexParameter), 0, AtCmdFrame, 4, HexParameter.Length);
 
-            AtCmdFrame[AtCmdFrame.Length - 1] = 0x0D;
+            AtCmdFrame[AtCmdFrame.Length - 1] = CR;
 
             ATCmdRsp TransparentAtResponse = new ATCmdRsp();
 
@@ -1252,7 +1252,7 @@ namespace Fentetor.ZigBee
 
             // A reply that does not end in a carriage return counts as incomplete and is reported
             // as an error status rather than parsed.
-            if (RxFrame[RxFrame.Length - 1] != 0x0D)
+            if (RxFrame[RxFrame.Length - 1] != CR)
             {
                 TransparentAtResponse.CmdStatus = StatusRspEnum.Error;
                 return TransparentAtResponse;
@@ -1304,7 +1304,7 @@ namespace Fentetor.ZigBee
             // character.
             Array.Copy(Encoding.ASCII.GetBytes(Parameter), 0, AtCmdFrame, 4, Parameter.Length);
 
-            AtCmdFrame[AtCmdFrame.Length - 1] = 0x0D;
+            AtCmdFrame[AtCmdFrame.Length - 1] = CR;
 
             ATCmdRsp TransparentAtResponse = new ATCmdRsp();
 
@@ -1336,7 +1336,7 @@ namespace Fentetor.ZigBee
             {
                 // Unlike the byte[] overload, the trailing carriage return is only checked after
                 // OK and ERROR are ruled out.
-                if (RxFrame[RxFrame.Length - 1] != 0x0D)
+                if (RxFrame[RxFrame.Length - 1] != CR)
                 {
                     TransparentAtResponse.CmdStatus = StatusRspEnum.Error;
                     return TransparentAtResponse;
