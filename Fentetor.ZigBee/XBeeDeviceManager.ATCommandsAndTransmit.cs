@@ -26,14 +26,14 @@ namespace Fentetor.ZigBee
                 // handlers. The same pattern is used for the other events below.
                 lock (this)
                 {
-                    i += value;
+                    XDMModemStatusHandler += value;
                 }
             }
             remove
             {
                 lock (this)
                 {
-                    i -= value;
+                    XDMModemStatusHandler -= value;
                 }
             }
         }
@@ -47,14 +47,14 @@ namespace Fentetor.ZigBee
             {
                 lock (this)
                 {
-                    j += value;
+                    XDMReceivePacketHandler += value;
                 }
             }
             remove
             {
                 lock (this)
                 {
-                    j -= value;
+                    XDMReceivePacketHandler -= value;
                 }
             }
         }
@@ -68,14 +68,14 @@ namespace Fentetor.ZigBee
             {
                 lock (this)
                 {
-                    k += value;
+                    XDMIOSampleHandler += value;
                 }
             }
             remove
             {
                 lock (this)
                 {
-                    k -= value;
+                    XDMIOSampleHandler -= value;
                 }
             }
         }
@@ -89,14 +89,14 @@ namespace Fentetor.ZigBee
             {
                 lock (this)
                 {
-                    l += value;
+                    XDMSensorSampleHandler += value;
                 }
             }
             remove
             {
                 lock (this)
                 {
-                    l -= value;
+                    XDMSensorSampleHandler -= value;
                 }
             }
         }
@@ -110,14 +110,14 @@ namespace Fentetor.ZigBee
             {
                 lock (this)
                 {
-                    m += value;
+                    XDMNodeIdentificationHandler += value;
                 }
             }
             remove
             {
                 lock (this)
                 {
-                    m -= value;
+                    XDMNodeIdentificationHandler -= value;
                 }
             }
         }

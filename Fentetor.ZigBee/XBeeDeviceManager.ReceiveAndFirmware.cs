@@ -34,9 +34,9 @@ namespace Fentetor.ZigBee
                 }
                 else //Transparent Operational Mode
                 {
-                    if (j != null)
+                    if (XDMReceivePacketHandler != null)
                     {
-                        j(this, null, null, null, null, null, null, null, Frame);
+                        XDMReceivePacketHandler(this, null, null, null, null, null, null, null, Frame);
                     }
                 }
             }
@@ -61,14 +61,14 @@ namespace Fentetor.ZigBee
                         WaitXBeeRsp = false;
                         break;
                     case FrameTypeEnum.Modem_Status:
-                        if (i != null)
+                        if (XDMModemStatusHandler != null)
                         {
                             if (eFrame.Length < 2)
                             {
                                 break;
                             }
 
-                            i(this, (ModemStatusEnum)eFrame[1]);
+                            XDMModemStatusHandler(this, (ModemStatusEnum)eFrame[1]);
                         }
                         break;
                     case FrameTypeEnum.Tx_Status:
@@ -76,7 +76,7 @@ namespace Fentetor.ZigBee
                         WaitXBeeRsp = false;
                         break;
                     case FrameTypeEnum.Rx_Packet:
-                        if (j != null)
+                        if (XDMReceivePacketHandler != null)
                         {
                             // The header is 12 bytes: type, 8-byte address, 2-byte network address
                             // and receive options. Anything after it is the payload, which may be
@@ -99,7 +99,7 @@ namespace Fentetor.ZigBee
                             Data = new byte[eFrame.Length - 12];
                             Array.Copy(eFrame, 12, Data, 0, Data.Length);
 
-                            j(this,
+                            XDMReceivePacketHandler(this,
                               XDMHelperMethods.ByteToUlong(lAddrBuf),
                               XDMHelperMethods.ByteToUshort(nAddrBuf),
                               null,
@@ -135,7 +135,7 @@ namespace Fentetor.ZigBee
                                 WaitXBeeRsp = false;
                             }
                         }
-                        else if (j != null)
+                        else if (XDMReceivePacketHandler != null)
                         {
                             byte[] lAddrBuf;
                             lAddrBuf = new byte[8];
@@ -160,7 +160,7 @@ namespace Fentetor.ZigBee
                             Data = new byte[eFrame.Length - 18];
                             Array.Copy(eFrame, 18, Data, 0, Data.Length);
 
-                            j(this,
+                            XDMReceivePacketHandler(this,
                               XDMHelperMethods.ByteToUlong(lAddrBuf),
                               XDMHelperMethods.ByteToUshort(nAddrBuf),
                               SEP,
@@ -172,7 +172,7 @@ namespace Fentetor.ZigBee
                         }
                         break;
                     case FrameTypeEnum.IO_Sample:
-                        if (k != null)
+                        if (XDMIOSampleHandler != null)
                         {
                             if (eFrame.Length < 16)
                             {
@@ -243,7 +243,7 @@ namespace Fentetor.ZigBee
                                 }
                             }
 
-                            k(this,
+                            XDMIOSampleHandler(this,
                               XDMHelperMethods.ByteToUlong(lAddr),
                               XDMHelperMethods.ByteToUshort(nAddr),
                               Ro,
@@ -255,7 +255,7 @@ namespace Fentetor.ZigBee
                         }
                         break;
                     case FrameTypeEnum.Sensor_Sample:
-                        if (l != null)
+                        if (XDMSensorSampleHandler != null)
                         {
                             // There are 21 bytes up to the end of the four sensor values. If bit 0
                             // of the mask is set, a 2-byte DIO value follows at offset 21, so 23
@@ -320,7 +320,7 @@ namespace Fentetor.ZigBee
                                 DIOValue = new byte[2];
                                 Array.Copy(eFrame, 21, DIOValue, 0, 2);
 
-                                l(this,
+                                XDMSensorSampleHandler(this,
                                   XDMHelperMethods.ByteToUlong(lAddr),
                                   XDMHelperMethods.ByteToUshort(nAddr),
                                   Ro,
@@ -331,7 +331,7 @@ namespace Fentetor.ZigBee
                             }
                             else
                             {
-                                l(this,
+                                XDMSensorSampleHandler(this,
                                   XDMHelperMethods.ByteToUlong(lAddr),
                                   XDMHelperMethods.ByteToUshort(nAddr),
                                   Ro,
@@ -482,11 +482,11 @@ namespace Fentetor.ZigBee
                             NetworkNodes = TempArr;
                         }
 
-                        if (m != null)
+                        if (XDMNodeIdentificationHandler != null)
                         {
                             if (dId != null)
                             {
-                                m(this,
+                                XDMNodeIdentificationHandler(this,
                                   NRo,
                                   XDMHelperMethods.ByteToUlong(rLAddr),
                                   XDMHelperMethods.ByteToUshort(rNAddr),
@@ -500,7 +500,7 @@ namespace Fentetor.ZigBee
                             }
                             else
                             {
-                                m(this,
+                                XDMNodeIdentificationHandler(this,
                                   NRo,
                                   XDMHelperMethods.ByteToUlong(rLAddr),
                                   XDMHelperMethods.ByteToUshort(rNAddr),
@@ -524,7 +524,7 @@ namespace Fentetor.ZigBee
                         WaitXBeeRsp = false;
                         break;
                     case FrameTypeEnum.Route_Record:
-                        if (n != null)
+                        if (XDMRouteRecordHandler != null)
                         {
                             if (eFrame.Length < 13)
                             {
@@ -556,7 +556,7 @@ namespace Fentetor.ZigBee
                                 RecordAddrs[I] = XDMHelperMethods.ByteToUshort(RecordAddr);
                             }
 
-                            n(this,
+                            XDMRouteRecordHandler(this,
                               XDMHelperMethods.ByteToUlong(lAddrBuf),
                               XDMHelperMethods.ByteToUshort(nAddrBuf),
                               Ro,

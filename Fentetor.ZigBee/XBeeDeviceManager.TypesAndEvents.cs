@@ -203,9 +203,9 @@ namespace Fentetor.ZigBee
         internal event XDMRouteRecordEventHandler XDMRouteRecord
         {
             [MethodImpl(MethodImplOptions.Synchronized)]
-            add { n += value; }
+            add { XDMRouteRecordHandler += value; }
             [MethodImpl(MethodImplOptions.Synchronized)]
-            remove { n -= value; }
+            remove { XDMRouteRecordHandler -= value; }
         }
         /// <summary>
         /// NumberAddresses is passed alongside Addresses, so a handler can read the count without

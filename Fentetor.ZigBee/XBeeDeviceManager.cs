@@ -31,12 +31,12 @@ namespace Fentetor.ZigBee {
 		private bool XDMLoopback;
 		private bool XDMUploading;
 
-		private XDMModemStatusEventHandler i;
-		private XDMReceivePacketEventHandler j;
-		private XDMIOSampleEventHandler k;
-		private XDMSensorSampleEventHandler l;
-		private XDMNodeIdentificationEventHandler m;
-		private XDMRouteRecordEventHandler n;
+		private XDMModemStatusEventHandler XDMModemStatusHandler;
+		private XDMReceivePacketEventHandler XDMReceivePacketHandler;
+		private XDMIOSampleEventHandler XDMIOSampleHandler;
+		private XDMSensorSampleEventHandler XDMSensorSampleHandler;
+		private XDMNodeIdentificationEventHandler XDMNodeIdentificationHandler;
+		private XDMRouteRecordEventHandler XDMRouteRecordHandler;
 		private ModemStatusEventHandler ModemStatusHandler;
 		private ReceivePacketEventHandler ReceivePacketHandler;
 		private IOSampleEventHandler IOSampleHandler;
