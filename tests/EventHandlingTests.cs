@@ -2,7 +2,7 @@ using System;
 using Fentetor.Imported;
 using Xunit;
 
-// I3: EventHandling events on the kernel stand-in.
+// EventHandling events on the kernel stand-in.
 public class EventHandlingTests
 {
     const uint Signalled = 0, Timeout = 0x102, Failed = 0xFFFFFFFF;

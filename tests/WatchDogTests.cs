@@ -9,7 +9,7 @@ using System.Windows.Forms;
 using Fentetor.Imported;
 using Xunit;
 
-// P2 Test_WatchDog through its own form (D1 WatchDog, I4 WatchDogFunc on the kernel stand-in).
+// Test_WatchDog through its own form (WatchDog, WatchDogFunc on the kernel stand-in).
 [Collection("Forms")]
 public class WatchDogTests
 {
