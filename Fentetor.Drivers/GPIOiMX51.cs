@@ -326,7 +326,7 @@ namespace Fentetor.Drivers
             pGpio.uiPort = PortNumber;
             // Only 0 and 1 are accepted as initial levels; anything else is rejected before the
             // driver is touched.
-            if (PinValue == 0 || PinValue == 1)
+            if (PinValue == (uint)IoValue.Low || PinValue == (uint)IoValue.High)
             {
                 pGpio.unValue = PinValue;
             }
@@ -334,13 +334,13 @@ namespace Fentetor.Drivers
             {
                 throw new ArgumentException();
             }
-            // The direction numbers 0 and 1 are translated into the driver's GPIO_INPUT and
-            // GPIO_OUTPUT mode codes, which use different values.
-            if (PinDirection == 0)
+            // Input and Output are translated into the driver's GPIO_INPUT and GPIO_OUTPUT mode
+            // codes, which use different values.
+            if (PinDirection == (uint)DirectionValue.Input)
             {
                 pGpio.mode = GPIO_INPUT;
             }
-            else if (PinDirection == 1)
+            else if (PinDirection == (uint)DirectionValue.Output)
             {
                 pGpio.mode = GPIO_OUTPUT;
             }
@@ -353,29 +353,27 @@ namespace Fentetor.Drivers
             // Drive strength, slew rate and the other pad options are left out of the message
             // until their properties are set.
             pGpio.ulFlags = 0;
-            // These numbers match the PullUpDownValue members: 0 None, 1 Down_100K, 2 Up_100K, 3
-            // Up_22K, 4 Up_47K, 5 Keeper.
-            if (PullUpDown == 1)
+            if (PullUpDown == (uint)PullUpDownValue.Down_100K)
             {
                 pGpio.ulFlags = (pGpio.ulFlags & (MASK_PULLUPDOWN)) | FLAG_PULL_DOWN;
             }
-            else if (PullUpDown == 5)
+            else if (PullUpDown == (uint)PullUpDownValue.Keeper)
             {
                 pGpio.ulFlags = (pGpio.ulFlags & (MASK_PULLUPDOWN)) | FLAG_PULL_KEEPER;
             }
-            else if (PullUpDown == 0)
+            else if (PullUpDown == (uint)PullUpDownValue.None)
             {
                 pGpio.ulFlags = (pGpio.ulFlags & (MASK_PULLUPDOWN)) | FLAG_PULL_NONE;
             }
-            else if (PullUpDown == 2)
+            else if (PullUpDown == (uint)PullUpDownValue.Up_100K)
             {
                 pGpio.ulFlags = (pGpio.ulFlags & (MASK_PULLUPDOWN)) | FLAG_PULL_UP;
             }
-            else if (PullUpDown == 3)
+            else if (PullUpDown == (uint)PullUpDownValue.Up_22K)
             {
                 pGpio.ulFlags = (pGpio.ulFlags & (MASK_PULLUPDOWN)) | FLAG_PULL_UP_22K;
             }
-            else if (PullUpDown == 4)
+            else if (PullUpDown == (uint)PullUpDownValue.Up_47K)
             {
                 pGpio.ulFlags = (pGpio.ulFlags & (MASK_PULLUPDOWN)) | FLAG_PULL_UP_47K;
             }
@@ -420,26 +418,25 @@ namespace Fentetor.Drivers
             // before.
             pGpio.unValue = 0;
             pGpio.mode = GPIO_IRQ;
-            // The numbers follow IrqValue: 0 LowLevel, 1 HighLevel, 2 RisingEdge, 3 FallingEdge, 4
-            // Both. Each value is encoded with the three interrupt bits, starting from flags that
-            // are zero.
-            if (IrqMode == 3)
+            // Each IrqValue is encoded with the three interrupt bits, starting from flags that are
+            // zero.
+            if (IrqMode == (uint)IrqValue.FallingEdge)
             {
                 pGpio.ulFlags = pGpio.ulFlags | FLAG_INTR_INVER;
             }
-            else if (IrqMode == 2)
+            else if (IrqMode == (uint)IrqValue.RisingEdge)
             {
                 pGpio.ulFlags = pGpio.ulFlags & ~(FLAG_INTR_LEVEL | FLAG_INTR_INVER);
             }
-            else if (IrqMode == 0)
+            else if (IrqMode == (uint)IrqValue.LowLevel)
             {
                 pGpio.ulFlags = pGpio.ulFlags | (FLAG_INTR_INVER | FLAG_INTR_LEVEL);
             }
-            else if (IrqMode == 1)
+            else if (IrqMode == (uint)IrqValue.HighLevel)
             {
                 pGpio.ulFlags = pGpio.ulFlags | FLAG_INTR_LEVEL;
             }
-            else if (IrqMode == 4)
+            else if (IrqMode == (uint)IrqValue.Both)
             {
                 pGpio.ulFlags = pGpio.ulFlags | FLAG_INTR_BOTH;
             }
@@ -449,27 +446,27 @@ namespace Fentetor.Drivers
             }
             // The pull bits are written after the interrupt bits, and MASK_PULLUPDOWN leaves bits
             // 0, 1 and 4 as they are, so the interrupt mode survives.
-            if (PullUpDown == 1)
+            if (PullUpDown == (uint)PullUpDownValue.Down_100K)
             {
                 pGpio.ulFlags = (pGpio.ulFlags & (MASK_PULLUPDOWN)) | FLAG_PULL_DOWN;
             }
-            else if (PullUpDown == 5)
+            else if (PullUpDown == (uint)PullUpDownValue.Keeper)
             {
                 pGpio.ulFlags = (pGpio.ulFlags & (MASK_PULLUPDOWN)) | FLAG_PULL_KEEPER;
             }
-            else if (PullUpDown == 0)
+            else if (PullUpDown == (uint)PullUpDownValue.None)
             {
                 pGpio.ulFlags = (pGpio.ulFlags & (MASK_PULLUPDOWN)) | FLAG_PULL_NONE;
             }
-            else if (PullUpDown == 2)
+            else if (PullUpDown == (uint)PullUpDownValue.Up_100K)
             {
                 pGpio.ulFlags = (pGpio.ulFlags & (MASK_PULLUPDOWN)) | FLAG_PULL_UP;
             }
-            else if (PullUpDown == 3)
+            else if (PullUpDown == (uint)PullUpDownValue.Up_22K)
             {
                 pGpio.ulFlags = (pGpio.ulFlags & (MASK_PULLUPDOWN)) | FLAG_PULL_UP_22K;
             }
-            else if (PullUpDown == 4)
+            else if (PullUpDown == (uint)PullUpDownValue.Up_47K)
             {
                 pGpio.ulFlags = (pGpio.ulFlags & (MASK_PULLUPDOWN)) | FLAG_PULL_UP_47K;
             }
@@ -608,11 +605,11 @@ namespace Fentetor.Drivers
                 direction = (uint)(value);
 
                 // Translate params
-                if (direction == 0)
+                if (direction == (uint)DirectionValue.Input)
                 {
                     pGpio.mode = GPIO_INPUT;
                 }
-                else if (direction == 1)
+                else if (direction == (uint)DirectionValue.Output)
                 {
                     pGpio.mode = GPIO_OUTPUT;
                 }
@@ -685,25 +682,25 @@ namespace Fentetor.Drivers
                 irqmode = (uint)value;
 
                 // Translate params
-                if (irqmode == 3)
+                if (irqmode == (uint)IrqValue.FallingEdge)
                 {
                     // The setter clears all three interrupt bits before setting the new ones, so
                     // switching from Both to another mode does not leave bit 4 set.
                     pGpio.ulFlags = (pGpio.ulFlags & (~(FLAG_INTR_LEVEL | FLAG_INTR_INVER | FLAG_INTR_BOTH))) | FLAG_INTR_INVER;
                 }
-                else if (irqmode == 2)
+                else if (irqmode == (uint)IrqValue.RisingEdge)
                 {
                     pGpio.ulFlags = (pGpio.ulFlags & (~(FLAG_INTR_LEVEL | FLAG_INTR_INVER | FLAG_INTR_BOTH)));
                 }
-                else if (irqmode == 0)
+                else if (irqmode == (uint)IrqValue.LowLevel)
                 {
                     pGpio.ulFlags = (pGpio.ulFlags & (~(FLAG_INTR_LEVEL | FLAG_INTR_INVER | FLAG_INTR_BOTH))) | (FLAG_INTR_INVER | FLAG_INTR_LEVEL);
                 }
-                else if (irqmode == 1)
+                else if (irqmode == (uint)IrqValue.HighLevel)
                 {
                     pGpio.ulFlags = (pGpio.ulFlags & (~(FLAG_INTR_LEVEL | FLAG_INTR_INVER | FLAG_INTR_BOTH))) | FLAG_INTR_LEVEL;
                 }
-                else if (irqmode == 4)
+                else if (irqmode == (uint)IrqValue.Both)
                 {
                     pGpio.ulFlags = (pGpio.ulFlags & (~(FLAG_INTR_LEVEL | FLAG_INTR_INVER | FLAG_INTR_BOTH))) | FLAG_INTR_BOTH;
                 }
@@ -771,21 +768,21 @@ namespace Fentetor.Drivers
                 irqmode = (uint)value;
 
                 // Translate params
-                if (irqmode == 3)
+                if (irqmode == (uint)GPIO.IrqValue.FallingEdge)
                 {
                     // All three interrupt bits are cleared, so FLAG_INTR_BOTH set through
                     // IrqModeIXM51 does not remain in the flags.
                     pGpio.ulFlags = (pGpio.ulFlags & (~(FLAG_INTR_LEVEL | FLAG_INTR_INVER | FLAG_INTR_BOTH))) | FLAG_INTR_INVER;
                 }
-                else if (irqmode == 2)
+                else if (irqmode == (uint)GPIO.IrqValue.RisingEdge)
                 {
                     pGpio.ulFlags = (pGpio.ulFlags & (~(FLAG_INTR_LEVEL | FLAG_INTR_INVER | FLAG_INTR_BOTH)));
                 }
-                else if (irqmode == 0)
+                else if (irqmode == (uint)GPIO.IrqValue.LowLevel)
                 {
                     pGpio.ulFlags = (pGpio.ulFlags & (~(FLAG_INTR_LEVEL | FLAG_INTR_INVER | FLAG_INTR_BOTH))) | (FLAG_INTR_INVER | FLAG_INTR_LEVEL);
                 }
-                else if (irqmode == 1)
+                else if (irqmode == (uint)GPIO.IrqValue.HighLevel)
                 {
                     pGpio.ulFlags = (pGpio.ulFlags & (~(FLAG_INTR_LEVEL | FLAG_INTR_INVER | FLAG_INTR_BOTH))) | FLAG_INTR_LEVEL;
                 }
@@ -860,27 +857,27 @@ namespace Fentetor.Drivers
                 pullupdown = (uint)value;
 
                 //translate params
-                if (pullupdown == 1)
+                if (pullupdown == (uint)PullUpDownValue.Down_100K)
                 {
                     pGpio.ulFlags = (pGpio.ulFlags & (MASK_PULLUPDOWN)) | FLAG_PULL_DOWN;
                 }
-                else if (pullupdown == 5)
+                else if (pullupdown == (uint)PullUpDownValue.Keeper)
                 {
                     pGpio.ulFlags = (pGpio.ulFlags & (MASK_PULLUPDOWN)) | FLAG_PULL_KEEPER;
                 }
-                else if (pullupdown == 0)
+                else if (pullupdown == (uint)PullUpDownValue.None)
                 {
                     pGpio.ulFlags = (pGpio.ulFlags & (MASK_PULLUPDOWN)) | FLAG_PULL_NONE;
                 }
-                else if (pullupdown == 2)
+                else if (pullupdown == (uint)PullUpDownValue.Up_100K)
                 {
                     pGpio.ulFlags = (pGpio.ulFlags & (MASK_PULLUPDOWN)) | FLAG_PULL_UP;
                 }
-                else if (pullupdown == 3)
+                else if (pullupdown == (uint)PullUpDownValue.Up_22K)
                 {
                     pGpio.ulFlags = (pGpio.ulFlags & (MASK_PULLUPDOWN)) | FLAG_PULL_UP_22K;
                 }
-                else if (pullupdown == 4)
+                else if (pullupdown == (uint)PullUpDownValue.Up_47K)
                 {
                     pGpio.ulFlags = (pGpio.ulFlags & (MASK_PULLUPDOWN)) | FLAG_PULL_UP_47K;
                 }
@@ -1338,7 +1335,7 @@ namespace Fentetor.Drivers
                 this.gpioM = pGpio;
 
                 // Only a driver value of exactly 1 reads as High; any other value reads as Low.
-                if (pGpio.unValue == 1)
+                if (pGpio.unValue == (uint)IoValue.High)
                 {
                     return IoValue.High;
                 }
