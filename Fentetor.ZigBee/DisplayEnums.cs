@@ -154,10 +154,6 @@ namespace Fentetor.ZigBee
         /// adding a member beyond 1 would no longer fit one bit.
         /// </summary>
         Black = 0,
-        /// <summary>
-        /// The trailing comma after the last member is allowed in C# and leaves the values
-        /// unchanged.
-        /// </summary>
         White = 1,
     }
 
@@ -167,10 +163,6 @@ namespace Fentetor.ZigBee
     /// </summary>
     public enum Align : int
     {
-        /// <summary>
-        /// The values are explicit so that stored or sent numbers keep their meaning if members are
-        /// reordered.
-        /// </summary>
         Left = 0,
         Center = 1,
         Right = 2,
